@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace RalneLio.Controls
+{
+    public class RoundedEditor : Editor
+    {
+        public RoundedEditor()
+        {
+        }
+    }
+}

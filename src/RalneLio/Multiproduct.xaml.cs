@@ -1,0 +1,17 @@
+using SQLite;
+using Plugin.InputKit.Shared.Controls;
+using Plugin.InputKit.Shared.Utils;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using RalneLio.Controls;
+using RalneLio.Models;
+using RalneLio.Services;
+
+namespace RalneLio
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Multiproduct : ContentPage
+    {
+    }
+}

@@ -1,0 +1,610 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Net.NetworkInformation;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+using Newtonsoft.Json.Linq;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using RalneLio.Model;
+using RalneLio.MyCartAddOns;
+
+
+namespace RalneLio
+{
+    public partial class Addtocart : ContentPage
+    {
+        async void OnLoadMember()
+        {
+            var getlistproduct = await App.Database.GetItemsguestuserAsync(waiterId);
+
+            addcart = new List<ProductDetails>();
+            GlobalValue.lstclientsalesorderitems = new List<clientSalesOrderItems>();
+
+            foreach (var data in getlistproduct)
+            {
+                bool ismodifier = false;
+
+                if (data.CustomizeId != 0)
+                {
+                    ismodifier = addcart.Any(x => x.menuItemId == data.menuItemId && x.CustId == data.CustomizeId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
+                }
+                else
+                {
+                    ismodifier = addcart.Any(x => x.menuItemId == data.menuItemId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
+                }
+
+                var dqty = 0;
+
+                if (ismodifier)
+                {
+                    var intindex = 0;
+                    var intindexc = 0;
+
+                    var previousguest = Convert.ToInt32(data.guestuserId);
+                    if (data.CustomizeId != 0)
+                    {
+                        intindex = addcart.FindIndex(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.Tableno == data.Tableno);
+                        intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == data.menuItemId && x.MenuVarianceId == data.MenuvarianceId && x.tableno == data.Tableno);
+                    }
+                    else
+                    {
+                        intindex = addcart.FindIndex(x => x.menuItemId == data.menuItemId && x.Tableno == data.Tableno);
+                        intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == data.menuItemId && x.tableno == data.Tableno);
+                    }
+
+                    /// Check Extras is Available
+
+                    var getListExtras = await App.Database.GetItemsextrasbywaiter(data.menuItemId, data.MenuvarianceId, data.Tableno, data.guestuserId);
+
+                    if (getListExtras != null && getListExtras.Count > 0)
+                    {
+                        decimal? getextraprice = 0;
+                        foreach (var extra in getListExtras)
+                        {
+                            getextraprice += extra.price;
+                        }
+                        addcart[intindex].isExtras = getextraprice == 0 ? false : true;
+                        GlobalValue.lstclientsalesorderitems[intindexc].isExtras = getextraprice == 0 ? false : true;
+
+                        addcart[intindex].price = Convert.ToString(Convert.ToDecimal(addcart[intindex].price));
+                        GlobalValue.lstclientsalesorderitems[intindexc].Price = Convert.ToDecimal(GlobalValue.lstclientsalesorderitems[intindexc].Price);
+                    }
+
+                    var deductqty = Convert.ToInt32(addcart[intindex].Qty) + Convert.ToInt32(data.quantity);
+                    var deductqty_s = Convert.ToInt32(GlobalValue.lstclientsalesorderitems[intindex].Qty) + Convert.ToInt32(data.quantity);
+
+                    addcart[intindex].Qty = Convert.ToString(deductqty);
+                    GlobalValue.lstclientsalesorderitems[intindexc].Qty = Convert.ToString(deductqty_s);
+
+                    var currentguest = string.Empty;
+                    var currentguest_s = string.Empty;
+
+
+                    //Addcart
+                    if (!addcart[intindex].guestUID.Contains(data.guestuserId))
+                    {
+                        currentguest = addcart[intindex].guestUID + " , " + data.guestuserId;
+                    }
+                    //GlobalValue.lstclientsalesorderitems
+                    currentguest_s = GlobalValue.lstclientsalesorderitems[intindexc].guestUID + " , " + data.guestuserId;
+
+                    if (currentguest != string.Empty)
+                    {
+                        //AddcartUpdate
+                        addcart[intindex].guestUID = currentguest;
+                    }
+                    if (!GlobalValue.lstclientsalesorderitems[intindexc].guestUID.Contains(data.guestuserId))
+                    {
+                        currentguest_s = GlobalValue.lstclientsalesorderitems[intindexc].guestUID + " , " + data.guestuserId;
+                    }
+
+                    if (currentguest_s != string.Empty)
+                    {
+                        GlobalValue.lstclientsalesorderitems[intindexc].guestUID = currentguest_s;
+                    }
+
+                }
+                else
+                {
+                    var getextra = await App.Database.GetItemsextrasbywaiter(data.menuItemId, data.MenuvarianceId, data.Tableno, data.guestuserId);
+
+                    decimal? getextraprice = Convert.ToDecimal(0);
+
+                    if (getextra != null && getextra.Count > 0)
+                    {
+                        foreach (var extra in getextra)
+                        {
+                            getextraprice += extra.price;
+                        }
+                    }
+
+                    addcart.Add(new ProductDetails
+                    {
+                        itemName = data.itemName,
+                        VarianceName = data.varianceName,
+                        CustomizeName = data.CustmizeName,
+                        CustId = data.CustomizeId,
+                        menuItemId = data.menuItemId,
+                        description = data.description,
+                        imageUrl = data.imageUrl,
+                        SplCmnts = data.splcmnts,
+                        price = Convert.ToString(data.price),
+                        discount = Convert.ToString(data.discount),
+                        menuVarianceId = data.MenuvarianceId,
+                        guestUID = "Guest " + data.guestuserId,
+                        Qty = Convert.ToString(Convert.ToDecimal(dqty) + Convert.ToDecimal(data.quantity)),
+                        Tableno = data.Tableno,
+                        isExtras = getextraprice == 0 ? false : true
+                    });
+
+                    var totaldiscount = 0.0M;
+
+                    if (data.discounttype == "P")
+                        totaldiscount = ((Convert.ToDecimal(data.price) * Convert.ToDecimal(data.quantity)) * Convert.ToDecimal(data.discount) / 100);
+                    else
+                        totaldiscount = Convert.ToDecimal(data.discount);
+
+                    // saveclient check out arg
+
+                    GlobalValue.lstclientsalesorderitems.Add(new clientSalesOrderItems
+                    {
+                        ImageURL = data.imageUrl,
+                        itemName = data.itemName,
+                        VarianceName = data.varianceName,
+                        CustomizeName = data.CustmizeName,
+                        CustId = data.CustomizeId,
+                        menuItemId = data.menuItemId,
+                        MenuVarianceId = data.MenuvarianceId,
+                        description = data.description,
+                        SplCmnts = data.splcmnts,
+                        Discount = Convert.ToString(totaldiscount),
+                        Price = Convert.ToDecimal(data.price),
+                        guestUID = "Guest " + data.guestuserId,
+                        Qty = Convert.ToString(Convert.ToDecimal(dqty) + Convert.ToDecimal(data.quantity)),
+                        tableno = data.Tableno,
+                        isExtras = getextraprice == 0 ? false : true,
+                        salestax = data.saleTax,
+                        hospitalitytax = data.hospitaltytax,
+                        othertax = data.OtherTax
+                    });
+                }
+
+            }
+
+            BtnCheckOut.Text = "Place Order (" + Convert.ToString(addcart.Count) + ")";
+
+            atc.ItemsSource = addcart;
+
+        }
+        public void Continueshop_Clicked(object sender, EventArgs e)
+        {
+            Navigation.PushModalAsync(new MasterDetailMenuDetail("menu"));
+        }
+
+        async void Removeitemselect(object sender, EventArgs e)
+        {
+            LoaderPage loadingPage = new LoaderPage();
+            await PopupNavigation.PushAsync(loadingPage, true);
+            try
+            {
+                var clickDynamicButton = (Button)sender;
+
+                var pid = clickDynamicButton.CommandParameter;
+                var intProductid = Convert.ToInt64(pid);
+
+
+                if (await DisplayAlert("", "Do you want to remove the cart item ? ", "Yes", "No"))
+                {
+                    var getlistproduct = await App.Database.GetItemsguestuserAsync(waiterId);
+
+                    foreach (var data in getlistproduct)
+                    {
+                        var prodctiddel = await App.Database.GetItemsprodctAsync(intProductid);
+
+                        await App.Database.DeleteProduct(prodctiddel);
+                    }
+
+                    OnLoadCart();
+
+                    await Task.Delay(50);
+                    await PopupNavigation.RemovePageAsync(loadingPage, true);
+
+                }
+                else
+                {
+                    await Task.Delay(50);
+                    await PopupNavigation.RemovePageAsync(loadingPage, true);
+                }
+            }
+            catch (Exception ex)
+            {
+                OnLoadCart();
+
+                await Task.Delay(50);
+                await PopupNavigation.RemovePageAsync(loadingPage, true);
+            }
+
+        }
+        #region Plus minus Quantity
+        public void OnminusqtyClicked(object sender, EventArgs e)
+        {
+            var objEntry = (Entry)((Grid)((ImageButton)sender).Parent).Children[8];
+            if (objEntry.Text == null || objEntry.Text.Trim() == string.Empty)
+            {
+                objEntry.Text = Convert.ToString(1);
+            }
+            else
+            {
+                if (objEntry.Text != null && Convert.ToInt32(objEntry.Text) > 1)
+                {
+                    objEntry.Text = (Convert.ToInt32(objEntry.Text) - 1).ToString();
+                }
+            }
+        }
+
+        public void OnplusqtyClicked(object sender, EventArgs e)
+        {
+            var objEntry = (Entry)((Grid)((ImageButton)sender).Parent).Children[8];
+
+            if (objEntry.Text == null || objEntry.Text == string.Empty)
+            {
+                objEntry.Text = Convert.ToString(1);
+            }
+            else
+            {
+                objEntry.Text = Convert.ToString(Convert.ToInt32(objEntry.Text) + 1);
+            }
+
+
+        }
+
+
+        #endregion
+        public void back_clicked(object sender, EventArgs e)
+        {
+            try
+            {
+                Navigation.PushModalAsync(new MasterDetailMenuDetail("menu"));
+            }
+            catch (Exception ex)
+            {
+                DependencyService.Get<Imessage>().LongAlert(ex.Message.ToString());
+            }
+
+        }
+
+        public async void btnUpdate_click(object sender, EventArgs e)
+        {
+            try
+            {
+
+                var clickDynamicButton = (Button)sender;
+
+                var pid = clickDynamicButton.CommandParameter;
+                var intProductid = Convert.ToInt64(pid);
+
+
+
+                var prodctid = await App.Database.GetItemsprodctAsync(intProductid);
+
+                var prodid = prodctid.proId;
+                var parentStack = (Grid)clickDynamicButton.Parent;
+                var entryComments = (Entry)parentStack.Children[11];
+                var entryQuantity = (Entry)parentStack.Children[8];
+
+                var labelpriceformat = ((Label)parentStack.Children[6]).FormattedText.Spans[1];
+
+
+
+                if (entryQuantity.Text == null || entryQuantity.Text.Trim() == string.Empty || Convert.ToInt32(entryQuantity.Text) == 0)
+                {
+                    DisplayAlert("Alert", "Please Enter the Valid Quantity", "OK");
+                    return;
+                }
+
+
+                var DefaultQty = entryQuantity.Text.Trim(new Char[] { ',', '.', '-' });
+                var splCmnts = entryComments.Text.Trim();
+
+
+
+
+
+                var formattedprice = labelpriceformat.Text.Trim();
+
+                var apiurl = string.Empty;
+
+                using (HttpClient _httpClient = new HttpClient())
+                {
+                    apiurl = WebApi.Apiurl() + "food/GetItemDetails?ItemID=" + intProductid;
+                    apiurl = apiurl.Trim().Trim((char)34);
+                    HttpResponseMessage response = await _httpClient.GetAsync(apiurl);
+                    response.EnsureSuccessStatusCode();
+
+
+
+                    using (var stream = await response.Content.ReadAsStreamAsync())
+
+
+                    using (var reader = new StreamReader(stream))
+
+                    using (var strJSON = new JsonTextReader(reader))
+                    {
+
+
+                        ProductDetail objProductdetail = new ProductDetail();
+
+                        var list = _serializer.Deserialize<List<ProductDetails>>(strJSON);
+                        ProductDetails vproduct = list[0];
+
+                        var listproduct = await App.Database.GetItemsguestuseridtolist(drpTable.IsVisible ? drpTable.SelectedItem.ToString() : tablenumber.Text.ToString(), waiterId, vproduct.menuItemId);
+
+                        foreach (var data in listproduct)
+                        {
+                            objProductdetail.menuItemId = vproduct.menuItemId;
+                            objProductdetail.MenuvarianceId = vproduct.menuVariance;
+                            objProductdetail.CustomizeId = vproduct.CustId;
+                            objProductdetail.itemName = vproduct.itemName;
+                            objProductdetail.description = vproduct.description;
+                            objProductdetail.discount = Convert.ToDecimal(vproduct.couponAmt);
+                            objProductdetail.discounttype = Convert.ToString(vproduct.couponType);
+                            objProductdetail.discountqty = Convert.ToInt32(vproduct.discountQuan);
+                            objProductdetail.couponAmt = Convert.ToInt32(vproduct.couponAmt);
+                            objProductdetail.couponType = vproduct.couponType;
+                            objProductdetail.price = Convert.ToDecimal(vproduct.price);
+                            objProductdetail.imageUrl = vproduct.imageUrl;
+                            objProductdetail.quantity = Convert.ToString(Math.Ceiling((Convert.ToDecimal(DefaultQty) / listproduct.Count)));
+                            objProductdetail.splcmnts = splCmnts;
+                            objProductdetail.WaiterId = waiterId;
+                            objProductdetail.proId = prodid;
+
+                            objProductdetail.saleTax = vproduct.salestax;
+                            objProductdetail.hospitaltytax = vproduct.hospitalitytax;
+                            objProductdetail.OtherTax = vproduct.othertax;
+
+                            if (drpTable.IsVisible)
+                            {
+                                objProductdetail.Tableno = drpTable.SelectedItem.ToString();
+                            }
+                            else
+                            {
+
+                                objProductdetail.Tableno = tablenumber.Text.Trim();
+
+                            }
+
+                            objProductdetail.guestuserId = Convert.ToString(data.guestuserId);
+
+                            App.Database.UpdateProductDetailsItemAsync(objProductdetail);
+
+
+                            //update the above rows to datatabe and public list
+
+                            var intindex = 0;
+                            var intindexc = 0;
+
+                            if (vproduct.CustId != 0)
+                            {
+                                intindex = addcart.FindIndex(x => x.menuItemId == vproduct.menuItemId && x.menuVarianceId == vproduct.menuVarianceId && x.Tableno == objProductdetail.Tableno);
+                                intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == vproduct.menuItemId && x.MenuVarianceId == vproduct.menuVarianceId && x.tableno == objProductdetail.Tableno);
+                            }
+                            else
+                            {
+                                intindex = addcart.FindIndex(x => x.menuItemId == vproduct.menuItemId && x.Tableno == objProductdetail.Tableno);
+                                intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == vproduct.menuItemId && x.tableno == objProductdetail.Tableno);
+                            }
+
+
+                            addcart[intindex].Qty = Convert.ToString(DefaultQty);
+                            GlobalValue.lstclientsalesorderitems[intindexc].Qty = Convert.ToString(DefaultQty);
+                            addcart[intindex].SplCmnts = Convert.ToString(splCmnts);
+                            GlobalValue.lstclientsalesorderitems[intindexc].SplCmnts = Convert.ToString(splCmnts);
+
+
+                        }
+
+                        DependencyService.Get<Imessage>().LongAlert("Item Updated");
+
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                DependencyService.Get<Imessage>().LongAlert(ex.Message);
+
+            }
+        }
+
+        public async void BtnCheckout_Click(object sender, EventArgs e)
+        {
+
+            if (drpTable.IsVisible)
+            {
+                if (drpTable.SelectedItem == null || drpTable.SelectedItem.ToString() == string.Empty)
+                {
+                    DependencyService.Get<Imessage>().LongAlert("Please Select the Table");
+                    return;
+                }
+            }
+
+
+            var servicecharge = await DisplayAlert("", "Do you want Continue Ordering or Checkout item from the cart ? ", "Yes", "No");
+            countd = 0;
+            if (servicecharge)
+            {
+                restime();
+            }
+
+
+
+        }
+
+        public void restime()
+        {
+            if (!NetworkCheck.IsInternet())
+            {
+                DependencyService.Get<Imessage>().LongAlert("Please check your Internet Connection");
+                return;
+            }
+
+            if (addcart.Count <= 0)
+            {
+                DisplayAlert("Alert", "Please Add the Product in cart", "Ok");
+                return;
+            }
+
+            try
+            {
+                if (GlobalValue.EndTime != string.Empty && GlobalValue.startTime != string.Empty)
+                {
+                    var resEndTime = Convert.ToDateTime(GlobalValue.EndTime);
+                    var resStart = Convert.ToDateTime(GlobalValue.startTime);
+                    var systemTimex = DateTime.Now.TimeOfDay;
+                    if (resEndTime.Hour < systemTimex.Hours || resStart.Hour > systemTimex.Hours)
+                    {
+                        DependencyService.Get<Imessage>().LongAlert("Please place the Order during restaurant time");
+                        return;
+                    }
+                }
+
+                waiterCheckout();
+            }
+            catch (Exception e)
+            {
+                DependencyService.Get<Imessage>().LongAlert("Network Failure Please Try Again.");
+            }
+        }
+
+        public async void waiterCheckout()
+        {
+
+            if (!NetworkCheck.IsInternet())
+            {
+                DependencyService.Get<Imessage>().LongAlert("Please check your Internet Connection");
+                return;
+            }
+
+            LoaderPage loadingPage = new LoaderPage();
+            await PopupNavigation.PushAsync(loadingPage, true);
+            try
+            {
+                var getlistproduct = await App.Database.GetItemsguestuserAsync(waiterId);
+
+                addcart = new List<ProductDetails>();
+
+                var totalamt = 0.0M;
+                var taxpercent = 0.0M;
+
+                if (getlistproduct.Count > 0)
+                {
+                    foreach (var data in getlistproduct)
+                    {
+                        var ismenucontains = false;
+
+                        if (data.MenuvarianceId != 0)
+                        {
+                            ismenucontains = addcart.Any(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.guestUID != data.guestuserId);
+                        }
+                        else
+                        {
+                            ismenucontains = addcart.Any(x => x.menuItemId == data.menuItemId && x.guestUID != data.guestuserId);
+                        }
+
+                        var previousKitchennote = string.Empty;
+
+                        if (ismenucontains)
+                        {
+                            var intindex = 0;
+                            var previousguest = Convert.ToInt32(data.guestuserId);
+                            if (data.MenuvarianceId != 0)
+                            {
+                                intindex = addcart.FindIndex(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId);
+                            }
+                            else
+                            {
+                                intindex = addcart.FindIndex(x => x.menuItemId == data.menuItemId);
+
+                            }
+
+                            var deductqty = Convert.ToInt32(addcart[intindex].Qty) + Convert.ToInt32(data.quantity);
+                            addcart[intindex].Qty = Convert.ToString(deductqty);
+
+                            var currentguest = addcart[intindex].guestUID + " , " + data.guestuserId;
+
+                            addcart[intindex].guestUID = currentguest;
+
+                            var itemtax = 0.0M;
+
+                            itemtax = data.saleTax + data.hospitaltytax + data.OtherTax;
+
+
+                            var Amount = Math.Round((Convert.ToDecimal(addcart[intindex].Qty) * data.price), 2);
+
+                            addcart[intindex].price = Convert.ToString(Amount);
+                            taxpercent += itemtax;
+                            GlobalValue.taxpercent = taxpercent;
+                            totalamt += (Amount);
+                            GlobalValue.Subtotal = totalamt;
+
+                        }
+                        else
+                        {
+
+                            var itemtax = 0.0M;
+
+                            itemtax = data.saleTax + data.hospitaltytax + data.OtherTax;
+
+                            var Amount = Math.Round((Convert.ToDecimal(previousKitchennote == string.Empty ? data.quantity : Convert.ToString(Convert.ToDecimal(previousKitchennote) + Convert.ToDecimal(data.quantity))) * data.price), 2);
+
+                            addcart.Add(new ProductDetails
+                            {
+                                itemName = data.itemName,
+                                VarianceName = data.varianceName,
+                                CustomizeName = data.CustmizeName,
+                                menuItemId = data.menuItemId,
+                                menuVarianceId = data.MenuvarianceId,
+                                price = Convert.ToString(Amount),
+                                Qty = previousKitchennote == string.Empty ? data.quantity : Convert.ToString(Convert.ToDecimal(previousKitchennote) + Convert.ToDecimal(data.quantity)),
+                                SplCmnts = data.splcmnts
+                            });
+                            taxpercent += itemtax;
+                            GlobalValue.taxpercent = taxpercent;
+                            totalamt += (Amount);
+                            GlobalValue.Subtotal = totalamt;
+                        }
+                    }
+
+                    Ordertotal = GlobalValue.Subtotal + taxpercent;
+                    npay = Ordertotal;
+                    GlobalValue.NetAmount = npay;
+
+                    waiterPayoutDelivery();
+
+                    await Task.Delay(50);
+                    await PopupNavigation.RemovePageAsync(loadingPage, true);
+
+
+                }
+                else
+                {
+                    DependencyService.Get<Imessage>().LongAlert("Please add the Items in Cart");
+                    Navigation.PushModalAsync(new MasterDetailMenuDetail("home"));
+                }
+
+
+            }
+            catch (Exception exc)
+            {
+                await Task.Delay(50);
+                await PopupNavigation.RemovePageAsync(loadingPage, true);
+                DependencyService.Get<Imessage>().LongAlert("Network Failure Please Try Again.");
+            }
+        }
+    }
+}

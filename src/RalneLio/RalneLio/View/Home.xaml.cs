@@ -1,0 +1,364 @@
+using Plugin.InputKit.Shared.Controls;
+using Rg.Plugins.Popup.Services;
+using SQLite;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using RalneLio.Model;
+using Device = Xamarin.Forms.Device;
+
+namespace RalneLio
+{
+    public partial class Home : ContentPage
+    {
+        public async void AddtoCart_Clicked(object sender, EventArgs e)
+        {
+            var grid_grandfather = (Grid)((Button)sender).Parent;
+
+            var grid_father = (Grid)((StackLayout)grid_grandfather.Children[0]).Children[0];
+
+            var lbl_top = (Label)((StackLayout)grid_father.Children[1]).Children[0];
+            var sst_Vartce = lbl_top.FormattedText.Spans[2];
+            var sst_price = lbl_top.FormattedText.Spans[4];
+            if (sst_price.Text == null) { sst_price.Text = string.Empty; }
+            var var_lbl = (Label)((AbsoluteLayout)((StackLayout)grid_father.Children[0]).Children[0]).Children[1];
+            var txtSp = var_lbl.FormattedText.Spans[1];
+            var entspeCmgt = (Entry)grid_grandfather.Children[4];
+            var lblProduct = (Label)grid_grandfather.Children[10];
+            var lblCus = (Label)grid_grandfather.Children[11];
+
+            var lblsubcat = (Label)grid_grandfather.Children[12];
+            int intsubcat = Convert.ToInt32(lblsubcat.Text);
+            if (lblCus.Text == null) { lblCus.Text = string.Empty; }
+
+            var entqty = (Entry)grid_grandfather.Children[7];
+            if (entqty.Text == null || entqty.Text.Trim() == string.Empty || Convert.ToInt32(entqty.Text) == 0)
+            {
+                DisplayAlert("Alert", "Please Enter the Valid Quantity", "OK");
+                return;
+            }
+            char[] MyChar = { ',', '.', '-' };
+            string DefaultQty = entqty.Text.Trim(MyChar);
+            string splCmnts = entspeCmgt.Text.Trim();
+            if (strseltable == null || strseltable == String.Empty)
+            {
+                DependencyService.Get<Imessage>().LongAlert("Please Select the Table");
+                return;
+            }
+            if (strselguest == null || strselguest == String.Empty)
+            {
+                DependencyService.Get<Imessage>().LongAlert("Please Select the Guest");
+                return;
+            }
+
+            int menuvar= Convert.ToInt32(lblProduct.Text.Trim());
+            int CusId = Convert.ToInt32(lblCus.Text.Trim()); 
+            string varncename = sst_Vartce.Text == null ? string.Empty : sst_Vartce.Text.Trim();
+            string Customname = sst_price.Text == null ? string.Empty : sst_price.Text.Trim();
+            var Price = Convert.ToDecimal(txtSp.Text.Trim());
+            LoaderPage loadingPage = new LoaderPage();
+            await PopupNavigation.PushAsync(loadingPage, true);
+            try
+            {          
+                string itemid = Convert.ToString(((Button)sender).CommandParameter);
+                string Api = string.Empty;
+                using (var _httpClient = new HttpClient())
+                {
+
+                    Api = WebApi.Apiurl() + "food/GetItemDetails?ItemID=" + itemid;
+                    Api = Api.Trim().Trim('\"');
+                    HttpResponseMessage response = await _httpClient.GetAsync(Api);
+                    response.EnsureSuccessStatusCode();
+                    using (var stream = await response.Content.ReadAsStreamAsync())
+                        using (var reader = new System.IO.StreamReader(stream))
+                        using (var strJSON = new Newtonsoft.Json.JsonTextReader(reader))
+                        {
+                            ProductDetail list = new ProductDetail();
+                            List<ProductDetails> lstItemDetails = _serializer.Deserialize<List<ProductDetails>>(strJSON);
+                            list.menuItemId = lstItemDetails[0].menuItemId;
+                            list.MenuvarianceId = menuvar;
+                            list.CustomizeId = CusId;
+                            list.itemName = lstItemDetails[0].itemName;
+                            list.CustmizeName = Customname;
+                            list.varianceName = varncename;
+                            list.description = lstItemDetails[0].description;
+                            list.discount = Convert.ToDecimal(lstItemDetails[0].couponAmt);
+                            list.discounttype = Convert.ToString(lstItemDetails[0].couponType);
+                            list.discountqty = Convert.ToInt32(lstItemDetails[0].discountQuan);
+                            list.couponAmt = Convert.ToInt32(lstItemDetails[0].couponAmt);
+                            list.couponType = lstItemDetails[0].couponType;
+                            list.price = Price;
+                            list.imageUrl = lstItemDetails[0].imageUrl;
+                            list.saleTax = lstItemDetails[0].salestax;
+                            list.hospitaltytax = lstItemDetails[0].hospitalitytax;
+                            list.OtherTax = lstItemDetails[0].othertax;
+                            list.quantity = DefaultQty;
+                            list.splcmnts = splCmnts;
+                            list.guestuserId = Convert.ToString(strselguest);
+                            list.WaiterId = waiterId;
+                            list.Tableno = Convert.ToString(strseltable);
+                            list.subCategoryId = intsubcat;
+
+                            if (!GlobalValue.lsttabenoGuestno.Any(x => x.tableno == Convert.ToString(strseltable)))
+                            {
+                                GlobalValue.lsttabenoGuestno.Add(new clTablenosGuestnos { tableno = Convert.ToString(strseltable), Guestnos = "Guests" + strselguest });
+                            }
+                            else
+                            {
+                                int Index = GlobalValue.lsttabenoGuestno.FindIndex(x => x.tableno == Convert.ToString(strseltable));
+                                if (!GlobalValue.lsttabenoGuestno[Index].Guestnos.Contains(strselguest))
+                                {
+                                    GlobalValue.lsttabenoGuestno[Index].Guestnos = GlobalValue.lsttabenoGuestno[Index].Guestnos + "," + strselguest;
+                                }
+                            }
+                            await Task.Delay(50);
+                            App.Database.SaveProductDetailsItemAsync(list);
+                            DependencyService.Get<Imessage>().LongAlert("Item Added to the Cart");
+                            entspeCmgt.Text = string.Empty;
+                            await PopupNavigation.RemovePageAsync(loadingPage, true);
+                            return;
+                        }
+                }
+            }
+            catch (Exception)
+            {
+                await Task.Delay(50);
+                await PopupNavigation.RemovePageAsync(loadingPage, true);
+                DependencyService.Get<Imessage>().LongAlert("Network Failure Please Try Again.");
+            }
+        }
+
+        public void OnminusqtyClicked(object sender, EventArgs e)
+        {
+            var grid_father = (Grid)((ImageButton)sender).Parent;
+            var stk = (Entry)grid_father.Children[7];
+            if (stk.Text == null || stk.Text.Trim() == string.Empty || Convert.ToInt32(stk.Text) == 0)
+            {
+                stk.Text = Convert.ToString(1);
+            }
+
+            if (stk.Text != null && Convert.ToInt32(stk.Text) > 1)
+            {
+                stk.Text = Convert.ToString(Convert.ToInt32(stk.Text) - 1);
+            }
+        }
+        public void OnplusqtyClicked(object sender, EventArgs e)
+        {
+            var grid_father = (Grid)((ImageButton)sender).Parent;
+            var stk = (Entry)grid_father.Children[7];
+            if (stk.Text == null || stk.Text == String.Empty || Convert.ToInt32(stk.Text) == 0)
+            {
+                stk.Text = Convert.ToString(1);
+                return;
+            }
+            stk.Text = Convert.ToString(Convert.ToInt32(stk.Text) + 1);
+        }
+        public void category_clicked(object sender, EventArgs e)
+        {
+            string name = Convert.ToString(((TappedEventArgs)e).Parameter);
+            Navigation.PushModalAsync(new Multiproduct(name), true);
+        }
+
+        public async void GetCartCount()
+        {
+            List<ProductDetail> lstlocalcart = await App.Database.GetItemsguestuserAsync(waiterId);
+            addcartcount = new List<ProductDetails>();
+            foreach (ProductDetail data in lstlocalcart)
+            {
+                bool ItemPresent = false;
+               
+                if (data.CustomizeId != 0)
+                {
+                    ItemPresent = addcartcount.Any(x => x.menuItemId == data.menuItemId && x.CustId == data.CustomizeId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
+                }
+                else
+                {
+                    ItemPresent = addcartcount.Any(x => x.menuItemId == data.menuItemId  && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
+                }
+                var itemqty = 0;
+                if (ItemPresent)
+                {
+                    int menualreadyPresentindex=0;
+                    var GuestIDexist = Convert.ToInt32(data.guestuserId);
+                        if (data.CustomizeId != 0)
+                        {
+                            menualreadyPresentindex = addcartcount.FindIndex(x => x.menuItemId == data.menuItemId  && x.menuVarianceId == data.MenuvarianceId && x.Tableno == data.Tableno);
+                        }
+                        else
+                        {
+                            menualreadyPresentindex = addcartcount.FindIndex(x => x.menuItemId == data.menuItemId  && x.Tableno == data.Tableno);
+                        }
+                        var strgetDuplicateQty = Convert.ToInt32(addcartcount[menualreadyPresentindex].Qty);
+                        var strCurrentvalue = Convert.ToInt32(data.quantity);
+                        var Totalqty = strCurrentvalue + strgetDuplicateQty;
+                        addcartcount[menualreadyPresentindex].Qty = Convert.ToString(Totalqty);
+
+                    string tgg = string.Empty;
+                    if (!addcartcount[menualreadyPresentindex].guestUID.Contains(data.guestuserId))
+                    {
+                        tgg =addcartcount[menualreadyPresentindex].guestUID + " , " + data.guestuserId;
+                    }
+                    if (tgg!= string.Empty)
+                    {
+                        addcartcount[menualreadyPresentindex].guestUID = tgg;
+                    }
+                }
+                else
+                {
+                    addcartcount.Add(new ProductDetails()
+                    {
+                        itemName = data.itemName,
+                       VarianceName=data.varianceName,
+                        CustomizeName=data.CustmizeName,
+                        CustId=data.CustomizeId,
+                        menuItemId = data.menuItemId,
+                        description = data.description,
+                        imageUrl = data.imageUrl,
+                        SplCmnts = data.splcmnts,
+                        price = Convert.ToString(data.price),
+                        discount = Convert.ToString(data.discount),
+                        menuVarianceId = data.MenuvarianceId,
+                        guestUID = "Guest " + data.guestuserId,
+                        Qty = Convert.ToString(Convert.ToDecimal(itemqty) + Convert.ToDecimal(data.quantity)),
+                        Tableno = data.Tableno
+                    });
+                }
+            }
+            if (addcartcount.Count > 0)
+            {
+                lblcount.Text = Convert.ToString(addcartcount.Count);
+            }
+            else
+            {
+                lblcount.Text = string.Empty;
+            }
+        }
+        public async void GetTableDetailbyWaiterid()
+        {
+            if (!NetworkCheck.IsInternet())
+            {
+                DependencyService.Get<Imessage>().LongAlert("Please check your Internet Connection");
+                return;
+            }
+            try
+            {
+                string Api = string.Empty;
+                itemstab = new List<clTablebilltypeprepare>();
+                using (var _httpClient = new HttpClient())
+                {
+                   
+                        Api = WebApi.Apiurl() + "WaiterOrder/api/WaiterOrder/WaiterTabledata?UserID=" + GlobalValue.UserId.ToString();
+                    Api = Api.Trim().Trim('\"');
+                        HttpResponseMessage response = await _httpClient.GetAsync(Api);
+                        response.EnsureSuccessStatusCode();
+                        using (var stream = await response.Content.ReadAsStreamAsync())
+                        using (var reader = new System.IO.StreamReader(stream))
+                        using (var strJSON = new Newtonsoft.Json.JsonTextReader(reader))
+                        {
+                            List<clTablebilltypeprepare> iListtableoder = _serializer.Deserialize<List<clTablebilltypeprepare>>(strJSON);
+                            lstTablenumbers = new List<string>();
+                            if (iListtableoder.Count > 0)
+                            {                               
+                                for (int i = 0; i < iListtableoder.Count; i++)
+                                {
+                                    itemstab.Add(new clTablebilltypeprepare
+                                    {
+                                        tableNo = iListtableoder[i].tableNo,
+                                        billtype = iListtableoder[i].billtype,
+                                        gustCount = iListtableoder[i].gustCount,
+                                        prepareorderid = iListtableoder[i].prepareorderid
+                                    });
+                                    
+                                    lstTablenumbers.Add(iListtableoder[i].tableNo);
+                                }
+                                drpTable.ItemsSource = lstTablenumbers;                                
+                            }
+                        }
+                }
+            }
+            catch (Exception)
+            {
+                DependencyService.Get<Imessage>().LongAlert("Network Failure Please Try Again.");
+            }
+        }
+       
+        private void drpTable_SelectedItemChanged(object sender, Plugin.InputKit.Shared.Utils.SelectedItemChangedArgs e)
+        {
+            if (e.NewItem == null)
+            {
+                return;
+            }
+            else
+            {
+                strseltable = e.NewItem.ToString();
+                var gueset_no = itemstab.Where(x => x.tableNo == e.NewItem.ToString()).Select(x => x.gustCount).FirstOrDefault();
+                int y = 0;
+                lsguestnumber = new List<int>();
+                for (int i = 0; i < gueset_no; i++)
+                {
+                    y = i + 1;
+                    lsguestnumber.Add(y);
+                }
+                if (drpGuestno.ItemsSource != null)
+                {
+                    drpGuestno.SelectedItem = string.Empty;
+                }
+
+                drpGuestno.ItemsSource = lsguestnumber;
+            }
+        }
+
+        private void drpGuestno_SelectedItemChanged(object sender, Plugin.InputKit.Shared.Utils.SelectedItemChangedArgs e)
+        {
+            if (e.NewItem == null)
+            {
+                return;
+            }
+            else
+            {
+                strselguest = Convert.ToString(e.NewItem.ToString());
+            }
+        }
+
+        private void imgAddvariance_Clicked(object sender, EventArgs e)
+        {
+            if (strseltable == null || strseltable == String.Empty)
+            {
+                DependencyService.Get<Imessage>().LongAlert("Please Select the Table");
+                return;
+            }
+            if (strselguest == null || strselguest == String.Empty)
+            {
+                DependencyService.Get<Imessage>().LongAlert("Please Select the Guest");
+                return;
+            }
+            if (waiterId<=0)
+            {
+                DependencyService.Get<Imessage>().LongAlert("Please Select the Waiter");
+                return;
+            }
+
+            var grid_grandfather = (Grid)((Label)sender).Parent;
+
+            var grid_father = (Grid)((StackLayout)grid_grandfather.Children[0]).Children[0];
+
+            var lbl_top = (Label)((StackLayout)grid_father.Children[1]).Children[0];
+            var sst_Vartce = lbl_top.FormattedText.Spans[2];
+            var sst_price = lbl_top.FormattedText.Spans[4];
+            if (sst_price.Text == null) { sst_price.Text = string.Empty; }
+            var var_lbl = (Label)((AbsoluteLayout)((StackLayout)grid_father.Children[0]).Children[0]).Children[1];
+            var txtSp = var_lbl.FormattedText.Spans[1];
+            var entspeCmgt = (Entry)grid_grandfather.Children[4];
+            var lblProduct = (Label)grid_grandfather.Children[10];
+            var lblCus = (Label)grid_grandfather.Children[11];
+            var lblsubcat = (Label)grid_grandfather.Children[12];
+
+            var varianceid = lstmenuCustomization.Where(x => x.menuvVarianceId == Convert.ToInt32(lblProduct.Text)).Select(x => x.menuItemId).FirstOrDefault();
+            _ = PopupNavigation.PushAsync(new Extras(lstmenuCustomization.Where(x => x.menuItemId == varianceid).ToList(), strseltable, strselguest, waiterId), true);
+        }
+    }
+}

@@ -1,0 +1,211 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace RalneLio
+{
+    public partial class Checkout : ContentPage
+    {
+        private void tabletwobtn3_Clicked(object sender, EventArgs e)
+        {
+            string text = ((Button)sender).Text.Replace("%", "");
+            decimal? num = Convert.ToDecimal(text);
+            decimal? num2 = (decimal?)((Convert.ToDecimal(tabletwonetpay.Text) * num) / (decimal?)Convert.ToDecimal(100));
+            decimal value = Math.Round(num2.Value, 2);
+            tabletwoaddtip.Text = Convert.ToString(value);
+            npay = Convert.ToDecimal(tabletwoSubtotal.Text) + Convert.ToDecimal(tabletwoTax.Text) + value - Convert.ToDecimal(tabletwodiscountamt.Text) - Convert.ToDecimal(tabletwoCouponamnt.Text);
+            decimal num3 = Math.Round(npay.Value, 2);
+            GlobalValue.NetAmount = num3;
+            tabletwonetpay.Text = Convert.ToString(num3);
+        }
+
+        private void tabletwobtn4_Clicked(object sender, EventArgs e)
+        {
+            string text = ((Button)sender).Text.Replace("%", "");
+            decimal? num = Convert.ToDecimal(text);
+            decimal? num2 = (decimal?)((Convert.ToDecimal(tabletwonetpay.Text) * num) / (decimal?)Convert.ToDecimal(100));
+            decimal value = Math.Round(num2.Value, 2);
+            tabletwoaddtip.Text = Convert.ToString(value);
+            npay = Convert.ToDecimal(tabletwoSubtotal.Text) + Convert.ToDecimal(tabletwoTax.Text) + value - Convert.ToDecimal(tabletwodiscountamt.Text) - Convert.ToDecimal(tabletwoCouponamnt.Text);
+            decimal num3 = Math.Round(npay.Value, 2);
+            GlobalValue.NetAmount = num3;
+            tabletwonetpay.Text = Convert.ToString(num3);
+        }
+
+        private void btnCash_Clicked(object sender, EventArgs e)
+        {
+            int num;
+            double num2 = Convert.ToDouble((tableonenetpay.Text == string.Empty) ? "0.00" : tableonenetpay.Text);
+            txttotalamt.Text = Convert.ToDouble(num2).ToString("0.00");
+            stTotal.IsVisible = true;
+            if (itemsunorder[0].billtype == "Together Split Equally")
+            {
+                List<clTablenosGuestnos> tablenosGuestnos = new List<clTablenosGuestnos>();
+                for (num = 0; num < itemsunorder.Count; num++)
+                {
+                    if (itemsunorder[num].GustId.ToLower().Contains("guest"))
+                    {
+                        itemsunorder[num].GustId = itemsunorder[num].GustId.Replace("Guest", "").Trim();
+                    }
+
+                    if (itemsunorder[num].GustId.Contains(","))
+                    {
+                        string[] array = itemsunorder[num].GustId.Split(',');
+                        for (int i = 0; i < array.Length; i++)
+                        {
+                            if (!tablenosGuestnos.Any(x => x.tableno == Convert.ToString(itemsunorder[num].TableNo) && x.Guestnos == array[i].ToString()))
+                            {
+                                tablenosGuestnos.Add(new clTablenosGuestnos
+                                {
+                                    tableno = Convert.ToString(itemsunorder[num].TableNo),
+                                    Guestnos = array[i].ToString()
+                                });
+                            }
+                        }
+                    }
+                    else if (!tablenosGuestnos.Any(x => x.tableno == Convert.ToString(itemsunorder[num].TableNo) && x.Guestnos == itemsunorder[num].GustId))
+                    {
+                        tablenosGuestnos.Add(new clTablenosGuestnos
+                        {
+                            tableno = Convert.ToString(itemsunorder[num].TableNo),
+                            Guestnos = itemsunorder[num].GustId
+                        });
+                    }
+                }
+
+                lblEachPersonAmount.Text = "Each Person Amount $ " + Convert.ToDouble((Convert.ToDouble((tableonenetpay.Text == string.Empty) ? "0.00" : tableonenetpay.Text) + Convert.ToDouble((tabletwonetpay.Text == string.Empty) ? "0.00" : tabletwonetpay.Text) + Convert.ToDouble((tablethreenetpay.Text == string.Empty) ? "0.00" : tablethreenetpay.Text) + Convert.ToDouble((tablefournetpay.Text == string.Empty) ? "0.00" : tablefournetpay.Text) + Convert.ToDouble((tablefivenetpay.Text == string.Empty) ? "0.00" : tablefivenetpay.Text) + Convert.ToDouble((tablesixnetpay.Text == string.Empty) ? "0.00" : tablesixnetpay.Text) + Convert.ToDouble((tablesevennetpay.Text == string.Empty) ? "0.00" : tablesevennetpay.Text) + Convert.ToDouble((tableeightnetpay.Text == string.Empty) ? "0.00" : tableeightnetpay.Text)) / tablenosGuestnos.Count).ToString("0.00");
+                stEachPerson.IsVisible = true;
+                txttotalamt.Text = Convert.ToDouble((Convert.ToDouble((tableonenetpay.Text == string.Empty) ? "0.00" : tableonenetpay.Text) + Convert.ToDouble((tabletwonetpay.Text == string.Empty) ? "0.00" : tabletwonetpay.Text) + Convert.ToDouble((tablethreenetpay.Text == string.Empty) ? "0.00" : tablethreenetpay.Text) + Convert.ToDouble((tablefournetpay.Text == string.Empty) ? "0.00" : tablefournetpay.Text) + Convert.ToDouble((tablefivenetpay.Text == string.Empty) ? "0.00" : tablefivenetpay.Text) + Convert.ToDouble((tablesixnetpay.Text == string.Empty) ? "0.00" : tablesixnetpay.Text) + Convert.ToDouble((tablesevennetpay.Text == string.Empty) ? "0.00" : tablesevennetpay.Text) + Convert.ToDouble((tableeightnetpay.Text == string.Empty) ? "0.00" : tableeightnetpay.Text)) / tablenosGuestnos.Count).ToString("0.00");
+            }
+
+            stPay.IsVisible = true;
+        }
+
+        private void btnPayOnline_Clicked(object sender, EventArgs e)
+        {
+            stTotal.IsVisible = false;
+            stPay.IsVisible = false;
+        }
+
+        private void txtrecdamt_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (txtrecdamt.Text == null || txtrecdamt.Text == "0" || txtrecdamt.Text == "0.00" || string.Empty == txtrecdamt.Text.Trim())
+            {
+                lblRepayamount.Text = "Change $: 0.00";
+            }
+            else
+            {
+                lblRepayamount.Text = "Change $: " + Convert.ToDouble(Convert.ToDouble(txtrecdamt.Text) - Convert.ToDouble(txttotalamt.Text)).ToString("0.00");
+            }
+        }
+
+        private void btnPaY_Clicked(object sender, EventArgs e)
+        {
+            if (Convert.ToDouble((txtrecdamt.Text == string.Empty) ? "0" : txtrecdamt.Text) < Convert.ToDouble(txttotalamt.Text))
+            {
+                DependencyService.Get<Imessage>().LongAlert("Please Enter the Recvd amount greater than  or equal to Total Amount ");
+                return;
+            }
+
+            lblPaid.Text = "PAID";
+            btnPaY.IsVisible = false;
+            DependencyService.Get<Imessage>().LongAlert("Paid Successfully.");
+        }
+
+        private void tablethreebtn1_Clicked(object sender, EventArgs e)
+        {
+            string text = ((Button)sender).Text.Replace("%", "");
+            decimal? num = Convert.ToDecimal(text);
+            decimal? num2 = (decimal?)((Convert.ToDecimal(tablethreenetpay.Text) * num) / (decimal?)Convert.ToDecimal(100));
+            decimal value = Math.Round(num2.Value, 2);
+            tablethreeaddtip.Text = Convert.ToString(value);
+            npay = Convert.ToDecimal(tablethreeSubtotal.Text) + Convert.ToDecimal(tablethreeTax.Text) + value - Convert.ToDecimal(tablethreediscountamt.Text) - Convert.ToDecimal(tablethreeCouponamnt.Text);
+            decimal num3 = Math.Round(npay.Value, 2);
+            GlobalValue.NetAmount = num3;
+            tablethreenetpay.Text = Convert.ToString(num3);
+        }
+
+        private void tablethreebtn2_Clicked(object sender, EventArgs e)
+        {
+            string text = ((Button)sender).Text.Replace("%", "");
+            decimal? num = Convert.ToDecimal(text);
+            decimal? num2 = (decimal?)((Convert.ToDecimal(tablethreenetpay.Text) * num) / (decimal?)Convert.ToDecimal(100));
+            decimal value = Math.Round(num2.Value, 2);
+            tablethreeaddtip.Text = Convert.ToString(value);
+            npay = Convert.ToDecimal(tablethreeSubtotal.Text) + Convert.ToDecimal(tablethreeTax.Text) + value - Convert.ToDecimal(tablethreediscountamt.Text) - Convert.ToDecimal(tablethreeCouponamnt.Text);
+            decimal num3 = Math.Round(npay.Value, 2);
+            GlobalValue.NetAmount = num3;
+            tablethreenetpay.Text = Convert.ToString(num3);
+        }
+
+        private void tablethreebtn3_Clicked(object sender, EventArgs e)
+        {
+            string text = ((Button)sender).Text.Replace("%", "");
+            decimal? num = Convert.ToDecimal(text);
+            decimal? num2 = (decimal?)((Convert.ToDecimal(tablethreenetpay.Text) * num) / (decimal?)Convert.ToDecimal(100));
+            decimal value = Math.Round(num2.Value, 2);
+            tablethreeaddtip.Text = Convert.ToString(value);
+            npay = Convert.ToDecimal(tablethreeSubtotal.Text) + Convert.ToDecimal(tablethreeTax.Text) + value - Convert.ToDecimal(tablethreediscountamt.Text) - Convert.ToDecimal(tablethreeCouponamnt.Text);
+            decimal num3 = Math.Round(npay.Value, 2);
+            GlobalValue.NetAmount = num3;
+            tablethreenetpay.Text = Convert.ToString(num3);
+        }
+
+        private void tablethreebtn4_Clicked(object sender, EventArgs e)
+        {
+            string text = ((Button)sender).Text.Replace("%", "");
+            decimal? num = Convert.ToDecimal(text);
+            decimal? num2 = (decimal?)((Convert.ToDecimal(tablethreenetpay.Text) * num) / (decimal?)Convert.ToDecimal(100));
+            decimal value = Math.Round(num2.Value, 2);
+            tablethreeaddtip.Text = Convert.ToString(value);
+            npay = Convert.ToDecimal(tablethreeSubtotal.Text) + Convert.ToDecimal(tablethreeTax.Text) + value - Convert.ToDecimal(tablethreediscountamt.Text) - Convert.ToDecimal(tablethreeCouponamnt.Text);
+            decimal num3 = Math.Round(npay.Value, 2);
+            GlobalValue.NetAmount = num3;
+            tablethreenetpay.Text = Convert.ToString(num3);
+        }
+
+        private void tablefourbtn1_Clicked(object sender, EventArgs e)
+        {
+            string text = ((Button)sender).Text.Replace("%", "");
+            decimal? num = Convert.ToDecimal(text);
+            decimal? num2 = (decimal?)((Convert.ToDecimal(tablefournetpay.Text) * num) / (decimal?)Convert.ToDecimal(100));
+            decimal value = Math.Round(num2.Value, 2);
+            tablefouraddtip.Text = Convert.ToString(value);
+            npay = Convert.ToDecimal(tablefourSubtotal.Text) + Convert.ToDecimal(tablefourTax.Text) + value - Convert.ToDecimal(tablefourdiscountamt.Text) - Convert.ToDecimal(tablefourCouponamnt.Text);
+            decimal num3 = Math.Round(npay.Value, 2);
+            GlobalValue.NetAmount = num3;
+            tablefournetpay.Text = Convert.ToString(num3);
+        }
+
+        private void tablefourbtn2_Clicked(object sender, EventArgs e)
+        {
+            string text = ((Button)sender).Text.Replace("%", "");
+            decimal? num = Convert.ToDecimal(text);
+            decimal? num2 = (decimal?)((Convert.ToDecimal(tablefournetpay.Text) * num) / (decimal?)Convert.ToDecimal(100));
+            decimal value = Math.Round(num2.Value, 2);
+            tablefouraddtip.Text = Convert.ToString(value);
+            npay = Convert.ToDecimal(tablefourSubtotal.Text) + Convert.ToDecimal(tablefourTax.Text) + value - Convert.ToDecimal(tablefourdiscountamt.Text) - Convert.ToDecimal(tablefourCouponamnt.Text);
+            decimal num3 = Math.Round(npay.Value, 2);
+            GlobalValue.NetAmount = num3;
+            tablefournetpay.Text = Convert.ToString(num3);
+        }
+
+        private void tablefourbtn3_Clicked(object sender, EventArgs e)
+        {
+            string text = ((Button)sender).Text.Replace("%", "");
+            decimal? num = Convert.ToDecimal(text);
+            decimal? num2 = (decimal?)((Convert.ToDecimal(tablefournetpay.Text) * num) / (decimal?)Convert.ToDecimal(100));
+            decimal value = Math.Round(num2.Value, 2);
+            tablefouraddtip.Text = Convert.ToString(value);
+            npay = Convert.ToDecimal(tablefourSubtotal.Text) + Convert.ToDecimal(tablefourTax.Text) + value - Convert.ToDecimal(tablefourdiscountamt.Text) - Convert.ToDecimal(tablefourCouponamnt.Text);
+            decimal num3 = Math.Round(npay.Value, 2);
+            GlobalValue.NetAmount = num3;
+            tablefournetpay.Text = Convert.ToString(num3);
+        }
+    }
+}

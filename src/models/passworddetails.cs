@@ -1,0 +1,7 @@
+namespace RalneLio
+{
+    public class Passworddetails
+    {
+        public string reset { get; set; }
+    }
+}
