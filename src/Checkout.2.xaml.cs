@@ -2,12 +2,9 @@ using Plugin.Connectivity;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ElbeliaSingletonLib;
 using Xamarin.Forms;
-using RalneLio.Response;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
-using Xamarin.Forms.PlatformConfiguration.TizenSpecific;
 using Xamarin.Forms.Xaml;
 
 namespace RalneLio

@@ -20,16 +20,6 @@ public partial class Checkout : ContentPage
 
 
 
-		void buttonrestaurant_Clicked(object sender, System.EventArgs e)
-		{
-
-			( (PublicRestaurantInfo) this.Resources["RestaurantInfo"]).GoToRestaurant();
-		}
-
-		void tableonedeleteguest_Clicked(object sender, System.EventArgs e)
-		{
-		}
-		 
 		void Handle_Focused(object sender, Xamarin.Forms.FocusEventArgs e)
 		{
 		    Console.WriteLine ("MyEditor was focused!");
@@ -37,6 +27,8 @@ public partial class Checkout : ContentPage
 
 		private sealed partial class bk
 		{
+			internal Checkout root;
+
 			internal object LoadDataTemplate()
 			{
 				var grid = new Grid();

@@ -15,9 +15,21 @@ namespace RalneLio
         int intorderid = 0;
         string strBilltypeCheckout = string.Empty;
         List<Orderlist1> itemsunorder;
+        List<Orderlist1> items1, items2, items3, items4, items5, items6, items7, items8;
+        List<Orderlist> itemsper;
+        decimal? npay;
+        decimal Couponamt;
         public Checkout(int orderid, string strBilltype)
         {
             InitializeComponent();
+            chckoutguest1.ItemTemplate = new DataTemplate(new bk { root = this }.LoadDataTemplate);
+            chckoutguest2.ItemTemplate = new DataTemplate(CreateTableTwoGuestCell);
+            chckoutguest3.ItemTemplate = CreateGuestItemTemplate();
+            chckoutguest4.ItemTemplate = new DataTemplate(CreateOrderItemCell);
+            chckoutguest5.ItemTemplate = CreateTableFourPriceTemplate();
+            chckoutguest6.ItemTemplate = LoadDataTemplate();
+            chckoutguest7.ItemTemplate = CreateOrderItemTemplate();
+            chckoutguest8.ItemTemplate = new DataTemplate(LoadOrderItemCell);
             intorderid = orderid;
             strBilltypeCheckout = strBilltype;
             Location.Text = GlobalValue.storeLocation;

@@ -7,7 +7,6 @@ using DLToolkit.Forms.Controls;
 
 namespace RalneLio
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Addtocart : ContentPage
     {
         private static readonly Color AccentColor = Color.FromHex("#EE562F");

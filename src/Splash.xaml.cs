@@ -3,26 +3,12 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using static RalneLio.PublicClass;
-
-using Plugin.InputKit;
-using Plugin.InputKit.Shared;
-using Plugin.InputKit.Shared.Commands;
-using Plugin.InputKit.Shared.Configs;
 using Plugin.InputKit.Shared.Controls;
-using Plugin.InputKit.Shared.Delegates;
-using Plugin.InputKit.Shared.Helpers;
 
 namespace RalneLio
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Checkout : ContentPage
     {
-        public Checkout()
-        {
-            InitializeComponent();
-        }
-
         private static string BoldFont =>
             Device.RuntimePlatform == Device.Android ? "Cairo-Bold.ttf#Cairo-Bold"
             : Device.RuntimePlatform == Device.iOS ? "Cairo-Bold"

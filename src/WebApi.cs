@@ -4,7 +4,7 @@ namespace RalneLio
     {
         public static string Apiurl()
         {
-            return "https://orders.example:5000/api/";
+            return System.Environment.GetEnvironmentVariable("RALNELIO_APIURL") ?? "https://orders.example:5000/api/";
         }
     }
 }

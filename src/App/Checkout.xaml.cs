@@ -8,62 +8,8 @@ using Xamarin.Forms.Xaml;
 
 namespace RalneLio
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Checkout : ContentPage
     {
-        public Checkout()
-        {
-            InitializeComponent();
-
-            List<productsItemsInCart> mySabad = new List<productsItemsInCart>();
-
-            foreach (Cart.order_items item in checkoutView.CartItems1.Where(x => x.sendPrint == 0))
-            {
-                float CalcuPlus = 0;
-                if (itenmsDB.selectToDyn(x => x.IsPressed == true && x._dataId == item.dataId).Count() > 0)
-                {
-                    foreach (itenmsDB _vars in itenmsDB.selectToDyn(x => x.IsPressed == true && x._dataId == item.dataId))
-                    {
-                        CalcuPlus = (float)(CalcuPlus + Convert.ToDecimal(_vars.Price));
-                    }
-                }
-
-                mySabad.Add(new productsItemsInCart()
-                {
-                    ID = item.MenuItemID,
-                    Name = JsonConvert.DeserializeObject<Menu.Item>(item.menuItemJSON1).Name,
-                    Price = item.price,
-                    Spl = item.specialRequest1,
-                    Quantity = item.quantity,
-                    VarianceName = item.VariationName,
-                    CustomizeName = item.AddOnName,
-                    addOnPrice = CalcuPlus,
-                    dataId = item.dataId1,
-                    optionalState = item.optionalState == 1 ? true : false
-
-                });
-            }
-
-            checkoutView.EmptyData.IsVisible = false;
-            checkoutView.ContentPage.IsVisible = true;
-
-            checkoutView.ItemShopList.BindingContext = mySabad;
-        }
-
-        public class productsItemsInCart
-        {
-            public int ID { set; get; }
-            public string Name { get; set; }
-            public float? Price { get; set; }
-            public string Spl { get; set; }
-            public float? Quantity { get; set; }
-            public object[] VarianceName { get; set; }
-            public object[] CustomizeName { get; set; }
-            public int dataId { get; set; }
-            public float addOnPrice { get; set; }
-            public bool optionalState { get; set; }
-        }
-
         private static T Bound<T>(T target, BindableProperty property, string path) where T : BindableObject
         {
             target.SetBinding(property, path);

@@ -4,8 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using RalneLio;
 using Rg.Plugins.Popup.Services;
-using RalneLio.Services;
-using Xamarin.Forms.Xaml.Diagnostics;
 
 namespace RalneLio
 {

@@ -2,16 +2,13 @@ using Plugin.InputKit.Shared.Controls;
 using System;
 using Xamarin.Forms;
 using RalneLio.Controls;
-using Rg.Plugins.Popup.Extensions;
 using Newtonsoft.Json;
 using System.Runtime.CompilerServices;
 using Rg.Plugins.Popup.Contracts;
-using Rg.Plugins.Popup.Events;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 namespace RalneLio
 {	
-    [XamlFilePath("Checkout.xaml")]
 	public partial class Checkout : ContentPage
 	{
         private static ViewCell CreateOrderItemCell()
@@ -128,22 +125,6 @@ namespace RalneLio
             var stack = new StackLayout();
             stack.Children.Add(grid);
             return new ViewCell { View = stack };
-        }
-
-        private static Span BoundSpan(string path)
-        {
-            var span = new Span();
-            span.SetBinding(Span.TextProperty, path);
-            return span;
-        }
-
-        private static string PlatformFont(string android, string ios)
-        {
-            if (Device.RuntimePlatform == Device.Android)
-                return android;
-            if (Device.RuntimePlatform == Device.iOS)
-                return ios;
-            return null;
         }
     }
 }

@@ -1,35 +1,11 @@
 using System;
 using System.Threading.Tasks;
 using Plugin.InputKit.Shared.Controls;
-using Rg.Plugins.Popup.Extensions;
-using Service.ApiClasses;
-using Service.Classes;
-using Service.Identity;
-using Service.Interfaces;
-using Service.Managers;
-using Service.RequestProvider;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace RalneLio {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Home : ContentPage {
-        public Home() {
-            InitializeComponent();
-
-
-            loadCategoriesNotasked();
-            lblUserName.Text = Settings.UserProfile.Result.user.name;
-        }
-
-        void loadCategoriesNotasked() {
-
-            System.Threading.Tasks.Task<CategoryResultmain> category = Service.Managers.CommonManager.Instance.GetCategories();
-            if (category.Result.categories.Count > 0) {
-                CategoriesList.ItemsSource = category.Result.categories;
-            }
-        }
-
         DataTemplate CreateCategoryTemplate() {
             return new DataTemplate(() => {
                 var image1 = new Image {
@@ -65,25 +41,6 @@ namespace RalneLio {
                     Children = { image1, lblmenuname }
                 };
             });
-        }
-
-        async void category_clicked(object sender, System.EventArgs arg) {
-            try {
-
-                var label = sender as Label;
-                var lblvalue = label.Text;
-
-                var searchres = await ProductManager.Instance.GetProductList(Settings.UserProfile.Result.storesel.Id, 1, lblvalue);
-                if(searchres.products.Count>0) { 
-                this.ProductsList1.ItemsSource = searchres.products;
-                }
-                else
-                {
-                    await DisplayAlert("No Products", "There are no products in this category", "OK");
-                }
-            } catch (Exception ex) {
-                await DisplayAlert("Exception", ex.Message, "OK");
-            }
         }
     }
 }

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
-using Rg.Plugins.Popup.Enums;
 using Xamarin.Forms;
 using System.Net.Http;
 using Newtonsoft.Json;
@@ -13,6 +11,23 @@ namespace RalneLio
 {
     public partial class ModifyOrder : ContentPage
     {
+        private Label OrderNo;
+        private Label TableNum;
+        private Label Orderdate;
+        private Label Status;
+        private ListView Orders;
+        private Button btnCheckout;
+        private Span DiscAmt;
+        private Span TaxAmt;
+        private Span TipsAmt;
+        private Span AmountPaid;
+        private Label OrderNo1;
+        private ListView Orders1;
+        private Span DiscAmt1;
+        private Span TaxAmt1;
+        private Span TipsAmt1;
+        private Span AmountPaid1;
+
         private void InitializeComponent()
         {
             var accent = Color.FromRgb(238, 86, 47);

@@ -8,6 +8,8 @@ namespace RalneLio
     {
         private sealed partial class el
         {
+            internal Multiproduct root;
+
             internal object LoadDataTemplate()
             {
                 var cell = new ViewCell();

@@ -5,8 +5,6 @@ using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using RalneLio.Controls;
-using RalneLio.Models;
-using RalneLio.Services;
 
 namespace RalneLio
 {

@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace RalneLio
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class SearchPage : ContentPage
 	{
 		private ViewCell LoadMenuItemCell()
@@ -347,21 +346,6 @@ namespace RalneLio
 				BackgroundColor = Color.LightGray,
 				HeightRequest = 1,
 				WidthRequest = width
-			};
-		}
-
-		private static Label CreateSpiceLevelLabel(string text)
-		{
-			return new Label
-			{
-				Text = text,
-				BackgroundColor = Color.LightGray,
-				HeightRequest = 10,
-				WidthRequest = 60,
-				HorizontalTextAlignment = TextAlignment.Center,
-				VerticalTextAlignment = TextAlignment.Center,
-				FontSize = 14,
-				TextColor = Color.Black
 			};
 		}
     }

@@ -9,8 +9,6 @@ namespace RalneLio
 {
     public partial class Filterproduct : ContentPage
     {
-        static readonly Color AccentColor = Color.FromRgb(238, 86, 47);
-
         ViewCell CreateProductCell()
         {
             var cell = new ViewCell();
@@ -388,21 +386,6 @@ namespace RalneLio
             var label = new Label { IsVisible = false };
             label.SetBinding(Label.TextProperty, path);
             return label;
-        }
-
-        static string PlatformFont(string androidFont, string iosFont)
-        {
-            var font = new OnPlatform<string>();
-            font.Platforms.Add(new On { Platform = new List<string> { "Android" }, Value = androidFont });
-            font.Platforms.Add(new On { Platform = new List<string> { "iOS" }, Value = iosFont });
-            return font;
-        }
-
-        static void RegisterName(INameScope scope, string name, Element element)
-        {
-            scope.RegisterName(name, element);
-            if (element.StyleId == null)
-                element.StyleId = name;
         }
     }
 }

@@ -12,7 +12,6 @@ using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using RalneLio.Model;
-using RalneLio.MyCartAddOns;
 
 
 namespace RalneLio

@@ -2,84 +2,11 @@ using System;
 using System.Timers;
 
 using Xamarin.Forms;
-using RalneLio.Models;
 
 namespace RalneLio
 {
-    [Xamarin.Forms.Xaml.XamlFilePath("Checkout.xaml")]
     public partial class Checkout : ContentPage
     {
-
-        public class TableInformation
-        {
-            public int mgrikey;
-            public string roomdesc { get; set; }
-            public int roomkey { get; set; }
-            public string tabledesc { get; set; }
-            public int tblkey { get; set; }
-        };
-
-        public class ItemInformation
-        {
-            public int menuItemId1;
-            public string Itemname1 { get; set; }
-            public long checkKey { get; set; }
-            public string price1 { get; set; }
-            public string Qty1 { get; set; }
-            public string VarianceName1 { get; set; }
-            public string CustomizeName1 { get; set; }
-            public string SplCmnts1 { get; set; }
-            public string splItem { get; set; }
-        };
-
-        ///Reset a new user timer
-        protected virtual void OnIdle()
-        {
-            idleTimer.Stop();
-            idleTimer.Stop();
-            idleTimer.Start();
-        }
-
-        //timer call back of idle time
-        public void IdleTimerCallBack(object sender, ElapsedEventArgs e)
-        {
-            // get back to the original thread (UI)
-            Device.BeginInvokeOnMainThread(() =>
-            {
-                if (Settings.AccessToken != null)
-                {
-                    Settings.AccessToken = null;
-                    Settings.RoomKey = 0;
-                    Settings.TableKey = 0;
-                    Navigation.PushModalAsync(new LoginPage());
-                }
-                else
-                {
-                    idleTimer.Stop();
-                    idleTimer.Stop();
-                }
-            });
-        }
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-            OnIdle();
-
-        }
-
-        // font chosen per platform, none on other platforms
-        private static string PlatformFont(string androidFont, string iosFont)
-        {
-            switch (Device.RuntimePlatform)
-            {
-                case Device.Android:
-                    return androidFont;
-                case Device.iOS:
-                    return iosFont;
-                default:
-                    return null;
-            }
-        }
 
         // row template of an ordered item
         private static DataTemplate CreateOrderItemTemplate()

@@ -3,17 +3,13 @@ using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
-using RalneLio.HttpClass;
 using Newtonsoft.Json;
-using RalneLio.Popups;
-using RalneLio.Classes;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Rg.Plugins.Popup.Services;
 
 namespace RalneLio
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Home : ContentPage
     {
         private static string PlatformFont(string androidFont, string iosFont)

@@ -6,6 +6,14 @@ using Xamarin.Forms.Xaml;
 
 namespace RalneLio {
     public partial class ModifyOrder : ContentPage {
+        private sealed partial class Orders1ItemTemplate {
+            internal ModifyOrder root;
+
+            internal object LoadDataTemplate() {
+                return root.CreateOrderItemCell();
+            }
+        }
+
         private object CreateOrderItemCell() {
             var cell = new ViewCell();
             var grid = new Grid();

@@ -12,7 +12,6 @@ using System.Linq.Expressions;
 
 namespace RalneLio
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Multiproduct : ContentPage
     {
         static readonly Color AccentColor = Color.FromRgb(0xEE, 0x56, 0x2F);
@@ -20,7 +19,6 @@ namespace RalneLio
         public Multiproduct()
         {
             InitializeComponent();
-            BindingContext = new EditGroup(); ;
 
         }
 

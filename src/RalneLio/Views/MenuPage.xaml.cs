@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Net.Http;
 using Newtonsoft.Json;
 using RalneLio.Model;
-using RalneLio.WebServices;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using System.Linq;

@@ -11,17 +11,9 @@ using Rg.Plugins.Popup.Services;
 
 namespace RalneLio
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Addtocart : ContentPage
     {
         bool _isVisible;
         bool _hasSubtotal;
-        public Addtocart()
-        {
-            this._isVisible = false;
-            InitializeComponent();
-            this._hasSubtotal = false;
-
-        }
     }
 }

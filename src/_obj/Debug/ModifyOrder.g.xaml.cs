@@ -5,8 +5,10 @@ namespace RalneLio
 {
     public partial class ModifyOrder
     {
-        private sealed partial class OrderItemTemplate
+        private sealed partial class OrdersItemTemplate
         {
+            internal ModifyOrder root;
+
             internal object LoadDataTemplate()
             {
                 var grid = new Grid();

@@ -11,7 +11,6 @@ using RalneLio.Controls;
 
 namespace RalneLio
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Filterproduct : ContentPage
     {
         private Span lblUserName;
@@ -25,11 +24,6 @@ namespace RalneLio
         private ImageButton imgGuestno;
         private ListView ProductsList1;
         private ListView ProductsList2;
-
-        public Filterproduct()
-        {
-            InitializeComponent();
-        }
 
         private static string PlatformFont(string android, string ios)
         {
@@ -338,6 +332,17 @@ namespace RalneLio
             root.Children.Add(new ScrollView { Content = listsContainer });
 
             Content = root;
+        }
+
+        // the product lists' templates: the card of CreateProductCell
+        private object LoadProductsList1Template()
+        {
+            return CreateProductCell();
+        }
+
+        private object LoadProductsList2Template()
+        {
+            return CreateProductCell();
         }
     }
 }

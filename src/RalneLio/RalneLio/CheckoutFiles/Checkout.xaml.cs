@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using RalneLio.Model;
-using RalneLio.Service;
 
 
 namespace RalneLio

@@ -25,7 +25,7 @@ namespace RalneLio
 
         public void bckbtn_clicked(object sender, EventArgs e)
         {
-            Navigation.PushModalAsync(new MyAccount());        
+            Navigation.PushModalAsync(new MasterDetailMenuMaster());        
         }
         public void Reset_clicked(object sender, EventArgs e)
         {
@@ -153,7 +153,7 @@ namespace RalneLio
         }
         public void Back_Click(object sender, EventArgs e)
         {
-            Navigation.PushModalAsync(new MyAccount());
+            Navigation.PushModalAsync(new MasterDetailMenuMaster());
         }
    }
 }

@@ -20,11 +20,6 @@ namespace RalneLio
         CancellationTokenSource cts;
         CancellationToken ct;
 
-        public Checkout()
-        {
-            InitializeComponent();
-        }
-
         DataTemplate CreateGuestItemTemplate()
         {
             return new DataTemplate(() =>
@@ -154,15 +149,6 @@ namespace RalneLio
                 cell.View = stack;
                 return cell;
             });
-        }
-
-        static string PlatformFont(string android, string ios)
-        {
-            if (Device.RuntimePlatform == Device.Android)
-                return android;
-            if (Device.RuntimePlatform == Device.iOS)
-                return ios;
-            return null;
         }
     }
 }

@@ -5,10 +5,8 @@ using Xamarin.Forms.Xaml;
 using System.Net.Http;
 using Newtonsoft.Json;
 using System.Linq;
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using Plugin.InputKit.Shared.Controls;
-using RadioButton = Plugin.InputKit.Shared.Controls.RadioButton;
 
 using System.Threading.Tasks;
 using System.IO;

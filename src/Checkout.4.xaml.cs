@@ -1,1 +1,0 @@
-using System; using System.Collections.Generic; using System.Linq; using System.Net.Http; using Xamarin.Forms; namespace RalneLio { [Xamarin.Forms.Xaml.XamlFilePathAttribute("Checkout.xaml")] public partial class Checkout : ContentPage{public Checkout () =>InitializeComponent ();}}

@@ -1,0 +1,49 @@
+// Test helper: each test gets a fresh restaurant server replacement on a free loopback port, the setting that
+// points the app at it, a fresh data folder, and the app started on the phone stand-in.
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Microsoft.AspNetCore.Builder;
+using RalneLio.Server;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace RalneLio.Tests
+{
+    public abstract class AppTest : IDisposable
+    {
+        static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "ralnelio-tests-" + Guid.NewGuid().ToString("N"));
+        readonly WebApplication server;
+        protected readonly Phone.Phone Phone;
+
+        protected AppTest()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            server = RestaurantServer.Start("http://127.0.0.1:" + port);
+            Environment.SetEnvironmentVariable("RALNELIO_APIURL", "http://127.0.0.1:" + port + "/api/");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataFolder);
+            Directory.CreateDirectory(DataFolder);
+            Phone = new Phone.Phone().Start();
+        }
+
+        /// <summary>Runs phone commands, one a line; returns what the phone shows after the last.</summary>
+        protected string Do(params string[] commands)
+        {
+            string shown = null;
+            foreach (var c in commands) shown = Phone.Do(c);
+            Assert.DoesNotContain("error: ", shown);
+            Assert.DoesNotContain("cannot: ", shown);
+            return shown;
+        }
+
+        protected string Login(string user = "waiter1", string password = "Waiter@123")
+            => Do("type Txtusername " + user, "type Txtpassword " + password, "tap LOGIN");
+
+        public void Dispose() => server.StopAsync().GetAwaiter().GetResult();
+    }
+}
