@@ -6,6 +6,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace RalneLio {
-    public partial class Home : ContentPage {
+    public partial class Home : ItemsPage {
     }
 }

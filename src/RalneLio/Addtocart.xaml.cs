@@ -40,6 +40,7 @@ namespace RalneLio
         {
 
             InitializeComponent();
+            atc.ItemTemplate = CreateCartItemTemplate();
             memberid = GlobalValue.MemberId;
             guestId = GlobalValue.GuestMemberId;
             RestId = GlobalValue.RestuarantId;
@@ -93,7 +94,7 @@ namespace RalneLio
                     if (data.CustomizeId != 0)
                         bfound = addcart.Any(x => x.menuItemId == data.menuItemId && x.CustId == data.CustomizeId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
                     else
-                        bfound = addcart.Any(x => x.menuItemId == data.menuItemId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
+                        bfound = addcart.Any(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
 
                     string strquanitytlp = string.Empty;
                     string priceFltamt = string.Empty;
@@ -114,8 +115,8 @@ namespace RalneLio
                         }
                         else
                         {
-                            intindex = addcart.FindIndex(x => x.menuItemId == data.menuItemId && x.Tableno == data.Tableno);
-                            intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == data.menuItemId && x.tableno == data.Tableno);
+                            intindex = addcart.FindIndex(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.Tableno == data.Tableno);
+                            intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == data.menuItemId && x.MenuVarianceId == data.MenuvarianceId && x.tableno == data.Tableno);
                         }
                         var dishextras = await App.Database.GetItemsextrasbywaiter(data.menuItemId, data.MenuvarianceId, data.Tableno, data.guestuserId);
                         if (dishextras != null && dishextras.Count > 0)
@@ -131,7 +132,7 @@ namespace RalneLio
                             GlobalValue.lstclientsalesorderitems[intindexc].Price = System.Convert.ToDecimal(System.Convert.ToDecimal(GlobalValue.lstclientsalesorderitems[intindexc].Price) + (extrasamt == null ? 0 : extrasamt));
                         }
                         strquanitytlp = System.Convert.ToString(System.Convert.ToInt32(addcart[intindex].Qty) + System.Convert.ToInt32(data.quantity));
-                        priceFltamt = System.Convert.ToString(System.Convert.ToInt32(GlobalValue.lstclientsalesorderitems[intindex].Qty) + System.Convert.ToInt32(data.quantity));
+                        priceFltamt = System.Convert.ToString(System.Convert.ToInt32(GlobalValue.lstclientsalesorderitems[intindexc].Qty) + System.Convert.ToInt32(data.quantity));
                         addcart[intindex].Qty = strquanitytlp;
                         GlobalValue.lstclientsalesorderitems[intindexc].Qty = priceFltamt;
                         strtextedit = string.Empty; strtaxtextedit = string.Empty;
@@ -139,7 +140,6 @@ namespace RalneLio
                         {
                             strtextedit = addcart[intindex].guestUID + " , " + data.guestuserId;
                         }
-                        strtaxtextedit = GlobalValue.lstclientsalesorderitems[intindexc].guestUID + " , " + data.guestuserId;
                         if (strtextedit != string.Empty)
                         {
                             addcart[intindex].guestUID = strtextedit;
@@ -233,7 +233,7 @@ namespace RalneLio
                 if (data.CustomizeId != 0)
                     bfound = addcart.Any(x => x.menuItemId == data.menuItemId && x.CustId == data.CustomizeId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
                 else
-                    bfound = addcart.Any(x => x.menuItemId == data.menuItemId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
+                    bfound = addcart.Any(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
 
                 string strquanitytlp = string.Empty;
                 string priceFltamt = string.Empty;
@@ -253,8 +253,8 @@ namespace RalneLio
                     }
                     else
                     {
-                        intindex = addcart.FindIndex(x => x.menuItemId == data.menuItemId && x.Tableno == data.Tableno);
-                        intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == data.menuItemId && x.tableno == data.Tableno);
+                        intindex = addcart.FindIndex(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.Tableno == data.Tableno);
+                        intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == data.menuItemId && x.MenuVarianceId == data.MenuvarianceId && x.tableno == data.Tableno);
                     }
                     var dishextras = await App.Database.GetItemsextrasbywaiter(data.menuItemId, data.MenuvarianceId, data.Tableno, data.guestuserId);
                     if (dishextras != null && dishextras.Count > 0)
@@ -270,7 +270,7 @@ namespace RalneLio
                         GlobalValue.lstclientsalesorderitems[intindexc].Price = System.Convert.ToDecimal(System.Convert.ToDecimal(GlobalValue.lstclientsalesorderitems[intindexc].Price) + (extrasamt == null ? 0 : extrasamt));
                     }
                     strquanitytlp = System.Convert.ToString(System.Convert.ToInt32(addcart[intindex].Qty) + System.Convert.ToInt32(data.quantity));
-                    priceFltamt = System.Convert.ToString(System.Convert.ToInt32(GlobalValue.lstclientsalesorderitems[intindex].Qty) + System.Convert.ToInt32(data.quantity));
+                    priceFltamt = System.Convert.ToString(System.Convert.ToInt32(GlobalValue.lstclientsalesorderitems[intindexc].Qty) + System.Convert.ToInt32(data.quantity));
                     addcart[intindex].Qty = strquanitytlp;
                     GlobalValue.lstclientsalesorderitems[intindexc].Qty = priceFltamt;
                     strtextedit = string.Empty; strtaxtextedit = string.Empty;
@@ -278,7 +278,6 @@ namespace RalneLio
                     {
                         strtextedit = addcart[intindex].guestUID + " , " + data.guestuserId;
                     }
-                    strtaxtextedit = GlobalValue.lstclientsalesorderitems[intindexc].guestUID + " , " + data.guestuserId;
                     if (strtextedit != string.Empty)
                     {
                         addcart[intindex].guestUID = strtextedit;
@@ -366,7 +365,14 @@ namespace RalneLio
             {
                 if (waiterId > 0)
                 {
-                    OnLoadMember();
+                    if (drpTable.IsVisible)
+                    {
+                        OnLoadcartUpdatetimer();
+                    }
+                    else
+                    {
+                        OnLoadMember();
+                    }
                 }
 
 
@@ -428,6 +434,7 @@ namespace RalneLio
                                 {
                                     drpTable.IsVisible = false;
                                     tablenumber.IsVisible = true;
+                                    tablenumber.Text = lstTablenumbers[0];
                                 }
                                 if (drpTable.IsVisible)
                                 {

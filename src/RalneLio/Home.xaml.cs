@@ -5,7 +5,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace RalneLio {
-    public partial class Home : ContentPage {
+    public partial class Home : ItemsPage {
         DataTemplate CreateCategoryTemplate() {
             return new DataTemplate(() => {
                 var image1 = new Image {

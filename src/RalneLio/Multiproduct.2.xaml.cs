@@ -4,7 +4,7 @@ using Xamarin.Forms.Internals;
 
 namespace RalneLio
 {
-    public partial class Multiproduct : ContentPage
+    public partial class Multiproduct : ItemsPage
     {
         private sealed partial class el
         {

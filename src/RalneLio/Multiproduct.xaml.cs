@@ -9,7 +9,30 @@ using RalneLio.Controls;
 namespace RalneLio
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class Multiproduct : ContentPage
+    public partial class Multiproduct : ItemsPage
     {
+        string category;
+
+        public Multiproduct(string category)
+        {
+            InitializeComponent();
+            this.category = category;
+            restId = GlobalValue.RestuarantId;
+            waiterId = GlobalValue.UserId;
+            lblUserName.Text = GlobalValue.MemberName;
+            Location.Text = GlobalValue.storeLocation;
+            CatName.Text = category;
+            ProductsList1.ItemTemplate = new DataTemplate(CreateMenuItemCell);
+            GetAllItems();
+            GetTableDetailbyWaiterid();
+            GetCartCount();
+            StartCartTimer();
+        }
+
+        // the items of the tapped category: the server gives each category a subcategory of the same name
+        protected override bool ShowItem(ImgURLlst item)
+        {
+            return item.Subcategoryname == category;
+        }
     }
 }

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -60,10 +61,21 @@ namespace Xamarin.Forms
             if (!hasOwnContext) ContextChanged();
         }
 
+        INotifyPropertyChanged observed;
+
         void ContextChanged()
         {
+            if (observed != null) observed.PropertyChanged -= SourceChanged;
+            observed = BindingContext as INotifyPropertyChanged;
+            if (observed != null) observed.PropertyChanged += SourceChanged;
             foreach (var b in bindings) Apply(b.Key, b.Value);
             foreach (var child in BindingChildren()) child.Inherit(BindingContext);
+        }
+
+        void SourceChanged(object sender, PropertyChangedEventArgs e)
+        {
+            foreach (var b in bindings.ToList())
+                if (string.IsNullOrEmpty(e.PropertyName) || (b.Value as Binding)?.Path?.Split('.')[0] == e.PropertyName) Apply(b.Key, b.Value);
         }
 
         internal virtual IEnumerable<BindableObject> BindingChildren() => Enumerable.Empty<BindableObject>();
@@ -79,9 +91,10 @@ namespace Xamarin.Forms
         void Apply(BindableProperty property, BindingBase binding)
         {
             var source = BindingContext;
+            if (source == null) return;
             var path = (binding as Binding)?.Path;
             object value = source;
-            if (source != null && !string.IsNullOrEmpty(path) && path != ".")
+            if (!string.IsNullOrEmpty(path) && path != ".")
                 foreach (var part in path.Split('.'))
                 {
                     var p = value?.GetType().GetProperty(part);
@@ -155,7 +168,20 @@ namespace Xamarin.Forms
         public LayoutOptions HorizontalOptions { get; set; }
         public LayoutOptions VerticalOptions { get; set; }
         public Thickness Margin { get; set; }
-        public IList<IGestureRecognizer> GestureRecognizers { get; } = new List<IGestureRecognizer>();
+        public View() { GestureRecognizers = new Gestures(this); }
+        public IList<IGestureRecognizer> GestureRecognizers { get; }
+        internal override IEnumerable<BindableObject> BindingChildren() => base.BindingChildren().Concat(GestureRecognizers.OfType<BindableObject>());
+
+        class Gestures : System.Collections.ObjectModel.Collection<IGestureRecognizer>
+        {
+            readonly View owner;
+            public Gestures(View owner) { this.owner = owner; }
+            protected override void InsertItem(int index, IGestureRecognizer item)
+            {
+                base.InsertItem(index, item);
+                if (item is BindableObject b) b.Inherit(owner.BindingContext);
+            }
+        }
     }
 
     /// <summary>A list whose items get this element as their parent.</summary>

@@ -28,7 +28,7 @@ namespace RalneLio.Phone
         int toastsSeen, alertsSeen, errorsSeen;
 
         /// <summary>Starts the app as the phone does: a new App on the UI thread, its first page shown.</summary>
-        public Phone Start()
+        public Phone Start() => OnUiThread(() =>
         {
             UiLoop.Reset();
             UiLoop.Install();
@@ -38,6 +38,14 @@ namespace RalneLio.Phone
             App = new App();
             UiLoop.RunUntilIdle();
             return this;
+        });
+
+        /// <summary>Runs a step as the UI thread: async continuations come back to the loop, not the caller's context.</summary>
+        static T OnUiThread<T>(Func<T> step)
+        {
+            var caller = System.Threading.SynchronizationContext.Current;
+            try { UiLoop.Install(); return step(); }
+            finally { System.Threading.SynchronizationContext.SetSynchronizationContext(caller); }
         }
 
         /// <summary>The page on top: popup, else modal page, else MainPage; a TabbedPage shows its current child.</summary>
@@ -53,7 +61,9 @@ namespace RalneLio.Phone
         }
 
         /// <summary>Runs one command line and returns what the phone shows after it.</summary>
-        public string Do(string line)
+        public string Do(string line) => OnUiThread(() => Run(line));
+
+        string Run(string line)
         {
             var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return Show();

@@ -7,7 +7,7 @@ using Xamarin.Forms.Internals;
 
 namespace RalneLio
 {
-    public partial class Filterproduct : ContentPage
+    public partial class Filterproduct : ItemsPage
     {
         ViewCell CreateProductCell()
         {
@@ -258,7 +258,7 @@ namespace RalneLio
             Grid.SetRow(flexStack, 6);
             flexStack.Children.Add(flexLayout);
 
-            var menuVariance = HiddenLabel("menuvarId");
+            var menuVariance = HiddenLabel("MenuVariance");
             var customId = HiddenLabel("customId");
             var subcategoryId = HiddenLabel("subcategoryId");
 

@@ -11,29 +11,17 @@ using System.Threading.Tasks;
 namespace RalneLio
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class Home:ContentPage
+    public partial class Home:ItemsPage
     {
         
         List<menupage> items2;
-        List<clTablebilltypeprepare> itemstab;
         List<ProductDetails> addcart;
-        List<ProductDetails> addcartcount;
-        List<ImgURLlst> items1;
-        public int memId = 1;
-        public int guestId;
-        public int restId;
-        public string systm = "Waiter";
-        public string MemberId;
-        public string GuestId;
-        public int waiterId;
-        string strselguest = string.Empty;
-        string strseltable = string.Empty;
-        List<string> lstTablenumbers;
-        List<int> lsguestnumber;
-        List<MenuCustomwithprice> lstmenuCustomization;
         public Home()
         {
             InitializeComponent();
+            CategoriesList.ItemTemplate = CreateCategoryTemplate();
+            ProductsList1.ItemTemplate = LoadDataTemplate();
+            ProductsList2.ItemTemplate = LoadDataTemplate();
             restId = GlobalValue.RestuarantId;
             waiterId = GlobalValue.UserId;
             lblUserName.Text = GlobalValue.MemberName;
@@ -64,25 +52,9 @@ namespace RalneLio
             return true;
         }
 
-        public void Search_clicked(object sender, EventArgs e)
-        {
-            if (txtSearch.Text == null || txtSearch.Text == "" || txtSearch.Text == string.Empty)
-            {
-                return;
-            }
-            else
-            {
-                Navigation.PushModalAsync(new SearchPage(txtSearch.Text), true);
-            }
-        }
-
         public void Filter_Clicked(object sender, EventArgs e)
         {
             PopupNavigation.Instance.PushAsync(new Filter(), true);
-        }
-        public void Mycart_clicked(object sender, EventArgs e)
-        {
-            Navigation.PushModalAsync(new Addtocart());
         }
 
         public void getTableDetails()
@@ -176,152 +148,6 @@ namespace RalneLio
                     DependencyService.Get<Imessage>().LongAlert("Network Failure Please Try Again.");
                 }
             }
-        }
-
-        public async void GetAllItems()
-        {
-            GlobalValue.lstGlobalmenuCustomization = new List<MenuCustomwithprice>();
-            if (!NetworkCheck.IsInternet())
-            {
-                DependencyService.Get<Imessage>().LongAlert("Please check your Internet Connection");
-                return;
-            }
-            lstmenuCustomization = new List<MenuCustomwithprice>();
-            LoaderPage loadingPage = new LoaderPage();
-            await PopupNavigation.PushAsync(loadingPage, true);
-            try
-            {
-                string urlPath = string.Empty;
-                using (HttpClient _httpClient = new HttpClient())
-                {
-                    //api call for all menu details
-                    urlPath = WebApi.Apiurl() + "Menuitem/Allitemstest?Cus_Id=" + memId + "&GustId=" + GuestId + "&res=" + restId + "&System=" + systm;
-                    urlPath = urlPath.Trim().Trim('\"');
-                    HttpResponseMessage highscoresResponse = await _httpClient.GetAsync(urlPath);
-                    highscoresResponse.EnsureSuccessStatusCode();
-                    using (var stream = await highscoresResponse.Content.ReadAsStreamAsync())
-                    {
-                        using (var reader = new System.IO.StreamReader(stream))
-                        {
-                            using (JsonTextReader strJSON = new JsonTextReader(reader))
-                            {
-                                List<ProductDetails> objects_json = _serializer.Deserialize<List<ProductDetails>>(strJSON);
-                                if (objects_json.Count > 0)
-                                {
-                                    items1 = new List<ImgURLlst>();
-                                    for (var i = 0; i < objects_json.Count; i++)
-                                    {
-                                        ProductDetails _objects = objects_json[i];
-                                        for (var j = 0; j < _objects.menuitem.Count; j++)
-                                        {
-                                            items _objects1 = _objects.menuitem[j];
-                                            for (var k = 0; k < _objects1.menuvariance.Count; k++)
-                                            {
-                                                if (_objects1.menuvariance.Count > 1)
-                                                {
-                                                    menuitems _objects2 = _objects1.menuvariance[k];
-                                                    for (var m = 0; m < _objects2.customization.Count; m++)
-                                                    {
-                                                        MenuCustom _objects4 = _objects2.customization[m];
-                                                        if (_objects2.customization.Count > 0)
-                                                        {
-                                                            lstmenuCustomization.Add(new MenuCustomwithprice
-                                                            {
-                                                                customization = _objects4.customization,
-                                                                menuCustomizationId = _objects4.menuCustomizationId,
-                                                                menuvVarianceId = _objects4.menuvVarianceId,
-                                                                price = _objects4.price ?? 0,
-                                                                menuItemId = _objects1.menuItemId,
-                                                                Itemname = _objects1.itemName,
-                                                            });
-                                                            GlobalValue.lstGlobalmenuCustomization.Add(new MenuCustomwithprice
-                                                            {
-                                                                customization = _objects4.customization,
-                                                                menuCustomizationId = _objects4.menuCustomizationId,
-                                                                menuvVarianceId = _objects4.menuvVarianceId,
-                                                                price = _objects4.price ?? 0,
-                                                                menuItemId = _objects1.menuItemId,
-                                                                Itemname = _objects1.itemName,
-                                                            });
-                                                        }
-                                                        else
-                                                        {
-                                                            items1.Add(new ImgURLlst { imgaddedproduct = false, Price = Convert.ToString(_objects2.price), Menuvarincename = _objects2.menuvarianceName, ImageUrl = _objects2.imageUrl, MenuVariance = _objects2.menuVariance, Description = _objects2.description, Subcategoryname = _objects.subCategoryName, subcategoryId = _objects.subCategoryId, menuItem = _objects.menuitem, Itemname = _objects1.itemName, Menuvariance = _objects1.menuvariance, RestId = _objects1.restaurantId, MenuitemId = _objects1.menuItemId, Qauntity = _objects1.quan, Discountamt = _objects1.discountAmt, Discounttype = _objects1.discountType, Discountquan = _objects1.discountQuan, Saletax = _objects1.salestax, Hospitaltax = _objects1.hospitalitytax, Othertax = _objects1.othertax, TaxId = _objects1.taxId, StartTime = GlobalValue.startTime, EndTme = GlobalValue.EndTime, Extrasdesc = "" });
-                                                        }
-                                                    }
-                                                    items1.Add(new ImgURLlst { imgaddedproduct = false, Price = Convert.ToString(_objects2.price), Menuvarincename = _objects2.menuvarianceName, ImageUrl = _objects2.imageUrl, MenuVariance = _objects2.menuVariance, Description = _objects2.description, Subcategoryname = _objects.subCategoryName, subcategoryId = _objects.subCategoryId, menuItem = _objects.menuitem, Itemname = _objects1.itemName, Menuvariance = _objects1.menuvariance, RestId = _objects1.restaurantId, MenuitemId = _objects1.menuItemId, Qauntity = _objects1.quan, Discountamt = _objects1.discountAmt, Discounttype = _objects1.discountType, Discountquan = _objects1.discountQuan, Saletax = _objects1.salestax, Hospitaltax = _objects1.hospitalitytax, Othertax = _objects1.othertax, TaxId = _objects1.taxId, StartTime = GlobalValue.startTime, EndTme = GlobalValue.EndTime, Extrasdesc = "" });
-                                                }
-                                                else
-                                                {
-                                                    menuitems _objects2 = _objects1.menuvariance[k];
-                                                    for (var m = 0; m < _objects2.customization.Count; m++)
-                                                    {
-                                                        MenuCustom _objects4 = _objects2.customization[m];
-                                                        if (_objects2.customization.Count > 0)
-                                                        {
-                                                            lstmenuCustomization.Add(new MenuCustomwithprice
-                                                            {
-                                                                customization = _objects4.customization,
-                                                                menuCustomizationId = _objects4.menuCustomizationId,
-                                                                menuvVarianceId = _objects4.menuvVarianceId,
-                                                                price = _objects4.price ?? 0,
-                                                                menuItemId = _objects1.menuItemId,
-                                                                Itemname = _objects1.itemName,
-                                                            });
-                                                            GlobalValue.lstGlobalmenuCustomization.Add(new MenuCustomwithprice
-                                                            {
-                                                                customization = _objects4.customization,
-                                                                menuCustomizationId = _objects4.menuCustomizationId,
-                                                                menuvVarianceId = _objects4.menuvVarianceId,
-                                                                price = _objects4.price ?? 0,
-                                                                menuItemId = _objects1.menuItemId,
-                                                                Itemname = _objects1.itemName,
-                                                            });
-                                                        }
-                                                        else
-                                                        {
-                                                            items1.Add(new ImgURLlst { imgaddedproduct = false, Price = Convert.ToString(_objects2.price), Menuvarincename = _objects2.menuvarianceName, ImageUrl = _objects2.imageUrl, MenuVariance = _objects2.menuVariance, Description = _objects2.description, Subcategoryname = _objects.subCategoryName, subcategoryId = _objects.subCategoryId, menuItem = _objects.menuitem, Itemname = _objects1.itemName, Menuvariance = _objects1.menuvariance, RestId = _objects1.restaurantId, MenuitemId = _objects1.menuItemId, Qauntity = _objects1.quan, Discountamt = _objects1.discountAmt, Discounttype = _objects1.discountType, Discountquan = _objects1.discountQuan, Saletax = _objects1.salestax, Hospitaltax = _objects1.hospitalitytax, Othertax = _objects1.othertax, TaxId = _objects1.taxId, StartTime = GlobalValue.startTime, EndTme = GlobalValue.EndTime, Extrasdesc = "" });
-                                                        }
-                                                    }
-                                                    items1.Add(new ImgURLlst { imgaddedproduct = false, Price = Convert.ToString(_objects2.price), Menuvarincename = _objects2.menuvarianceName, ImageUrl = _objects2.imageUrl, MenuVariance = _objects2.menuVariance, Description = _objects2.description, Subcategoryname = _objects.subCategoryName, subcategoryId = _objects.subCategoryId, menuItem = _objects.menuitem, Itemname = _objects1.itemName, Menuvariance = _objects1.menuvariance, RestId = _objects1.restaurantId, MenuitemId = _objects1.menuItemId, Qauntity = _objects1.quan, Discountamt = _objects1.discountAmt, Discounttype = _objects1.discountType, Discountquan = _objects1.discountQuan, Saletax = _objects1.salestax, Hospitaltax = _objects1.hospitalitytax, Othertax = _objects1.othertax, TaxId = _objects1.taxId, StartTime = GlobalValue.startTime, EndTme = GlobalValue.EndTime, Extrasdesc = "" });
-                                                }
-                                            }
-                                        }
-                                    }
-                                    if (lstmenuCustomization.Count > 0)
-                                    {
-                                        for (var i = 0; i < lstmenuCustomization.Count; i++)
-                                        {
-                                            var index = items1.FindIndex(x => x.MenuitemId == lstmenuCustomization[i].menuItemId);
-                                            if (index >= 0)
-                                            {
-                                                items1[index].imgaddedproduct = true;
-                                            }
-                                        }
-                                    }
-                                    ProductsList1.ItemsSource = null;
-                                    await PopupNavigation.RemovePageAsync(loadingPage, true);
-                                    filldata();
-                                }
-                                else
-                                {
-                                    await PopupNavigation.RemovePageAsync(loadingPage, true);
-                                }
-                            }
-                        }
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-               DependencyService.Get<Imessage>().LongAlert("Network Failure Please Try Again.");
-               await PopupNavigation.RemovePageAsync(loadingPage, true);
-            }
-        }
-
-        public async void filldata()
-        {
-            ProductsList1.ItemsSource = items1;
         }
 
         //Remaining item
@@ -418,7 +244,6 @@ namespace RalneLio
                 await PopupNavigation.RemovePageAsync(loadingPage, true);
             }
         }
-        JsonSerializer _serializer = new JsonSerializer();
 
         public async void GuestNum_SelectChanged(object sender, SelectedItemChangedArgs e)
         {

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Net.NetworkInformation;
+using System.Text;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
@@ -35,7 +36,7 @@ namespace RalneLio
                 }
                 else
                 {
-                    ismodifier = addcart.Any(x => x.menuItemId == data.menuItemId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
+                    ismodifier = addcart.Any(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
                 }
 
                 var dqty = 0;
@@ -53,8 +54,8 @@ namespace RalneLio
                     }
                     else
                     {
-                        intindex = addcart.FindIndex(x => x.menuItemId == data.menuItemId && x.Tableno == data.Tableno);
-                        intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == data.menuItemId && x.tableno == data.Tableno);
+                        intindex = addcart.FindIndex(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.Tableno == data.Tableno);
+                        intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == data.menuItemId && x.MenuVarianceId == data.MenuvarianceId && x.tableno == data.Tableno);
                     }
 
                     /// Check Extras is Available
@@ -71,12 +72,12 @@ namespace RalneLio
                         addcart[intindex].isExtras = getextraprice == 0 ? false : true;
                         GlobalValue.lstclientsalesorderitems[intindexc].isExtras = getextraprice == 0 ? false : true;
 
-                        addcart[intindex].price = Convert.ToString(Convert.ToDecimal(addcart[intindex].price));
-                        GlobalValue.lstclientsalesorderitems[intindexc].Price = Convert.ToDecimal(GlobalValue.lstclientsalesorderitems[intindexc].Price);
+                        addcart[intindex].price = Convert.ToString(Convert.ToDecimal(addcart[intindex].price) + getextraprice);
+                        GlobalValue.lstclientsalesorderitems[intindexc].Price = Convert.ToDecimal(GlobalValue.lstclientsalesorderitems[intindexc].Price + getextraprice);
                     }
 
                     var deductqty = Convert.ToInt32(addcart[intindex].Qty) + Convert.ToInt32(data.quantity);
-                    var deductqty_s = Convert.ToInt32(GlobalValue.lstclientsalesorderitems[intindex].Qty) + Convert.ToInt32(data.quantity);
+                    var deductqty_s = Convert.ToInt32(GlobalValue.lstclientsalesorderitems[intindexc].Qty) + Convert.ToInt32(data.quantity);
 
                     addcart[intindex].Qty = Convert.ToString(deductqty);
                     GlobalValue.lstclientsalesorderitems[intindexc].Qty = Convert.ToString(deductqty_s);
@@ -91,7 +92,6 @@ namespace RalneLio
                         currentguest = addcart[intindex].guestUID + " , " + data.guestuserId;
                     }
                     //GlobalValue.lstclientsalesorderitems
-                    currentguest_s = GlobalValue.lstclientsalesorderitems[intindexc].guestUID + " , " + data.guestuserId;
 
                     if (currentguest != string.Empty)
                     {
@@ -133,7 +133,7 @@ namespace RalneLio
                         description = data.description,
                         imageUrl = data.imageUrl,
                         SplCmnts = data.splcmnts,
-                        price = Convert.ToString(data.price),
+                        price = Convert.ToString(data.price + getextraprice),
                         discount = Convert.ToString(data.discount),
                         menuVarianceId = data.MenuvarianceId,
                         guestUID = "Guest " + data.guestuserId,
@@ -163,7 +163,7 @@ namespace RalneLio
                         description = data.description,
                         SplCmnts = data.splcmnts,
                         Discount = Convert.ToString(totaldiscount),
-                        Price = Convert.ToDecimal(data.price),
+                        Price = Convert.ToDecimal(data.price + getextraprice),
                         guestUID = "Guest " + data.guestuserId,
                         Qty = Convert.ToString(Convert.ToDecimal(dqty) + Convert.ToDecimal(data.quantity)),
                         tableno = data.Tableno,
@@ -201,12 +201,17 @@ namespace RalneLio
                 if (await DisplayAlert("", "Do you want to remove the cart item ? ", "Yes", "No"))
                 {
                     var getlistproduct = await App.Database.GetItemsguestuserAsync(waiterId);
+                    var cartline = (ProductDetails)clickDynamicButton.BindingContext;
 
-                    foreach (var data in getlistproduct)
+                    foreach (var data in getlistproduct.Where(x => x.menuItemId == intProductid && x.MenuvarianceId == cartline.menuVarianceId && x.Tableno == cartline.Tableno))
                     {
-                        var prodctiddel = await App.Database.GetItemsprodctAsync(intProductid);
+                        var getListExtras = await App.Database.GetItemsextrasbywaiter(data.menuItemId, data.MenuvarianceId, data.Tableno, data.guestuserId);
+                        foreach (var extra in getListExtras)
+                        {
+                            await App.Database.DeleteExtrs(extra);
+                        }
 
-                        await App.Database.DeleteProduct(prodctiddel);
+                        await App.Database.DeleteProduct(data);
                     }
 
                     OnLoadCart();
@@ -294,6 +299,7 @@ namespace RalneLio
 
                 var prodid = prodctid.proId;
                 var parentStack = (Grid)clickDynamicButton.Parent;
+                var cartline = (ProductDetails)clickDynamicButton.BindingContext;
                 var entryComments = (Entry)parentStack.Children[11];
                 var entryQuantity = (Entry)parentStack.Children[8];
 
@@ -337,31 +343,35 @@ namespace RalneLio
                     {
 
 
-                        ProductDetail objProductdetail = new ProductDetail();
-
                         var list = _serializer.Deserialize<List<ProductDetails>>(strJSON);
                         ProductDetails vproduct = list[0];
 
                         var listproduct = await App.Database.GetItemsguestuseridtolist(drpTable.IsVisible ? drpTable.SelectedItem.ToString() : tablenumber.Text.ToString(), waiterId, vproduct.menuItemId);
+                        listproduct = listproduct.Where(x => x.MenuvarianceId == cartline.menuVarianceId).ToList();
 
                         foreach (var data in listproduct)
                         {
+                            ProductDetail objProductdetail = new ProductDetail();
+
                             objProductdetail.menuItemId = vproduct.menuItemId;
-                            objProductdetail.MenuvarianceId = vproduct.menuVariance;
-                            objProductdetail.CustomizeId = vproduct.CustId;
+                            objProductdetail.MenuvarianceId = data.MenuvarianceId;
+                            objProductdetail.CustomizeId = data.CustomizeId;
                             objProductdetail.itemName = vproduct.itemName;
+                            objProductdetail.varianceName = data.varianceName;
+                            objProductdetail.CustmizeName = data.CustmizeName;
+                            objProductdetail.subCategoryId = data.subCategoryId;
                             objProductdetail.description = vproduct.description;
                             objProductdetail.discount = Convert.ToDecimal(vproduct.couponAmt);
                             objProductdetail.discounttype = Convert.ToString(vproduct.couponType);
                             objProductdetail.discountqty = Convert.ToInt32(vproduct.discountQuan);
                             objProductdetail.couponAmt = Convert.ToInt32(vproduct.couponAmt);
                             objProductdetail.couponType = vproduct.couponType;
-                            objProductdetail.price = Convert.ToDecimal(vproduct.price);
+                            objProductdetail.price = data.price;
                             objProductdetail.imageUrl = vproduct.imageUrl;
                             objProductdetail.quantity = Convert.ToString(Math.Ceiling((Convert.ToDecimal(DefaultQty) / listproduct.Count)));
                             objProductdetail.splcmnts = splCmnts;
                             objProductdetail.WaiterId = waiterId;
-                            objProductdetail.proId = prodid;
+                            objProductdetail.proId = data.proId;
 
                             objProductdetail.saleTax = vproduct.salestax;
                             objProductdetail.hospitaltytax = vproduct.hospitalitytax;
@@ -395,8 +405,8 @@ namespace RalneLio
                             }
                             else
                             {
-                                intindex = addcart.FindIndex(x => x.menuItemId == vproduct.menuItemId && x.Tableno == objProductdetail.Tableno);
-                                intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == vproduct.menuItemId && x.tableno == objProductdetail.Tableno);
+                                intindex = addcart.FindIndex(x => x.menuItemId == vproduct.menuItemId && x.menuVarianceId == objProductdetail.MenuvarianceId && x.Tableno == objProductdetail.Tableno);
+                                intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == vproduct.menuItemId && x.MenuVarianceId == objProductdetail.MenuvarianceId && x.tableno == objProductdetail.Tableno);
                             }
 
 
@@ -494,6 +504,7 @@ namespace RalneLio
             try
             {
                 var getlistproduct = await App.Database.GetItemsguestuserAsync(waiterId);
+                getlistproduct = getlistproduct.Where(x => GlobalValue.lstclientsalesorderitems.Any(y => y.tableno == x.Tableno)).ToList();
 
                 addcart = new List<ProductDetails>();
 
@@ -546,9 +557,9 @@ namespace RalneLio
                             var Amount = Math.Round((Convert.ToDecimal(addcart[intindex].Qty) * data.price), 2);
 
                             addcart[intindex].price = Convert.ToString(Amount);
-                            taxpercent += itemtax;
+                            taxpercent += Math.Round(Convert.ToDecimal(data.quantity) * data.price * itemtax / 100, 2);
                             GlobalValue.taxpercent = taxpercent;
-                            totalamt += (Amount);
+                            totalamt += Math.Round(Convert.ToDecimal(data.quantity) * data.price, 2);
                             GlobalValue.Subtotal = totalamt;
 
                         }
@@ -572,7 +583,7 @@ namespace RalneLio
                                 Qty = previousKitchennote == string.Empty ? data.quantity : Convert.ToString(Convert.ToDecimal(previousKitchennote) + Convert.ToDecimal(data.quantity)),
                                 SplCmnts = data.splcmnts
                             });
-                            taxpercent += itemtax;
+                            taxpercent += Math.Round(Convert.ToDecimal(data.quantity) * data.price * itemtax / 100, 2);
                             GlobalValue.taxpercent = taxpercent;
                             totalamt += (Amount);
                             GlobalValue.Subtotal = totalamt;
@@ -592,6 +603,7 @@ namespace RalneLio
                 }
                 else
                 {
+                    await PopupNavigation.RemovePageAsync(loadingPage, true);
                     DependencyService.Get<Imessage>().LongAlert("Please add the Items in Cart");
                     Navigation.PushModalAsync(new MasterDetailMenuDetail("home"));
                 }
@@ -599,6 +611,130 @@ namespace RalneLio
 
             }
             catch (Exception exc)
+            {
+                await Task.Delay(50);
+                await PopupNavigation.RemovePageAsync(loadingPage, true);
+                DependencyService.Get<Imessage>().LongAlert("Network Failure Please Try Again.");
+            }
+        }
+
+        private void drpTable_SelectedItemChanged(object sender, Plugin.InputKit.Shared.Utils.SelectedItemChangedArgs e)
+        {
+            if (e.NewItem == null)
+            {
+                return;
+            }
+            else
+            {
+                OnLoadcartUpdate(e.NewItem.ToString());
+            }
+        }
+
+        private void imgAddvariance_Clicked(object sender, EventArgs e)
+        {
+            var cartline = (ProductDetails)((ImageButton)sender).BindingContext;
+            var menuitemid = Convert.ToInt32(((ImageButton)sender).CommandParameter);
+            var strguest = cartline.guestUID.Replace("Guest", string.Empty).Trim();
+
+            _ = PopupNavigation.PushAsync(new Extras(GlobalValue.lstGlobalmenuCustomization.Where(x => x.menuItemId == menuitemid && x.menuvVarianceId == cartline.menuVarianceId).ToList(), cartline.Tableno, strguest, waiterId), true);
+        }
+
+        // Sends the cart (GlobalValue.lstclientsalesorderitems and the totals of waiterCheckout) as the table's order.
+        public async void waiterPayoutDelivery()
+        {
+            LoaderPage loadingPage = new LoaderPage();
+            await PopupNavigation.PushAsync(loadingPage, true);
+            try
+            {
+                var strtableno = drpTable.IsVisible ? drpTable.SelectedItem.ToString() : tablenumber.Text.Trim();
+                var tablebilltype = itemstab.Where(x => x.tableNo == strtableno).FirstOrDefault();
+                var lstsentproduct = new List<ProductDetail>();
+                var lstsentextras = new List<clExtras>();
+                var lstorderitems = new List<object>();
+
+                foreach (var item in GlobalValue.lstclientsalesorderitems)
+                {
+                    var lstitemextras = new List<object>();
+                    foreach (var guest in item.guestUID.Replace("Guest", string.Empty).Split(',').Select(x => x.Trim()).Distinct())
+                    {
+                        var getListExtras = await App.Database.GetItemsextrasbywaiter(Convert.ToInt32(item.menuItemId), Convert.ToInt32(item.MenuVarianceId), item.tableno, guest);
+                        foreach (var extra in getListExtras)
+                        {
+                            lstitemextras.Add(new { ShortName = extra.shortName, Price = extra.price ?? 0, GuestuserId = extra.guestuserId });
+                            lstsentextras.Add(extra);
+                        }
+                    }
+
+                    var listproduct = await App.Database.GetItemsguestuseridtolist(item.tableno, waiterId, Convert.ToInt32(item.menuItemId));
+                    lstsentproduct.AddRange(listproduct.Where(x => x.MenuvarianceId == item.MenuVarianceId));
+
+                    lstorderitems.Add(new
+                    {
+                        ItemName = item.itemName,
+                        VarianceName = item.VarianceName,
+                        MenuItemId = item.menuItemId,
+                        MenuVarianceId = item.MenuVarianceId,
+                        Price = item.Price,
+                        Qty = item.Qty,
+                        SplCmnts = item.SplCmnts,
+                        GuestUID = item.guestUID,
+                        Tableno = item.tableno,
+                        Salestax = item.salestax,
+                        Hospitalitytax = item.hospitalitytax,
+                        Othertax = item.othertax,
+                        Discount = item.Discount,
+                        Extras = lstitemextras
+                    });
+                }
+
+                var objorder = new
+                {
+                    UserId = waiterId,
+                    RestaurantId = RestId,
+                    TableNo = strtableno,
+                    Billtype = tablebilltype == null ? GlobalValue.strglobalbilltype : tablebilltype.billtype,
+                    GustCount = tablebilltype == null ? 0 : tablebilltype.gustCount,
+                    Subtotal = GlobalValue.Subtotal,
+                    Tax = GlobalValue.taxpercent,
+                    NetAmount = GlobalValue.NetAmount,
+                    Items = lstorderitems
+                };
+
+                string myApiUrl = string.Empty;
+                using (var _httpClient = new HttpClient())
+                {
+                    myApiUrl = WebApi.Apiurl() + "WaiterOrder/api/WaiterOrder/WaiterPayoutDelivery";
+                    myApiUrl = myApiUrl.Trim().Trim('"');
+                    var content = new StringContent(JsonConvert.SerializeObject(objorder), Encoding.UTF8, "application/json");
+                    HttpResponseMessage _response = await _httpClient.PostAsync(myApiUrl, content);
+                    _response.EnsureSuccessStatusCode();
+                    var strresult = (await _response.Content.ReadAsStringAsync()).Replace("\"", "");
+
+                    if (strresult.Trim() == string.Empty || strresult.Trim() == "[]")
+                    {
+                        await Task.Delay(50);
+                        await PopupNavigation.RemovePageAsync(loadingPage, true);
+                        DependencyService.Get<Imessage>().LongAlert("Network Failure Please Try Again.");
+                        return;
+                    }
+
+                    foreach (var data in lstsentproduct)
+                    {
+                        await App.Database.DeleteProduct(data);
+                    }
+                    foreach (var extra in lstsentextras)
+                    {
+                        await App.Database.DeleteExtrs(extra);
+                    }
+                    GlobalValue.lstclientsalesorderitems = new List<clientSalesOrderItems>();
+
+                    await Task.Delay(50);
+                    await PopupNavigation.RemovePageAsync(loadingPage, true);
+                    DependencyService.Get<Imessage>().LongAlert("Order Placed Successfully.");
+                    await Navigation.PushModalAsync(new MasterDetailMenuDetail("Myord"));
+                }
+            }
+            catch (Exception ex)
             {
                 await Task.Delay(50);
                 await PopupNavigation.RemovePageAsync(loadingPage, true);

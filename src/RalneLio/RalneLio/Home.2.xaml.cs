@@ -10,7 +10,7 @@ using Rg.Plugins.Popup.Services;
 
 namespace RalneLio
 {
-    public partial class Home : ContentPage
+    public partial class Home : ItemsPage
     {
         private static string PlatformFont(string androidFont, string iosFont)
         {

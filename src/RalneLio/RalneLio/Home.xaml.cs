@@ -4,7 +4,7 @@ using Xamarin.Forms.Internals;
 
 namespace RalneLio
 {
-    public partial class Home : ContentPage
+    public partial class Home : ItemsPage
     {
         DataTemplate LoadDataTemplate()
         {

@@ -12,7 +12,7 @@ using System.Linq.Expressions;
 
 namespace RalneLio
 {
-    public partial class Multiproduct : ContentPage
+    public partial class Multiproduct : ItemsPage
     {
         static readonly Color AccentColor = Color.FromRgb(0xEE, 0x56, 0x2F);
 

@@ -11,7 +11,7 @@ using RalneLio.Controls;
 
 namespace RalneLio
 {
-    public partial class Filterproduct : ContentPage
+    public partial class Filterproduct : ItemsPage
     {
         private Span lblUserName;
         private Span lblcount;

@@ -17,7 +17,7 @@ using System.Collections.Specialized;
 
 namespace RalneLio
 {
-    public partial class Home : ContentPage
+    public partial class Home : ItemsPage
     {
         public static Int32 count;
 

@@ -1,0 +1,570 @@
+using Newtonsoft.Json;
+using Plugin.InputKit.Shared.Controls;
+using Rg.Plugins.Popup.Services;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using RalneLio.Controls;
+using RalneLio.Model;
+
+namespace RalneLio
+{
+    // what Home, Multiproduct and Filterproduct share: item cards and their handlers, table and guest pickers, cart count
+    public class ItemsPage : ContentPage
+    {
+        List<clTablebilltypeprepare> itemstab;
+        List<ProductDetails> addcartcount;
+        protected List<ImgURLlst> items1;
+        public int memId = 1;
+        public int guestId;
+        public int restId;
+        public string systm = "Waiter";
+        public string MemberId;
+        public string GuestId;
+        public int waiterId;
+        string strselguest = string.Empty;
+        string strseltable = string.Empty;
+        List<string> lstTablenumbers;
+        List<int> lsguestnumber;
+        List<MenuCustomwithprice> lstmenuCustomization;
+        protected JsonSerializer _serializer = new JsonSerializer();
+        // the page's named controls, found in its name scope (the pages' own fields of these names hide them)
+        Dropdown drpTable => (Dropdown)FindByName("drpTable");
+        Dropdown drpGuestno => (Dropdown)FindByName("drpGuestno");
+        Span lblcount => (Span)FindByName("lblcount");
+        ListView ProductsList1 => (ListView)FindByName("ProductsList1");
+        RoundedEditor txtSearch => (RoundedEditor)FindByName("txtSearch");
+
+        // which items the page shows: Home shows them all
+        protected virtual bool ShowItem(ImgURLlst item)
+        {
+            return true;
+        }
+
+        public void Back_Click(object sender, EventArgs e)
+        {
+            Navigation.PushModalAsync(new MasterDetailMenuDetail("home"));
+        }
+
+        public void Cart_Clicked(object sender, EventArgs e)
+        {
+            Mycart_clicked(sender, e);
+        }
+
+        protected void StartCartTimer()
+        {
+            Device.StartTimer(TimeSpan.FromSeconds(5), () =>
+            {
+                Device.BeginInvokeOnMainThread(GetCartCount);
+                return true;
+            });
+        }
+
+        public void Search_clicked(object sender, EventArgs e)
+        {
+            if (txtSearch.Text == null || txtSearch.Text == "" || txtSearch.Text == string.Empty)
+            {
+                return;
+            }
+            else
+            {
+                Navigation.PushModalAsync(new SearchPage(txtSearch.Text), true);
+            }
+        }
+
+        public void Mycart_clicked(object sender, EventArgs e)
+        {
+            Navigation.PushModalAsync(new Addtocart());
+        }
+
+        public async void GetAllItems()
+        {
+            GlobalValue.lstGlobalmenuCustomization = new List<MenuCustomwithprice>();
+            if (!NetworkCheck.IsInternet())
+            {
+                DependencyService.Get<Imessage>().LongAlert("Please check your Internet Connection");
+                return;
+            }
+            lstmenuCustomization = new List<MenuCustomwithprice>();
+            LoaderPage loadingPage = new LoaderPage();
+            await PopupNavigation.PushAsync(loadingPage, true);
+            try
+            {
+                string urlPath = string.Empty;
+                using (HttpClient _httpClient = new HttpClient())
+                {
+                    //api call for all menu details
+                    urlPath = WebApi.Apiurl() + "Menuitem/Allitemstest?Cus_Id=" + memId + "&GustId=" + GuestId + "&res=" + restId + "&System=" + systm;
+                    urlPath = urlPath.Trim().Trim('\"');
+                    HttpResponseMessage highscoresResponse = await _httpClient.GetAsync(urlPath);
+                    highscoresResponse.EnsureSuccessStatusCode();
+                    using (var stream = await highscoresResponse.Content.ReadAsStreamAsync())
+                    {
+                        using (var reader = new System.IO.StreamReader(stream))
+                        {
+                            using (JsonTextReader strJSON = new JsonTextReader(reader))
+                            {
+                                List<ProductDetails> objects_json = _serializer.Deserialize<List<ProductDetails>>(strJSON);
+                                if (objects_json.Count > 0)
+                                {
+                                    items1 = new List<ImgURLlst>();
+                                    for (var i = 0; i < objects_json.Count; i++)
+                                    {
+                                        ProductDetails _objects = objects_json[i];
+                                        for (var j = 0; j < _objects.menuitem.Count; j++)
+                                        {
+                                            items _objects1 = _objects.menuitem[j];
+                                            for (var k = 0; k < _objects1.menuvariance.Count; k++)
+                                            {
+                                                if (_objects1.menuvariance.Count > 1)
+                                                {
+                                                    menuitems _objects2 = _objects1.menuvariance[k];
+                                                    for (var m = 0; m < _objects2.customization.Count; m++)
+                                                    {
+                                                        MenuCustom _objects4 = _objects2.customization[m];
+                                                        if (_objects2.customization.Count > 0)
+                                                        {
+                                                            lstmenuCustomization.Add(new MenuCustomwithprice
+                                                            {
+                                                                customization = _objects4.customization,
+                                                                menuCustomizationId = _objects4.menuCustomizationId,
+                                                                menuvVarianceId = _objects4.menuvVarianceId,
+                                                                price = _objects4.price ?? 0,
+                                                                menuItemId = _objects1.menuItemId,
+                                                                Itemname = _objects1.itemName,
+                                                            });
+                                                            GlobalValue.lstGlobalmenuCustomization.Add(new MenuCustomwithprice
+                                                            {
+                                                                customization = _objects4.customization,
+                                                                menuCustomizationId = _objects4.menuCustomizationId,
+                                                                menuvVarianceId = _objects4.menuvVarianceId,
+                                                                price = _objects4.price ?? 0,
+                                                                menuItemId = _objects1.menuItemId,
+                                                                Itemname = _objects1.itemName,
+                                                            });
+                                                        }
+                                                        else
+                                                        {
+                                                            items1.Add(new ImgURLlst { imgaddedproduct = false, Price = Convert.ToString(_objects2.price), Menuvarincename = _objects2.menuvarianceName, ImageUrl = _objects2.imageUrl, MenuVariance = _objects2.menuVariance, Description = _objects2.description, Subcategoryname = _objects.subCategoryName, subcategoryId = _objects.subCategoryId, menuItem = _objects.menuitem, Itemname = _objects1.itemName, Menuvariance = _objects1.menuvariance, RestId = _objects1.restaurantId, MenuitemId = _objects1.menuItemId, Qauntity = _objects1.quan, Discountamt = _objects1.discountAmt, Discounttype = _objects1.discountType, Discountquan = _objects1.discountQuan, Saletax = _objects1.salestax, Hospitaltax = _objects1.hospitalitytax, Othertax = _objects1.othertax, TaxId = _objects1.taxId, StartTime = GlobalValue.startTime, EndTme = GlobalValue.EndTime, Extrasdesc = "" });
+                                                        }
+                                                    }
+                                                    items1.Add(new ImgURLlst { imgaddedproduct = false, Price = Convert.ToString(_objects2.price), Menuvarincename = _objects2.menuvarianceName, ImageUrl = _objects2.imageUrl, MenuVariance = _objects2.menuVariance, Description = _objects2.description, Subcategoryname = _objects.subCategoryName, subcategoryId = _objects.subCategoryId, menuItem = _objects.menuitem, Itemname = _objects1.itemName, Menuvariance = _objects1.menuvariance, RestId = _objects1.restaurantId, MenuitemId = _objects1.menuItemId, Qauntity = _objects1.quan, Discountamt = _objects1.discountAmt, Discounttype = _objects1.discountType, Discountquan = _objects1.discountQuan, Saletax = _objects1.salestax, Hospitaltax = _objects1.hospitalitytax, Othertax = _objects1.othertax, TaxId = _objects1.taxId, StartTime = GlobalValue.startTime, EndTme = GlobalValue.EndTime, Extrasdesc = "" });
+                                                }
+                                                else
+                                                {
+                                                    menuitems _objects2 = _objects1.menuvariance[k];
+                                                    for (var m = 0; m < _objects2.customization.Count; m++)
+                                                    {
+                                                        MenuCustom _objects4 = _objects2.customization[m];
+                                                        if (_objects2.customization.Count > 0)
+                                                        {
+                                                            lstmenuCustomization.Add(new MenuCustomwithprice
+                                                            {
+                                                                customization = _objects4.customization,
+                                                                menuCustomizationId = _objects4.menuCustomizationId,
+                                                                menuvVarianceId = _objects4.menuvVarianceId,
+                                                                price = _objects4.price ?? 0,
+                                                                menuItemId = _objects1.menuItemId,
+                                                                Itemname = _objects1.itemName,
+                                                            });
+                                                            GlobalValue.lstGlobalmenuCustomization.Add(new MenuCustomwithprice
+                                                            {
+                                                                customization = _objects4.customization,
+                                                                menuCustomizationId = _objects4.menuCustomizationId,
+                                                                menuvVarianceId = _objects4.menuvVarianceId,
+                                                                price = _objects4.price ?? 0,
+                                                                menuItemId = _objects1.menuItemId,
+                                                                Itemname = _objects1.itemName,
+                                                            });
+                                                        }
+                                                        else
+                                                        {
+                                                            items1.Add(new ImgURLlst { imgaddedproduct = false, Price = Convert.ToString(_objects2.price), Menuvarincename = _objects2.menuvarianceName, ImageUrl = _objects2.imageUrl, MenuVariance = _objects2.menuVariance, Description = _objects2.description, Subcategoryname = _objects.subCategoryName, subcategoryId = _objects.subCategoryId, menuItem = _objects.menuitem, Itemname = _objects1.itemName, Menuvariance = _objects1.menuvariance, RestId = _objects1.restaurantId, MenuitemId = _objects1.menuItemId, Qauntity = _objects1.quan, Discountamt = _objects1.discountAmt, Discounttype = _objects1.discountType, Discountquan = _objects1.discountQuan, Saletax = _objects1.salestax, Hospitaltax = _objects1.hospitalitytax, Othertax = _objects1.othertax, TaxId = _objects1.taxId, StartTime = GlobalValue.startTime, EndTme = GlobalValue.EndTime, Extrasdesc = "" });
+                                                        }
+                                                    }
+                                                    items1.Add(new ImgURLlst { imgaddedproduct = false, Price = Convert.ToString(_objects2.price), Menuvarincename = _objects2.menuvarianceName, ImageUrl = _objects2.imageUrl, MenuVariance = _objects2.menuVariance, Description = _objects2.description, Subcategoryname = _objects.subCategoryName, subcategoryId = _objects.subCategoryId, menuItem = _objects.menuitem, Itemname = _objects1.itemName, Menuvariance = _objects1.menuvariance, RestId = _objects1.restaurantId, MenuitemId = _objects1.menuItemId, Qauntity = _objects1.quan, Discountamt = _objects1.discountAmt, Discounttype = _objects1.discountType, Discountquan = _objects1.discountQuan, Saletax = _objects1.salestax, Hospitaltax = _objects1.hospitalitytax, Othertax = _objects1.othertax, TaxId = _objects1.taxId, StartTime = GlobalValue.startTime, EndTme = GlobalValue.EndTime, Extrasdesc = "" });
+                                                }
+                                            }
+                                        }
+                                    }
+                                    if (lstmenuCustomization.Count > 0)
+                                    {
+                                        for (var i = 0; i < lstmenuCustomization.Count; i++)
+                                        {
+                                            var index = items1.FindIndex(x => x.MenuitemId == lstmenuCustomization[i].menuItemId);
+                                            if (index >= 0)
+                                            {
+                                                items1[index].imgaddedproduct = true;
+                                            }
+                                        }
+                                    }
+                                    items1 = items1.FindAll(ShowItem);
+                                    ProductsList1.ItemsSource = null;
+                                    await PopupNavigation.RemovePageAsync(loadingPage, true);
+                                    filldata();
+                                }
+                                else
+                                {
+                                    await PopupNavigation.RemovePageAsync(loadingPage, true);
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+               DependencyService.Get<Imessage>().LongAlert("Network Failure Please Try Again.");
+               await PopupNavigation.RemovePageAsync(loadingPage, true);
+            }
+        }
+
+        public async void filldata()
+        {
+            ProductsList1.ItemsSource = items1;
+        }
+
+        public async void AddtoCart_Clicked(object sender, EventArgs e)
+        {
+            var grid_grandfather = (Grid)((Button)sender).Parent;
+
+            var grid_father = (Grid)((StackLayout)grid_grandfather.Children[0]).Children[0];
+
+            var lbl_top = (Label)((StackLayout)grid_father.Children[1]).Children[0];
+            var sst_Vartce = lbl_top.FormattedText.Spans[2];
+            var sst_price = lbl_top.FormattedText.Spans[4];
+            if (sst_price.Text == null) { sst_price.Text = string.Empty; }
+            var var_lbl = (Label)((AbsoluteLayout)((StackLayout)grid_father.Children[0]).Children[0]).Children[1];
+            var txtSp = var_lbl.FormattedText.Spans[1];
+            var entspeCmgt = (Entry)grid_grandfather.Children[4];
+            var lblProduct = (Label)grid_grandfather.Children[10];
+            var lblCus = (Label)grid_grandfather.Children[11];
+
+            var lblsubcat = (Label)grid_grandfather.Children[12];
+            int intsubcat = Convert.ToInt32(lblsubcat.Text);
+            if (lblCus.Text == null) { lblCus.Text = string.Empty; }
+
+            var entqty = (Entry)grid_grandfather.Children[7];
+            if (entqty.Text == null || entqty.Text.Trim() == string.Empty || Convert.ToInt32(entqty.Text) == 0)
+            {
+                DisplayAlert("Alert", "Please Enter the Valid Quantity", "OK");
+                return;
+            }
+            char[] MyChar = { ',', '.', '-' };
+            string DefaultQty = entqty.Text.Trim(MyChar);
+            string splCmnts = entspeCmgt.Text.Trim();
+            if (strseltable == null || strseltable == String.Empty)
+            {
+                DependencyService.Get<Imessage>().LongAlert("Please Select the Table");
+                return;
+            }
+            if (strselguest == null || strselguest == String.Empty)
+            {
+                DependencyService.Get<Imessage>().LongAlert("Please Select the Guest");
+                return;
+            }
+
+            int menuvar= Convert.ToInt32(lblProduct.Text.Trim());
+            int CusId = Convert.ToInt32(lblCus.Text.Trim()); 
+            string varncename = sst_Vartce.Text == null ? string.Empty : sst_Vartce.Text.Trim();
+            string Customname = sst_price.Text == null ? string.Empty : sst_price.Text.Trim();
+            var Price = Convert.ToDecimal(txtSp.Text.Trim());
+            LoaderPage loadingPage = new LoaderPage();
+            await PopupNavigation.PushAsync(loadingPage, true);
+            try
+            {          
+                string itemid = Convert.ToString(((Button)sender).CommandParameter);
+                string Api = string.Empty;
+                using (var _httpClient = new HttpClient())
+                {
+
+                    Api = WebApi.Apiurl() + "food/GetItemDetails?ItemID=" + itemid;
+                    Api = Api.Trim().Trim('\"');
+                    HttpResponseMessage response = await _httpClient.GetAsync(Api);
+                    response.EnsureSuccessStatusCode();
+                    using (var stream = await response.Content.ReadAsStreamAsync())
+                        using (var reader = new System.IO.StreamReader(stream))
+                        using (var strJSON = new Newtonsoft.Json.JsonTextReader(reader))
+                        {
+                            ProductDetail list = new ProductDetail();
+                            List<ProductDetails> lstItemDetails = _serializer.Deserialize<List<ProductDetails>>(strJSON);
+                            list.menuItemId = lstItemDetails[0].menuItemId;
+                            list.MenuvarianceId = menuvar;
+                            list.CustomizeId = CusId;
+                            list.itemName = lstItemDetails[0].itemName;
+                            list.CustmizeName = Customname;
+                            list.varianceName = varncename;
+                            list.description = lstItemDetails[0].description;
+                            list.discount = Convert.ToDecimal(lstItemDetails[0].couponAmt);
+                            list.discounttype = Convert.ToString(lstItemDetails[0].couponType);
+                            list.discountqty = Convert.ToInt32(lstItemDetails[0].discountQuan);
+                            list.couponAmt = Convert.ToInt32(lstItemDetails[0].couponAmt);
+                            list.couponType = lstItemDetails[0].couponType;
+                            list.price = Price;
+                            list.imageUrl = lstItemDetails[0].imageUrl;
+                            list.saleTax = lstItemDetails[0].salestax;
+                            list.hospitaltytax = lstItemDetails[0].hospitalitytax;
+                            list.OtherTax = lstItemDetails[0].othertax;
+                            list.quantity = DefaultQty;
+                            list.splcmnts = splCmnts;
+                            list.guestuserId = Convert.ToString(strselguest);
+                            list.WaiterId = waiterId;
+                            list.Tableno = Convert.ToString(strseltable);
+                            list.subCategoryId = intsubcat;
+
+                            if (!GlobalValue.lsttabenoGuestno.Any(x => x.tableno == Convert.ToString(strseltable)))
+                            {
+                                GlobalValue.lsttabenoGuestno.Add(new clTablenosGuestnos { tableno = Convert.ToString(strseltable), Guestnos = "Guests" + strselguest });
+                            }
+                            else
+                            {
+                                int Index = GlobalValue.lsttabenoGuestno.FindIndex(x => x.tableno == Convert.ToString(strseltable));
+                                if (!GlobalValue.lsttabenoGuestno[Index].Guestnos.Contains(strselguest))
+                                {
+                                    GlobalValue.lsttabenoGuestno[Index].Guestnos = GlobalValue.lsttabenoGuestno[Index].Guestnos + "," + strselguest;
+                                }
+                            }
+                            await Task.Delay(50);
+                            App.Database.SaveProductDetailsItemAsync(list);
+                            DependencyService.Get<Imessage>().LongAlert("Item Added to the Cart");
+                            entspeCmgt.Text = string.Empty;
+                            await PopupNavigation.RemovePageAsync(loadingPage, true);
+                            return;
+                        }
+                }
+            }
+            catch (Exception)
+            {
+                await Task.Delay(50);
+                await PopupNavigation.RemovePageAsync(loadingPage, true);
+                DependencyService.Get<Imessage>().LongAlert("Network Failure Please Try Again.");
+            }
+        }
+
+        public void OnminusqtyClicked(object sender, EventArgs e)
+        {
+            var grid_father = (Grid)((ImageButton)sender).Parent;
+            var stk = (Entry)grid_father.Children[7];
+            if (stk.Text == null || stk.Text.Trim() == string.Empty || Convert.ToInt32(stk.Text) == 0)
+            {
+                stk.Text = Convert.ToString(1);
+            }
+
+            if (stk.Text != null && Convert.ToInt32(stk.Text) > 1)
+            {
+                stk.Text = Convert.ToString(Convert.ToInt32(stk.Text) - 1);
+            }
+        }
+        public void OnplusqtyClicked(object sender, EventArgs e)
+        {
+            var grid_father = (Grid)((ImageButton)sender).Parent;
+            var stk = (Entry)grid_father.Children[7];
+            if (stk.Text == null || stk.Text == String.Empty || Convert.ToInt32(stk.Text) == 0)
+            {
+                stk.Text = Convert.ToString(1);
+                return;
+            }
+            stk.Text = Convert.ToString(Convert.ToInt32(stk.Text) + 1);
+        }
+        public async void GetCartCount()
+        {
+            List<ProductDetail> lstlocalcart = await App.Database.GetItemsguestuserAsync(waiterId);
+            addcartcount = new List<ProductDetails>();
+            foreach (ProductDetail data in lstlocalcart)
+            {
+                bool ItemPresent = false;
+               
+                if (data.CustomizeId != 0)
+                {
+                    ItemPresent = addcartcount.Any(x => x.menuItemId == data.menuItemId && x.CustId == data.CustomizeId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
+                }
+                else
+                {
+                    ItemPresent = addcartcount.Any(x => x.menuItemId == data.menuItemId  && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
+                }
+                var itemqty = 0;
+                if (ItemPresent)
+                {
+                    int menualreadyPresentindex=0;
+                    var GuestIDexist = Convert.ToInt32(data.guestuserId);
+                        if (data.CustomizeId != 0)
+                        {
+                            menualreadyPresentindex = addcartcount.FindIndex(x => x.menuItemId == data.menuItemId  && x.menuVarianceId == data.MenuvarianceId && x.Tableno == data.Tableno);
+                        }
+                        else
+                        {
+                            menualreadyPresentindex = addcartcount.FindIndex(x => x.menuItemId == data.menuItemId  && x.Tableno == data.Tableno);
+                        }
+                        var strgetDuplicateQty = Convert.ToInt32(addcartcount[menualreadyPresentindex].Qty);
+                        var strCurrentvalue = Convert.ToInt32(data.quantity);
+                        var Totalqty = strCurrentvalue + strgetDuplicateQty;
+                        addcartcount[menualreadyPresentindex].Qty = Convert.ToString(Totalqty);
+
+                    string tgg = string.Empty;
+                    if (!addcartcount[menualreadyPresentindex].guestUID.Contains(data.guestuserId))
+                    {
+                        tgg =addcartcount[menualreadyPresentindex].guestUID + " , " + data.guestuserId;
+                    }
+                    if (tgg!= string.Empty)
+                    {
+                        addcartcount[menualreadyPresentindex].guestUID = tgg;
+                    }
+                }
+                else
+                {
+                    addcartcount.Add(new ProductDetails()
+                    {
+                        itemName = data.itemName,
+                       VarianceName=data.varianceName,
+                        CustomizeName=data.CustmizeName,
+                        CustId=data.CustomizeId,
+                        menuItemId = data.menuItemId,
+                        description = data.description,
+                        imageUrl = data.imageUrl,
+                        SplCmnts = data.splcmnts,
+                        price = Convert.ToString(data.price),
+                        discount = Convert.ToString(data.discount),
+                        menuVarianceId = data.MenuvarianceId,
+                        guestUID = "Guest " + data.guestuserId,
+                        Qty = Convert.ToString(Convert.ToDecimal(itemqty) + Convert.ToDecimal(data.quantity)),
+                        Tableno = data.Tableno
+                    });
+                }
+            }
+            if (addcartcount.Count > 0)
+            {
+                lblcount.Text = Convert.ToString(addcartcount.Count);
+            }
+            else
+            {
+                lblcount.Text = string.Empty;
+            }
+        }
+        public async void GetTableDetailbyWaiterid()
+        {
+            if (!NetworkCheck.IsInternet())
+            {
+                DependencyService.Get<Imessage>().LongAlert("Please check your Internet Connection");
+                return;
+            }
+            try
+            {
+                string Api = string.Empty;
+                itemstab = new List<clTablebilltypeprepare>();
+                using (var _httpClient = new HttpClient())
+                {
+                   
+                        Api = WebApi.Apiurl() + "WaiterOrder/api/WaiterOrder/WaiterTabledata?UserID=" + GlobalValue.UserId.ToString();
+                    Api = Api.Trim().Trim('\"');
+                        HttpResponseMessage response = await _httpClient.GetAsync(Api);
+                        response.EnsureSuccessStatusCode();
+                        using (var stream = await response.Content.ReadAsStreamAsync())
+                        using (var reader = new System.IO.StreamReader(stream))
+                        using (var strJSON = new Newtonsoft.Json.JsonTextReader(reader))
+                        {
+                            List<clTablebilltypeprepare> iListtableoder = _serializer.Deserialize<List<clTablebilltypeprepare>>(strJSON);
+                            lstTablenumbers = new List<string>();
+                            if (iListtableoder.Count > 0)
+                            {                               
+                                for (int i = 0; i < iListtableoder.Count; i++)
+                                {
+                                    itemstab.Add(new clTablebilltypeprepare
+                                    {
+                                        tableNo = iListtableoder[i].tableNo,
+                                        billtype = iListtableoder[i].billtype,
+                                        gustCount = iListtableoder[i].gustCount,
+                                        prepareorderid = iListtableoder[i].prepareorderid
+                                    });
+                                    
+                                    lstTablenumbers.Add(iListtableoder[i].tableNo);
+                                }
+                                drpTable.ItemsSource = lstTablenumbers;                                
+                            }
+                        }
+                }
+            }
+            catch (Exception)
+            {
+                DependencyService.Get<Imessage>().LongAlert("Network Failure Please Try Again.");
+            }
+        }
+       
+        protected void drpTable_SelectedItemChanged(object sender, Plugin.InputKit.Shared.Utils.SelectedItemChangedArgs e)
+        {
+            if (e.NewItem == null)
+            {
+                return;
+            }
+            else
+            {
+                strseltable = e.NewItem.ToString();
+                var gueset_no = itemstab.Where(x => x.tableNo == e.NewItem.ToString()).Select(x => x.gustCount).FirstOrDefault();
+                int y = 0;
+                lsguestnumber = new List<int>();
+                for (int i = 0; i < gueset_no; i++)
+                {
+                    y = i + 1;
+                    lsguestnumber.Add(y);
+                }
+                if (drpGuestno.ItemsSource != null)
+                {
+                    drpGuestno.SelectedItem = string.Empty;
+                }
+
+                drpGuestno.ItemsSource = lsguestnumber;
+            }
+        }
+
+        protected void drpGuestno_SelectedItemChanged(object sender, Plugin.InputKit.Shared.Utils.SelectedItemChangedArgs e)
+        {
+            if (e.NewItem == null)
+            {
+                return;
+            }
+            else
+            {
+                strselguest = Convert.ToString(e.NewItem.ToString());
+            }
+        }
+
+        protected void imgAddvariance_Clicked(object sender, EventArgs e)
+        {
+            if (strseltable == null || strseltable == String.Empty)
+            {
+                DependencyService.Get<Imessage>().LongAlert("Please Select the Table");
+                return;
+            }
+            if (strselguest == null || strselguest == String.Empty)
+            {
+                DependencyService.Get<Imessage>().LongAlert("Please Select the Guest");
+                return;
+            }
+            if (waiterId<=0)
+            {
+                DependencyService.Get<Imessage>().LongAlert("Please Select the Waiter");
+                return;
+            }
+
+            var grid_grandfather = (Grid)((Label)sender).Parent;
+
+            var grid_father = (Grid)((StackLayout)grid_grandfather.Children[0]).Children[0];
+
+            var lbl_top = (Label)((StackLayout)grid_father.Children[1]).Children[0];
+            var sst_Vartce = lbl_top.FormattedText.Spans[2];
+            var sst_price = lbl_top.FormattedText.Spans[4];
+            if (sst_price.Text == null) { sst_price.Text = string.Empty; }
+            var var_lbl = (Label)((AbsoluteLayout)((StackLayout)grid_father.Children[0]).Children[0]).Children[1];
+            var txtSp = var_lbl.FormattedText.Spans[1];
+            var entspeCmgt = (Entry)grid_grandfather.Children[4];
+            var lblProduct = (Label)grid_grandfather.Children[10];
+            var lblCus = (Label)grid_grandfather.Children[11];
+            var lblsubcat = (Label)grid_grandfather.Children[12];
+
+            var varianceid = lstmenuCustomization.Where(x => x.menuvVarianceId == Convert.ToInt32(lblProduct.Text)).Select(x => x.menuItemId).FirstOrDefault();
+            _ = PopupNavigation.PushAsync(new Extras(lstmenuCustomization.Where(x => x.menuItemId == varianceid).ToList(), strseltable, strselguest, waiterId), true);
+        }
+    }
+}
