@@ -171,7 +171,7 @@ namespace Xamarin.Forms.Internals
                 var value = a.Value.Trim();
                 if (value.StartsWith("{Binding") && target is BindableObject bo) bo.SetBinding(BindableProperty.Of(type, name), ParseBinding(value));
                 else if (value.StartsWith("{")) continue;
-                else Set(target, prop, value);
+                else Set(target, prop, prop.PropertyType == typeof(string) ? a.Value : value);
             }
             foreach (var child in xe.Elements())
             {

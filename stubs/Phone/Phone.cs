@@ -147,7 +147,7 @@ namespace RalneLio.Phone
         public static Element Find(Element root, string nameOrText)
         {
             var all = Walk(root).ToList();
-            var matches = all.Where(e => e.StyleId == nameOrText).Concat(all.Where(e => Text(e) == nameOrText)).ToList();
+            var matches = all.Where(e => e.StyleId == nameOrText).Concat(all.Where(e => Text(e)?.Trim() == nameOrText.Trim())).ToList();
             return matches.FirstOrDefault(e => e is Button || e is ImageButton) ?? matches.FirstOrDefault()
                 ?? throw new InvalidOperationException("nothing named or showing \"" + nameOrText + "\"");
         }
@@ -191,7 +191,7 @@ namespace RalneLio.Phone
         public static string Text(Element e) => e switch
         {
             Label l => l.FormattedText != null ? l.FormattedText.ToString() : l.Text,
-            Button b => b.Text,
+            Button b => b.Text ?? (b.ImageSource ?? b.Image)?.ToString(),
             Span s => s.Text,
             InputView i => i.Text,
             AdvancedEntry a => a.Text,
@@ -207,7 +207,7 @@ namespace RalneLio.Phone
             switch (e)
             {
                 case Label l: return "label" + name + ": " + Text(l);
-                case Button b: return "button" + name + ": " + b.Text;
+                case Button b: return "button" + name + ": " + Text(b);
                 case ImageButton ib: return "imagebutton" + name + ": " + ib.Source;
                 case Entry en: return "entry" + name + ": " + (en.IsPassword ? new string('*', en.Text?.Length ?? 0) : en.Text) + (string.IsNullOrEmpty(en.Text) ? "(" + en.Placeholder + ")" : "");
                 case InputView iv: return "editor" + name + ": " + iv.Text;
@@ -227,7 +227,7 @@ namespace RalneLio.Phone
                 sb.AppendLine(indent + Describe(e));
                 for (int i = 0; i < list.Rows.Count; i++)
                 {
-                    var cells = Walk(list.Rows[i]).Select(Describe).Where(d => d != null && !d.EndsWith(": "));
+                    var cells = Walk(list.Rows[i]).Select(c => c is Image im && im.GestureRecognizers.Count == 0 ? "image: " + im.Source : Describe(c)).Where(d => d != null && !d.EndsWith(": "));
                     sb.AppendLine(indent + "  " + (i + 1) + ". " + string.Join(" | ", cells));
                 }
                 return;

@@ -28,6 +28,13 @@ namespace RalneLio.Tests
             Environment.SetEnvironmentVariable("RALNELIO_APIURL", "http://127.0.0.1:" + port + "/api/");
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataFolder);
             Directory.CreateDirectory(DataFolder);
+            using (var store = new SQLite.SQLiteConnection(Path.Combine(DataFolder, "RalneLio.db3")))
+            {
+                store.CreateTable<Model.ProductDetail>();
+                store.CreateTable<Model.clExtras>();
+                store.DeleteAll<Model.ProductDetail>();
+                store.DeleteAll<Model.clExtras>();
+            }
             Phone = new Phone.Phone().Start();
         }
 
@@ -35,14 +42,24 @@ namespace RalneLio.Tests
         protected string Do(params string[] commands)
         {
             string shown = null;
-            foreach (var c in commands) shown = Phone.Do(c);
-            Assert.DoesNotContain("error: ", shown);
-            Assert.DoesNotContain("cannot: ", shown);
+            foreach (var c in commands)
+            {
+                shown = Phone.Do(c);
+                Assert.DoesNotContain("error: ", shown);
+                Assert.DoesNotContain("cannot: ", shown);
+            }
             return shown;
         }
 
         protected string Login(string user = "waiter1", string password = "Waiter@123")
             => Do("type Txtusername " + user, "type Txtpassword " + password, "tap LOGIN");
+
+        /// <summary>Logs in, takes a table for the guests with the bill type, and opens Home with Next.</summary>
+        protected string OpenHome(string guests = "2", int table = 1, string billtype = "Seperate")
+        {
+            Login();
+            return Do("wait 3", "type txtNoofGuests " + guests, "select Ctgry " + table, "pick drpBilltype " + billtype, "tap Next");
+        }
 
         public void Dispose() => server.StopAsync().GetAwaiter().GetResult();
     }
