@@ -535,15 +535,18 @@ namespace Xamarin.Forms.Internals
         public static void Wait(double seconds)
         {
             var until = Now + TimeSpan.FromSeconds(seconds);
+            RunUntilIdle();
             while (true)
             {
-                RunUntilIdle();
                 Timer next;
                 lock (timers) next = timers.OrderBy(t => t.Due).FirstOrDefault(t => t.Due <= until);
                 if (next == null) break;
                 if (next.Due > Now) skipped += next.Due - Now;
                 bool again = next.Callback();
                 lock (timers) { if (again) next.Due = Now + next.Interval; else timers.Remove(next); }
+                int queued;
+                lock (queue) queued = queue.Count;
+                if (queued > 0 || Volatile.Read(ref pending) > 0) RunUntilIdle();
             }
             if (until > Now) skipped += until - Now;
             RunUntilIdle();
