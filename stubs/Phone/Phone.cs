@@ -60,6 +60,10 @@ namespace RalneLio.Phone
             }
         }
 
+        /// <summary>The tab titled TITLE of the tabbed page on top (no popup open, no element showing TITLE), or null.</summary>
+        Page Tab(string title) => PopupNavigation.PopupStack.Count > 0 || Walk(Top).Any(e => e.StyleId == title || Text(e)?.Trim() == title) ? null
+            : ((Application.Navigator.ModalStack.LastOrDefault() ?? Application.Current.MainPage) as TabbedPage)?.Children.FirstOrDefault(p => p.Title == title);
+
         /// <summary>Runs one command line and returns what the phone shows after it.</summary>
         public string Do(string line) => OnUiThread(() => Run(line));
 
@@ -75,6 +79,7 @@ namespace RalneLio.Phone
                     case "type": SetText(Find(Top, words[1]), Rest(2)); break;
                     case "tap":
                         if (words.Length >= 4 && int.TryParse(words[2], out var row)) Tap(Find(Row(words[1], row), Rest(3)));
+                        else if (Tab(Rest(1)) is Page tab) ((TabbedPage)tab.Parent).CurrentPage = tab;
                         else Tap(Find(Top, Rest(1)));
                         break;
                     case "select": List(words[1]).TapRow(int.Parse(words[2]) - 1); break;
