@@ -198,26 +198,27 @@ namespace RalneLio.Server
                 };
             })));
 
-            // E15: one element per round
+            // E15: one element per item line (OrderDetails reads its top-level item fields); a round's orderitem[] (read by
+            // ModifyOrder and Checkout) rides on its first line
             Get("WaiterOrder/api/Myorder/WaiterOrderDetails", c =>
             {
                 var o = db.Orders.FirstOrDefault(x => x.OrderId == I(c, "OrderId"));
                 if (o == null) return J(None);
-                return J(o.Rounds.Select(r => new
+                return J(o.Rounds.SelectMany(r => r.Items.Select((line, n) => new
                 {
                     orderId = o.OrderId.ToString(Inv), order = r.Letter, orderDate = r.Date, type = o.Type, rest = o.Rest,
                     TableNo = o.TableNo, billtype = o.Billtype, disAmt = o.DisAmt, tipsAmt = o.TipsAmt,
                     taxAmt = Money(o.Rounds.Sum(x => x.Tax)), amountPaid = Money(o.Rounds.Sum(x => x.Net)),
                     SplCmnts1 = o.SplCmnts1, couponAmt = "0",
-                    itemName = r.Items[0].ItemName, qty = r.Items[0].Qty, iTEMprice = Money(r.Items[0].Price),
-                    imageUrl = db.Variance(r.Items[0].MenuVarianceId)?.ImageUrl ?? "",
-                    orderitem = r.Items.Select(i => new
+                    itemName = line.ItemName, qty = line.Qty, iTEMprice = Money(line.Price),
+                    imageUrl = db.Variance(line.MenuVarianceId)?.ImageUrl ?? "",
+                    orderitem = r.Items.Take(n == 0 ? r.Items.Count : 0).Select(i => new
                     {
                         itemName = i.ItemName, qty = i.Qty, iTEMprice = i.Price, gustId = i.GuestUID,
                         salestax = i.Salestax, hospitalitytax = i.Hospitalitytax, othertax = i.Othertax,
                         splitem = i.Extras.Select(e => new { customize = e.ShortName, prize = e.Price, gusitid = e.GuestuserId }).ToList()
                     }).ToList()
-                }));
+                })));
             });
 
             // E16
