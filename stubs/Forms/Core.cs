@@ -483,7 +483,7 @@ namespace Xamarin.Forms.Internals
         static readonly Queue<Action> queue = new Queue<Action>();
         static readonly List<Timer> timers = new List<Timer>();
         static readonly Context context = new Context();
-        static int pending, alertsAtIdle;
+        static int pending;
         /// <summary>Exceptions thrown by posted work and async handlers, for the host to report.</summary>
         public static List<Exception> Errors { get; } = new List<Exception>();
         /// <summary>Time as the timers see it: real time plus what Wait skipped.</summary>
@@ -526,8 +526,8 @@ namespace Xamarin.Forms.Internals
             while (DateTime.UtcNow < end)
             {
                 if (RunOne(20)) { quiet = 0; continue; }
-                if (Volatile.Read(ref pending) > 0 && Application.Alerts.Count == alertsAtIdle) continue; // a new alert waits for its answer
-                if (++quiet >= 5) { alertsAtIdle = Application.Alerts.Count; return; }
+                if (Volatile.Read(ref pending) > 0 && !Application.Alerts.Any(a => !a.Answer.Task.IsCompleted)) continue; // an open alert waits for its answer
+                if (++quiet >= 5) return;
             }
         }
 
@@ -553,6 +553,6 @@ namespace Xamarin.Forms.Internals
         }
 
         /// <summary>Drops all timers (a new app start).</summary>
-        public static void Reset() { lock (timers) timers.Clear(); lock (queue) queue.Clear(); alertsAtIdle = 0; }
+        public static void Reset() { lock (timers) timers.Clear(); lock (queue) queue.Clear(); }
     }
 }

@@ -72,6 +72,8 @@ namespace RalneLio.Phone
             var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return Show();
             string Rest(int from) => string.Join(" ", words.Skip(from));
+            if (words[0] != "answer" && words[0] != "show" && words[0] != "wait")
+                foreach (var open in Application.Alerts.Where(a => !a.Answer.Task.IsCompleted).ToList()) open.Answer.SetResult(false); // a touch outside dismisses it
             try
             {
                 switch (words[0])
