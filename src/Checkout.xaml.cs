@@ -153,7 +153,7 @@ namespace RalneLio
                                         hospitalitytax = ordeitemr.hospitalitytax,
                                         othertax = ordeitemr.othertax,
                                         salestax = ordeitemr.salestax,
-                                        Tax1 = Convert.ToString((((Convert.ToDecimal(ordeitemr.iTEMprice) * Convert.ToDecimal(ordeitemr.qty)) * Convert.ToDecimal(ordeitemr.salestax)) / 100) + ((Convert.ToDecimal(ordeitemr.iTEMprice) * Convert.ToDecimal(ordeitemr.hospitalitytax)) / 100) + ((Convert.ToDecimal(ordeitemr.iTEMprice) * Convert.ToDecimal(ordeitemr.hospitalitytax)) / 100)),
+                                        Tax1 = Convert.ToString((((Convert.ToDecimal(ordeitemr.iTEMprice) * Convert.ToDecimal(ordeitemr.qty)) * Convert.ToDecimal(ordeitemr.salestax)) / 100) + ((Convert.ToDecimal(ordeitemr.iTEMprice) * Convert.ToDecimal(ordeitemr.qty) * Convert.ToDecimal(ordeitemr.hospitalitytax)) / 100) + ((Convert.ToDecimal(ordeitemr.iTEMprice) * Convert.ToDecimal(ordeitemr.qty) * Convert.ToDecimal(ordeitemr.othertax)) / 100)),
                                         billtype = orderitems.billtype,
                                         DiscAmt = orderitems.disAmt,
                                         splItem = customizeitem,

@@ -160,7 +160,7 @@ namespace RalneLio
 
                             Couponamt = Convert.ToDecimal(allOuter.couponAmt);
                             tableoneCouponamnt.Text = Couponamt.ToString();
-                            npay = Convert.ToDecimal(tableoneSubtotal.Text) + Convert.ToDecimal(tableoneTax.Text) - Convert.ToDecimal(tableonediscountamt.Text) - Couponamt;
+                            npay = Convert.ToDecimal(tableoneSubtotal.Text) + Convert.ToDecimal(tableoneTax.Text) + Convert.ToDecimal(tableoneaddtip.Text) - Convert.ToDecimal(tableonediscountamt.Text) - Couponamt;
                             tableonenetpay.Text = Convert.ToDouble(npay).ToString("0.00");
                             DependencyService.Get<Imessage>().LongAlert("Coupon Applied Successfully.");
                             await Task.Delay(50);
@@ -231,7 +231,7 @@ namespace RalneLio
                             Couponamt = Convert.ToDecimal(allOuter.couponAmt);
 
                             tabletwoCouponamnt.Text = Couponamt.ToString();
-                            npay = Convert.ToDecimal(tabletwoSubtotal.Text) + Convert.ToDecimal(tabletwoTax.Text) - Convert.ToDecimal(tabletwodiscountamt.Text) - Couponamt;
+                            npay = Convert.ToDecimal(tabletwoSubtotal.Text) + Convert.ToDecimal(tabletwoTax.Text) + Convert.ToDecimal(tabletwoaddtip.Text) - Convert.ToDecimal(tabletwodiscountamt.Text) - Couponamt;
                             tabletwonetpay.Text = Convert.ToDouble(npay).ToString("0.00");
                             DependencyService.Get<Imessage>().LongAlert("Coupon Applied Successfully.");
                             await Task.Delay(50);
@@ -258,7 +258,7 @@ namespace RalneLio
         {
             string btntext = ((Button)sender).Text.Replace("%", "");
             decimal TipPercent = Convert.ToDecimal(btntext);
-            decimal currentpay = Convert.ToDecimal(tableonenetpay.Text);
+            decimal currentpay = (Convert.ToDecimal(tableonenetpay.Text) - Convert.ToDecimal(tableoneaddtip.Text));
             decimal? AddTip = (currentpay * TipPercent) / 100;
             var a1 = (decimal?)(Math.Round((decimal)AddTip, 2));
             tableoneaddtip.Text = Convert.ToString(a1);
@@ -272,7 +272,7 @@ namespace RalneLio
         {
             string btntext = ((Button)sender).Text.Replace("%", "");
             decimal TipPercent = Convert.ToDecimal(btntext);
-            decimal currentpay = Convert.ToDecimal(tableonenetpay.Text);
+            decimal currentpay = (Convert.ToDecimal(tableonenetpay.Text) - Convert.ToDecimal(tableoneaddtip.Text));
             decimal? AddTip = (currentpay * TipPercent) / 100;
             var a1 = (decimal?)(Math.Round((decimal)AddTip, 2));
             tableoneaddtip.Text = Convert.ToString(a1);
@@ -286,7 +286,7 @@ namespace RalneLio
         {
             string btntext = ((Button)sender).Text.Replace("%", "");
             decimal TipPercent = Convert.ToDecimal(btntext);
-            decimal currentpay = Convert.ToDecimal(tableonenetpay.Text);
+            decimal currentpay = (Convert.ToDecimal(tableonenetpay.Text) - Convert.ToDecimal(tableoneaddtip.Text));
             decimal? AddTip = (currentpay * TipPercent) / 100;
             var a1 = (decimal?)(Math.Round((decimal)AddTip, 2));
             tableoneaddtip.Text = Convert.ToString(a1);
@@ -300,7 +300,7 @@ namespace RalneLio
         {
             string btntext = ((Button)sender).Text.Replace("%", "");
             decimal TipPercent = Convert.ToDecimal(btntext);
-            decimal currentpay = Convert.ToDecimal(tableonenetpay.Text);
+            decimal currentpay = (Convert.ToDecimal(tableonenetpay.Text) - Convert.ToDecimal(tableoneaddtip.Text));
             decimal? AddTip = (currentpay * TipPercent) / 100;
             var a1 = (decimal?)(Math.Round((decimal)AddTip, 2));
             tableoneaddtip.Text = Convert.ToString(a1);
@@ -314,7 +314,7 @@ namespace RalneLio
         {
             string btntext = ((Button)sender).Text.Replace("%", "");
             decimal TipPercent = Convert.ToDecimal(btntext);
-            decimal currentpay = Convert.ToDecimal(tabletwonetpay.Text);
+            decimal currentpay = (Convert.ToDecimal(tabletwonetpay.Text) - Convert.ToDecimal(tabletwoaddtip.Text));
             decimal? AddTip = (currentpay * TipPercent) / 100;
             var a1 = (decimal?)(Math.Round((decimal)AddTip, 2));
             tabletwoaddtip.Text = Convert.ToString(a1);
@@ -328,7 +328,7 @@ namespace RalneLio
         {
             string btntext = ((Button)sender).Text.Replace("%", "");
             decimal TipPercent = Convert.ToDecimal(btntext);
-            decimal currentpay = Convert.ToDecimal(tabletwonetpay.Text);
+            decimal currentpay = (Convert.ToDecimal(tabletwonetpay.Text) - Convert.ToDecimal(tabletwoaddtip.Text));
             decimal? AddTip = (currentpay * TipPercent) / 100;
             var a1 = (decimal?)(Math.Round((decimal)AddTip, 2));
             tabletwoaddtip.Text = Convert.ToString(a1);

@@ -194,7 +194,7 @@ namespace RalneLio
                                                 hospitalitytax = dataitem.hospitalitytax,
                                                 othertax = dataitem.othertax,
                                                 salestax = dataitem.salestax,
-                                                Tax1 = Convert.ToString(Convert.ToDecimal(dataitem.iTEMprice) * Convert.ToDecimal(qty) * Convert.ToDecimal(dataitem.salestax) / 100 + Convert.ToDecimal(dataitem.iTEMprice) * Convert.ToDecimal(dataitem.hospitalitytax) / 100 + Convert.ToDecimal(dataitem.iTEMprice) * Convert.ToDecimal(dataitem.hospitalitytax) / 100),
+                                                Tax1 = Convert.ToString(Convert.ToDecimal(dataitem.iTEMprice) * Convert.ToDecimal(qty) * Convert.ToDecimal(dataitem.salestax) / 100 + Convert.ToDecimal(dataitem.iTEMprice) * Convert.ToDecimal(qty) * Convert.ToDecimal(dataitem.hospitalitytax) / 100 + Convert.ToDecimal(dataitem.iTEMprice) * Convert.ToDecimal(qty) * Convert.ToDecimal(dataitem.othertax) / 100),
                                                 billtype = data.billtype,
                                                 DiscAmt = data.disAmt,
                                                 splItem = lblspltsmsg,

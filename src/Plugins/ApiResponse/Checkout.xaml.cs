@@ -19,7 +19,7 @@ namespace RalneLio
             decimal? tipcalc;
             decimal resamnt;
             decimal? amnt = Convert.ToDecimal(Convert.ToDecimal(percent));
-            decimal? netamnt = Convert.ToDecimal(tablesevennetpay.Text);
+            decimal? netamnt = (Convert.ToDecimal(tablesevennetpay.Text) - Convert.ToDecimal(tablesevenaddtip.Text));
             decimal? product = amnt * netamnt;
             decimal? num = Convert.ToDecimal(100);
             decimal? amnt2 = product / num;
@@ -36,7 +36,7 @@ namespace RalneLio
             decimal? tipcalc;
             decimal resamnt;
             decimal? amnt = Convert.ToDecimal(Convert.ToDecimal(percent));
-            decimal? netamnt = Convert.ToDecimal(tableeightnetpay.Text);
+            decimal? netamnt = (Convert.ToDecimal(tableeightnetpay.Text) - Convert.ToDecimal(tableeightaddtip.Text));
             decimal? product = amnt * netamnt;
             decimal? num = Convert.ToDecimal(100);
             decimal? amnt2 = product / num;
@@ -53,7 +53,7 @@ namespace RalneLio
             decimal? tipcalc;
             decimal resamnt;
             decimal? amnt = Convert.ToDecimal(Convert.ToDecimal(percent));
-            decimal? netamnt = Convert.ToDecimal(tableeightnetpay.Text);
+            decimal? netamnt = (Convert.ToDecimal(tableeightnetpay.Text) - Convert.ToDecimal(tableeightaddtip.Text));
             decimal? product = amnt * netamnt;
             decimal? num = Convert.ToDecimal(100);
             decimal? amnt2 = product / num;
@@ -70,7 +70,7 @@ namespace RalneLio
             decimal? tipcalc;
             decimal resamnt;
             decimal? amnt = Convert.ToDecimal(Convert.ToDecimal(percent));
-            decimal? netamnt = Convert.ToDecimal(tableeightnetpay.Text);
+            decimal? netamnt = (Convert.ToDecimal(tableeightnetpay.Text) - Convert.ToDecimal(tableeightaddtip.Text));
             decimal? product = amnt * netamnt;
             decimal? num = Convert.ToDecimal(100);
             decimal? amnt2 = product / num;
@@ -87,7 +87,7 @@ namespace RalneLio
             decimal? tipcalc;
             decimal resamnt;
             decimal? amnt = Convert.ToDecimal(Convert.ToDecimal(percent));
-            decimal? netamnt = Convert.ToDecimal(tableeightnetpay.Text);
+            decimal? netamnt = (Convert.ToDecimal(tableeightnetpay.Text) - Convert.ToDecimal(tableeightaddtip.Text));
             decimal? product = amnt * netamnt;
             decimal? num = Convert.ToDecimal(100);
             decimal? amnt2 = product / num;
@@ -144,7 +144,7 @@ namespace RalneLio
                                 Couponamt = Convert.ToDecimal(Orderdetail.couponAmt);
                                 tablethreeCouponamnt.Text = Couponamt.ToString();
 
-                                npay = ((Convert.ToDecimal(tablethreeSubtotal.Text) + Convert.ToDecimal(tablethreeTax.Text)) - Convert.ToDecimal(tablethreediscountamt.Text)) - Couponamt;
+                                npay = ((Convert.ToDecimal(tablethreeSubtotal.Text) + Convert.ToDecimal(tablethreeTax.Text) + Convert.ToDecimal(tablethreeaddtip.Text)) - Convert.ToDecimal(tablethreediscountamt.Text)) - Couponamt;
                                 tablethreenetpay.Text = Convert.ToDouble(npay).ToString("0.00");
 
                                 DependencyService.Get<Imessage>().LongAlert("Coupon Applied Successfully.");
@@ -213,7 +213,7 @@ namespace RalneLio
                                 Couponamt = Convert.ToDecimal(Orderdetail.couponAmt);
                                 tablefourCouponamnt.Text = Couponamt.ToString();
 
-                                npay = ((Convert.ToDecimal(tablefourSubtotal.Text) + Convert.ToDecimal(tablefourTax.Text)) - Convert.ToDecimal(tablefourdiscountamt.Text)) - Couponamt;
+                                npay = ((Convert.ToDecimal(tablefourSubtotal.Text) + Convert.ToDecimal(tablefourTax.Text) + Convert.ToDecimal(tablefouraddtip.Text)) - Convert.ToDecimal(tablefourdiscountamt.Text)) - Couponamt;
                                 tablefournetpay.Text = Convert.ToDouble(npay).ToString("0.00");
 
                                 DependencyService.Get<Imessage>().LongAlert("Coupon Applied Successfully.");
@@ -283,7 +283,7 @@ namespace RalneLio
                                 Couponamt = Convert.ToDecimal(Orderdetail.couponAmt);
                                 tablefiveCouponamnt.Text = Couponamt.ToString();
 
-                                npay = ((Convert.ToDecimal(tablefiveSubtotal.Text) + Convert.ToDecimal(tablefiveTax.Text)) - Convert.ToDecimal(tablefivediscountamt.Text)) - Couponamt;
+                                npay = ((Convert.ToDecimal(tablefiveSubtotal.Text) + Convert.ToDecimal(tablefiveTax.Text) + Convert.ToDecimal(tablefiveaddtip.Text)) - Convert.ToDecimal(tablefivediscountamt.Text)) - Couponamt;
                                 tablefivenetpay.Text = Convert.ToDouble(npay).ToString("0.00");
 
                                 DependencyService.Get<Imessage>().LongAlert("Coupon Applied Successfully.");
@@ -353,7 +353,7 @@ namespace RalneLio
                                 Couponamt = Convert.ToDecimal(Orderdetail.couponAmt);
                                 tablesixCouponamnt.Text = Couponamt.ToString();
 
-                                npay = ((Convert.ToDecimal(tablesixSubtotal.Text) + Convert.ToDecimal(tablesixTax.Text)) - Convert.ToDecimal(tablesixdiscountamt.Text)) - Couponamt;
+                                npay = ((Convert.ToDecimal(tablesixSubtotal.Text) + Convert.ToDecimal(tablesixTax.Text) + Convert.ToDecimal(tablesixaddtip.Text)) - Convert.ToDecimal(tablesixdiscountamt.Text)) - Couponamt;
                                 tablesixnetpay.Text = Convert.ToDouble(npay).ToString("0.00");
 
                                 DependencyService.Get<Imessage>().LongAlert("Coupon Applied Successfully.");

@@ -15,7 +15,7 @@ namespace RalneLio
         {
             string tmp_tip = ((Button)sender).Text.Replace("%", "");
             decimal tipvalue = Convert.ToDecimal(tmp_tip);
-            decimal nettotal = Convert.ToDecimal(tablefournetpay.Text);
+            decimal nettotal = (Convert.ToDecimal(tablefournetpay.Text) - Convert.ToDecimal(tablefouraddtip.Text));
             decimal? tipamnt = tipvalue * nettotal;
             decimal? tips = tipamnt / Convert.ToDecimal(100);
             decimal? tipss = Math.Round(tips.Value, 2);
@@ -36,7 +36,7 @@ namespace RalneLio
         {
             string tmp_tip = ((Button)sender).Text.Replace("%", "");
             decimal tipvalue = Convert.ToDecimal(tmp_tip);
-            decimal nettotal = Convert.ToDecimal(tablefivenetpay.Text);
+            decimal nettotal = (Convert.ToDecimal(tablefivenetpay.Text) - Convert.ToDecimal(tablefiveaddtip.Text));
             decimal? tipamnt = tipvalue * nettotal;
             decimal? tips = tipamnt / Convert.ToDecimal(100);
             decimal? tipss = Math.Round(tips.Value, 2);
@@ -56,7 +56,7 @@ namespace RalneLio
         {
             string tmp_tip = ((Button)sender).Text.Replace("%", "");
             decimal tipvalue = Convert.ToDecimal(tmp_tip);
-            decimal nettotal = Convert.ToDecimal(tablefivenetpay.Text);
+            decimal nettotal = (Convert.ToDecimal(tablefivenetpay.Text) - Convert.ToDecimal(tablefiveaddtip.Text));
             decimal? tipamnt = tipvalue * nettotal;
             decimal? tips = tipamnt / Convert.ToDecimal(100);
             decimal? tipss = Math.Round(tips.Value, 2);
@@ -76,7 +76,7 @@ namespace RalneLio
         {
             string tmp_tip = ((Button)sender).Text.Replace("%", "");
             decimal tipvalue = Convert.ToDecimal(tmp_tip);
-            decimal nettotal = Convert.ToDecimal(tablefivenetpay.Text);
+            decimal nettotal = (Convert.ToDecimal(tablefivenetpay.Text) - Convert.ToDecimal(tablefiveaddtip.Text));
             decimal? tipamnt = tipvalue * nettotal;
             decimal? tips = tipamnt / Convert.ToDecimal(100);
             decimal? tipss = Math.Round(tips.Value, 2);
@@ -96,7 +96,7 @@ namespace RalneLio
         {
             string tmp_tip = ((Button)sender).Text.Replace("%", "");
             decimal tipvalue = Convert.ToDecimal(tmp_tip);
-            decimal nettotal = Convert.ToDecimal(tablefivenetpay.Text);
+            decimal nettotal = (Convert.ToDecimal(tablefivenetpay.Text) - Convert.ToDecimal(tablefiveaddtip.Text));
             decimal? tipamnt = tipvalue * nettotal;
             decimal? tips = tipamnt / Convert.ToDecimal(100);
             decimal? tipss = Math.Round(tips.Value, 2);
@@ -116,7 +116,7 @@ namespace RalneLio
         {
             string tmp_tip = ((Button)sender).Text.Replace("%", "");
             decimal tipvalue = Convert.ToDecimal(tmp_tip);
-            decimal nettotal = Convert.ToDecimal(tablesixnetpay.Text);
+            decimal nettotal = (Convert.ToDecimal(tablesixnetpay.Text) - Convert.ToDecimal(tablesixaddtip.Text));
             decimal? tipamnt = tipvalue * nettotal;
             decimal? tips = tipamnt / Convert.ToDecimal(100);
             decimal? tipss = Math.Round(tips.Value, 2);
@@ -136,7 +136,7 @@ namespace RalneLio
         {
             string tmp_tip = ((Button)sender).Text.Replace("%", "");
             decimal tipvalue = Convert.ToDecimal(tmp_tip);
-            decimal nettotal = Convert.ToDecimal(tablesixnetpay.Text);
+            decimal nettotal = (Convert.ToDecimal(tablesixnetpay.Text) - Convert.ToDecimal(tablesixaddtip.Text));
             decimal? tipamnt = tipvalue * nettotal;
             decimal? tips = tipamnt / Convert.ToDecimal(100);
             decimal? tipss = Math.Round(tips.Value, 2);
@@ -156,7 +156,7 @@ namespace RalneLio
         {
             string tmp_tip = ((Button)sender).Text.Replace("%", "");
             decimal tipvalue = Convert.ToDecimal(tmp_tip);
-            decimal nettotal = Convert.ToDecimal(tablesixnetpay.Text);
+            decimal nettotal = (Convert.ToDecimal(tablesixnetpay.Text) - Convert.ToDecimal(tablesixaddtip.Text));
             decimal? tipamnt = tipvalue * nettotal;
             decimal? tips = tipamnt / Convert.ToDecimal(100);
             decimal? tipss = Math.Round(tips.Value, 2);
@@ -176,7 +176,7 @@ namespace RalneLio
         {
             string tmp_tip = ((Button)sender).Text.Replace("%", "");
             decimal tipvalue = Convert.ToDecimal(tmp_tip);
-            decimal nettotal = Convert.ToDecimal(tablesixnetpay.Text);
+            decimal nettotal = (Convert.ToDecimal(tablesixnetpay.Text) - Convert.ToDecimal(tablesixaddtip.Text));
             decimal? tipamnt = tipvalue * nettotal;
             decimal? tips = tipamnt / Convert.ToDecimal(100);
             decimal? tipss = Math.Round(tips.Value, 2);
@@ -196,7 +196,7 @@ namespace RalneLio
         {
             string tmp_tip = ((Button)sender).Text.Replace("%", "");
             decimal tipvalue = Convert.ToDecimal(tmp_tip);
-            decimal nettotal = Convert.ToDecimal(tablesevennetpay.Text);
+            decimal nettotal = (Convert.ToDecimal(tablesevennetpay.Text) - Convert.ToDecimal(tablesevenaddtip.Text));
             decimal? tipamnt = tipvalue * nettotal;
             decimal? tips = tipamnt / Convert.ToDecimal(100);
             decimal? tipss = Math.Round(tips.Value, 2);
@@ -216,7 +216,7 @@ namespace RalneLio
         {
             string tmp_tip = ((Button)sender).Text.Replace("%", "");
             decimal tipvalue = Convert.ToDecimal(tmp_tip);
-            decimal nettotal = Convert.ToDecimal(tablesevennetpay.Text);
+            decimal nettotal = (Convert.ToDecimal(tablesevennetpay.Text) - Convert.ToDecimal(tablesevenaddtip.Text));
             decimal? tipamnt = tipvalue * nettotal;
             decimal? tips = tipamnt / Convert.ToDecimal(100);
             decimal? tipss = Math.Round(tips.Value, 2);
@@ -236,7 +236,7 @@ namespace RalneLio
         {
             string tmp_tip = ((Button)sender).Text.Replace("%", "");
             decimal tipvalue = Convert.ToDecimal(tmp_tip);
-            decimal nettotal = Convert.ToDecimal(tablesevennetpay.Text);
+            decimal nettotal = (Convert.ToDecimal(tablesevennetpay.Text) - Convert.ToDecimal(tablesevenaddtip.Text));
             decimal? tipamnt = tipvalue * nettotal;
             decimal? tips = tipamnt / Convert.ToDecimal(100);
             decimal? tipss = Math.Round(tips.Value, 2);

@@ -15,7 +15,7 @@ namespace RalneLio
         {
             string text = ((Button)sender).Text.Replace("%", "");
             decimal? num = Convert.ToDecimal(text);
-            decimal? num2 = (decimal?)((Convert.ToDecimal(tabletwonetpay.Text) * num) / (decimal?)Convert.ToDecimal(100));
+            decimal? num2 = (decimal?)(((Convert.ToDecimal(tabletwonetpay.Text) - Convert.ToDecimal(tabletwoaddtip.Text)) * num) / (decimal?)Convert.ToDecimal(100));
             decimal value = Math.Round(num2.Value, 2);
             tabletwoaddtip.Text = Convert.ToString(value);
             npay = Convert.ToDecimal(tabletwoSubtotal.Text) + Convert.ToDecimal(tabletwoTax.Text) + value - Convert.ToDecimal(tabletwodiscountamt.Text) - Convert.ToDecimal(tabletwoCouponamnt.Text);
@@ -28,7 +28,7 @@ namespace RalneLio
         {
             string text = ((Button)sender).Text.Replace("%", "");
             decimal? num = Convert.ToDecimal(text);
-            decimal? num2 = (decimal?)((Convert.ToDecimal(tabletwonetpay.Text) * num) / (decimal?)Convert.ToDecimal(100));
+            decimal? num2 = (decimal?)(((Convert.ToDecimal(tabletwonetpay.Text) - Convert.ToDecimal(tabletwoaddtip.Text)) * num) / (decimal?)Convert.ToDecimal(100));
             decimal value = Math.Round(num2.Value, 2);
             tabletwoaddtip.Text = Convert.ToString(value);
             npay = Convert.ToDecimal(tabletwoSubtotal.Text) + Convert.ToDecimal(tabletwoTax.Text) + value - Convert.ToDecimal(tabletwodiscountamt.Text) - Convert.ToDecimal(tabletwoCouponamnt.Text);
@@ -121,7 +121,7 @@ namespace RalneLio
         {
             string text = ((Button)sender).Text.Replace("%", "");
             decimal? num = Convert.ToDecimal(text);
-            decimal? num2 = (decimal?)((Convert.ToDecimal(tablethreenetpay.Text) * num) / (decimal?)Convert.ToDecimal(100));
+            decimal? num2 = (decimal?)(((Convert.ToDecimal(tablethreenetpay.Text) - Convert.ToDecimal(tablethreeaddtip.Text)) * num) / (decimal?)Convert.ToDecimal(100));
             decimal value = Math.Round(num2.Value, 2);
             tablethreeaddtip.Text = Convert.ToString(value);
             npay = Convert.ToDecimal(tablethreeSubtotal.Text) + Convert.ToDecimal(tablethreeTax.Text) + value - Convert.ToDecimal(tablethreediscountamt.Text) - Convert.ToDecimal(tablethreeCouponamnt.Text);
@@ -134,7 +134,7 @@ namespace RalneLio
         {
             string text = ((Button)sender).Text.Replace("%", "");
             decimal? num = Convert.ToDecimal(text);
-            decimal? num2 = (decimal?)((Convert.ToDecimal(tablethreenetpay.Text) * num) / (decimal?)Convert.ToDecimal(100));
+            decimal? num2 = (decimal?)(((Convert.ToDecimal(tablethreenetpay.Text) - Convert.ToDecimal(tablethreeaddtip.Text)) * num) / (decimal?)Convert.ToDecimal(100));
             decimal value = Math.Round(num2.Value, 2);
             tablethreeaddtip.Text = Convert.ToString(value);
             npay = Convert.ToDecimal(tablethreeSubtotal.Text) + Convert.ToDecimal(tablethreeTax.Text) + value - Convert.ToDecimal(tablethreediscountamt.Text) - Convert.ToDecimal(tablethreeCouponamnt.Text);
@@ -147,7 +147,7 @@ namespace RalneLio
         {
             string text = ((Button)sender).Text.Replace("%", "");
             decimal? num = Convert.ToDecimal(text);
-            decimal? num2 = (decimal?)((Convert.ToDecimal(tablethreenetpay.Text) * num) / (decimal?)Convert.ToDecimal(100));
+            decimal? num2 = (decimal?)(((Convert.ToDecimal(tablethreenetpay.Text) - Convert.ToDecimal(tablethreeaddtip.Text)) * num) / (decimal?)Convert.ToDecimal(100));
             decimal value = Math.Round(num2.Value, 2);
             tablethreeaddtip.Text = Convert.ToString(value);
             npay = Convert.ToDecimal(tablethreeSubtotal.Text) + Convert.ToDecimal(tablethreeTax.Text) + value - Convert.ToDecimal(tablethreediscountamt.Text) - Convert.ToDecimal(tablethreeCouponamnt.Text);
@@ -160,7 +160,7 @@ namespace RalneLio
         {
             string text = ((Button)sender).Text.Replace("%", "");
             decimal? num = Convert.ToDecimal(text);
-            decimal? num2 = (decimal?)((Convert.ToDecimal(tablethreenetpay.Text) * num) / (decimal?)Convert.ToDecimal(100));
+            decimal? num2 = (decimal?)(((Convert.ToDecimal(tablethreenetpay.Text) - Convert.ToDecimal(tablethreeaddtip.Text)) * num) / (decimal?)Convert.ToDecimal(100));
             decimal value = Math.Round(num2.Value, 2);
             tablethreeaddtip.Text = Convert.ToString(value);
             npay = Convert.ToDecimal(tablethreeSubtotal.Text) + Convert.ToDecimal(tablethreeTax.Text) + value - Convert.ToDecimal(tablethreediscountamt.Text) - Convert.ToDecimal(tablethreeCouponamnt.Text);
@@ -173,7 +173,7 @@ namespace RalneLio
         {
             string text = ((Button)sender).Text.Replace("%", "");
             decimal? num = Convert.ToDecimal(text);
-            decimal? num2 = (decimal?)((Convert.ToDecimal(tablefournetpay.Text) * num) / (decimal?)Convert.ToDecimal(100));
+            decimal? num2 = (decimal?)(((Convert.ToDecimal(tablefournetpay.Text) - Convert.ToDecimal(tablefouraddtip.Text)) * num) / (decimal?)Convert.ToDecimal(100));
             decimal value = Math.Round(num2.Value, 2);
             tablefouraddtip.Text = Convert.ToString(value);
             npay = Convert.ToDecimal(tablefourSubtotal.Text) + Convert.ToDecimal(tablefourTax.Text) + value - Convert.ToDecimal(tablefourdiscountamt.Text) - Convert.ToDecimal(tablefourCouponamnt.Text);
@@ -186,7 +186,7 @@ namespace RalneLio
         {
             string text = ((Button)sender).Text.Replace("%", "");
             decimal? num = Convert.ToDecimal(text);
-            decimal? num2 = (decimal?)((Convert.ToDecimal(tablefournetpay.Text) * num) / (decimal?)Convert.ToDecimal(100));
+            decimal? num2 = (decimal?)(((Convert.ToDecimal(tablefournetpay.Text) - Convert.ToDecimal(tablefouraddtip.Text)) * num) / (decimal?)Convert.ToDecimal(100));
             decimal value = Math.Round(num2.Value, 2);
             tablefouraddtip.Text = Convert.ToString(value);
             npay = Convert.ToDecimal(tablefourSubtotal.Text) + Convert.ToDecimal(tablefourTax.Text) + value - Convert.ToDecimal(tablefourdiscountamt.Text) - Convert.ToDecimal(tablefourCouponamnt.Text);
@@ -199,7 +199,7 @@ namespace RalneLio
         {
             string text = ((Button)sender).Text.Replace("%", "");
             decimal? num = Convert.ToDecimal(text);
-            decimal? num2 = (decimal?)((Convert.ToDecimal(tablefournetpay.Text) * num) / (decimal?)Convert.ToDecimal(100));
+            decimal? num2 = (decimal?)(((Convert.ToDecimal(tablefournetpay.Text) - Convert.ToDecimal(tablefouraddtip.Text)) * num) / (decimal?)Convert.ToDecimal(100));
             decimal value = Math.Round(num2.Value, 2);
             tablefouraddtip.Text = Convert.ToString(value);
             npay = Convert.ToDecimal(tablefourSubtotal.Text) + Convert.ToDecimal(tablefourTax.Text) + value - Convert.ToDecimal(tablefourdiscountamt.Text) - Convert.ToDecimal(tablefourCouponamnt.Text);

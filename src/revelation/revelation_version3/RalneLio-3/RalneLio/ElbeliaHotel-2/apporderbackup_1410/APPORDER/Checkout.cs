@@ -69,7 +69,7 @@ namespace RalneLio
 							}
                             Couponamt = Convert.ToDecimal( list.couponAmt);
                             tablesevenCouponamnt.Text = Couponamt.ToString();
-                            npay = Convert.ToDecimal(tablesevenSubtotal.Text) + Convert.ToDecimal(tablesevenTax.Text) - Convert.ToDecimal(tablesevendiscountamt.Text) - Couponamt;
+                            npay = Convert.ToDecimal(tablesevenSubtotal.Text) + Convert.ToDecimal(tablesevenTax.Text) + Convert.ToDecimal(tablesevenaddtip.Text) - Convert.ToDecimal(tablesevendiscountamt.Text) - Couponamt;
 							tablesevennetpay.Text = Convert.ToDouble(npay).ToString("0.00");
 							DependencyService.Get<Imessage>().LongAlert("Coupon Applied Successfully.");
 							await Task.Delay(50);
@@ -151,7 +151,7 @@ namespace RalneLio
 								}
                                 Couponamt =Convert.ToDecimal( list.couponAmt);
                                 tableeightCouponamnt.Text = Couponamt.ToString();
-                                npay = Convert.ToDecimal(tableeightSubtotal.Text) + Convert.ToDecimal(tableeightTax.Text) - Convert.ToDecimal(tableeightdiscountamt.Text) - Couponamt;
+                                npay = Convert.ToDecimal(tableeightSubtotal.Text) + Convert.ToDecimal(tableeightTax.Text) + Convert.ToDecimal(tableeightaddtip.Text) - Convert.ToDecimal(tableeightdiscountamt.Text) - Couponamt;
 								tableeightnetpay.Text = Convert.ToDouble(npay).ToString("0.00");
 								DependencyService.Get<Imessage>().LongAlert("Coupon Applied Successfully.");
 								await Task.Delay(50);
