@@ -72,7 +72,10 @@ namespace RalneLio.Phone
             {
                 switch (words[0])
                 {
-                    case "type": SetText(Find(Top, words[1]), Rest(2)); break;
+                    case "type":
+                        if (words.Length >= 5 && int.TryParse(words[2], out var trow) && Find(Top, words[1]) is ItemsView) SetText(Find(Row(words[1], trow), words[3]), Rest(4));
+                        else SetText(Find(Top, words[1]), Rest(2));
+                        break;
                     case "tap":
                         if (words.Length >= 4 && int.TryParse(words[2], out var row)) Tap(Find(Row(words[1], row), Rest(3)));
                         else Tap(Find(Top, Rest(1)));
