@@ -504,7 +504,6 @@ namespace RalneLio
             try
             {
                 var getlistproduct = await App.Database.GetItemsguestuserAsync(waiterId);
-                getlistproduct = getlistproduct.Where(x => GlobalValue.lstclientsalesorderitems.Any(y => y.tableno == x.Tableno)).ToList();
 
                 addcart = new List<ProductDetails>();
 
