@@ -526,7 +526,8 @@ namespace Xamarin.Forms.Internals
             while (DateTime.UtcNow < end)
             {
                 if (RunOne(20)) { quiet = 0; continue; }
-                if (Volatile.Read(ref pending) > 0) continue;
+                // an async handler awaiting an open alert waits for the user's answer, not for the loop
+                if (Volatile.Read(ref pending) > Application.Alerts.Count(a => !a.Answer.Task.IsCompleted)) continue;
                 if (++quiet >= 5) return;
             }
         }
