@@ -9,7 +9,7 @@ using Xamarin.Forms.Xaml;
 
 namespace RalneLio
 {
-	public partial class SearchPage : ContentPage
+	public partial class SearchPage : ItemsPage
 	{
 		private ViewCell LoadMenuItemCell()
 		{

@@ -3,7 +3,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace RalneLio 
 {
-	public partial class SearchPage : ContentPage
+	public partial class SearchPage : ItemsPage
 	{ 
 	}	
 }

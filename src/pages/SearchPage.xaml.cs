@@ -13,29 +13,19 @@ using RalneLio.Model;
 namespace RalneLio
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class SearchPage : ContentPage
+    public partial class SearchPage : ItemsPage
     {
         public int guestuserId = 1;
-        List<ImgURLlst> items1;
-        string strselguest = string.Empty;
-        string strseltable = string.Empty;
         List<ProductDetails> addcart;
-        public int waiterId;
         public int RestId;
         public int guestid;
         public string memberId;
         public string Guestid;
-        List<clTablebilltypeprepare> itemstab;
-        List<string> lstTablenumbers;
-        List<ProductDetails> addcartcount;
-        List<int> lsguestnumber;
-        List<MenuCustomwithprice> lstmenuCustomization;
-         JsonSerializer _serializer = new JsonSerializer();
 
         public SearchPage(string text)
         {
             InitializeComponent();
-
+            ProductsList1.ItemTemplate = new DataTemplate(CreateSearchItemCell);
             txtSearch.Text = text;
             Searchtext.Text = text;
             this.waiterId = GlobalValue.UserId;
@@ -45,21 +35,8 @@ namespace RalneLio
 
             GetSearchDetails();
             GetTableDetailbyWaiterid();
-            StartTimer();
+            StartCartTimer();
             Location.Text = GlobalValue.storeLocation;
-
-        }
-
-        public void search_clicked(object sender, EventArgs e)
-        {
-            if (txtSearch.Text == null || txtSearch.Text == "" || txtSearch.Text == string.Empty)
-            {
-                return;
-            }
-            else
-            {
-                Navigation.PushModalAsync(new SearchPage(txtSearch.Text), true);
-            }
 
         }
 
@@ -68,59 +45,12 @@ namespace RalneLio
             Navigation.PushModalAsync(new MasterDetailMenuMaster());
         }
 
-        public void OnminusqtyClicked(object sender, EventArgs e)
-        {
-            try
-            {
-                Grid gqrow = (Grid)((ImageButton)sender).Parent;
-                Entry txtquan = (Entry)gqrow.Children[7];
-                //Default qty = 1 , Min qty = 1
-                if (txtquan.Text == null || txtquan.Text.Trim() == string.Empty || Convert.ToInt32(txtquan.Text) == 0)
-                {
-                    txtquan.Text = Convert.ToString(1);
-                }
-                else if (txtquan.Text != null)
-                {
-                    if (Convert.ToInt32(txtquan.Text) > 1)
-                    {
-                        txtquan.Text = Convert.ToString(Convert.ToInt32(txtquan.Text) - 1);
-                    }
-                }
-            }
-            catch (Exception ss)
-            {
-                DependencyService.Get<Imessage>().LongAlert(ss.Message.ToString());
-            }
-        }
-
-        public void OnplusqtyClicked(object sender, EventArgs e)
-        {
-            try
-            {
-                Grid gqrow = (Grid)((ImageButton)sender).Parent;
-                Entry txtquan = (Entry)gqrow.Children[7];
-                //Default qty = 1
-                if (txtquan.Text == null || txtquan.Text == string.Empty || Convert.ToInt32(txtquan.Text) == 0)
-                {
-                    txtquan.Text = Convert.ToString(1);
-                }
-                else
-                {
-                    txtquan.Text = Convert.ToString(Convert.ToInt32(txtquan.Text) + 1);
-                }
-            }
-            catch (Exception ss)
-            {
-                DependencyService.Get<Imessage>().LongAlert(ss.Message.ToString());
-            }
-        }
-
-        public async void AddtoCart_Clicked(object sender, EventArgs e)
+        public new async void AddtoCart_Clicked(object sender, EventArgs e)
         {
 
             Grid gqrow = (Grid)((Button)sender).Parent;
-            Grid grdmain = (Grid)((StackLayout)((Grid)gqrow.Children[0]).Children[0]).Children[0];
-            Label lblm = (Label)((StackLayout)((Grid)grdmain.Children[0]).Children[1]).Children[0];
+            Grid grdmain = (Grid)((StackLayout)gqrow.Children[0]).Children[0];
+            Label lblm = (Label)((StackLayout)grdmain.Children[1]).Children[0];
 
 
 
@@ -131,7 +61,7 @@ namespace RalneLio
             {
                 splcust.Text = string.Empty;
             }
-            var spanDesc = ((Label)((AbsoluteLayout)((StackLayout)((Grid)grdmain.Children[0]).Children[0]).Children[0]).Children[1]).FormattedText.Spans[1];
+            var spanDesc = ((Label)((AbsoluteLayout)((StackLayout)grdmain.Children[0]).Children[0]).Children[1]).FormattedText.Spans[1];
             Entry txtquan = (Entry)gqrow.Children[4];
             Label lblitemid = (Label)gqrow.Children[10];
             Label lbl = (Label)gqrow.Children[11];
@@ -251,11 +181,6 @@ namespace RalneLio
                 DependencyService.Get<Imessage>().LongAlert("Network Failure Please Try Again.");
             }
         }
-
-        public void Cart_Clicked(object sender, EventArgs e)
-        {
-            Navigation.PushModalAsync(new Addtocart());
-        }
         public async void GetSearchDetails()
         {
             lstmenuCustomization = new List<MenuCustomwithprice>();
@@ -364,155 +289,6 @@ namespace RalneLio
                 }
 
 
-            }
-        }
-
-        public void Back_Click(object sender, EventArgs e)
-        {
-            Navigation.PushModalAsync(new MasterDetailMenuDetail("home"));
-        }
-
-        async void StartTimer()
-        {
-            Device.StartTimer(TimeSpan.FromSeconds(5), () =>
-            {
-                Device.BeginInvokeOnMainThread(GetCartCount);
-
-                return true;
-
-            });
-        }
-
-        public async void GetTableDetailbyWaiterid()
-        {
-            if (!NetworkCheck.IsInternet())
-            {
-                DependencyService.Get<Imessage>().LongAlert("Please check your Internet Connection");
-                return;
-            }
-            try
-            {
-                var apicall = string.Empty;
-                itemstab = new List < clTablebilltypeprepare >();
-                using (var _httpClient = new HttpClient())
-                {
-                    apicall = WebApi.Apiurl() + "WaiterOrder/api/WaiterOrder/WaiterTabledata?UserID=" + GlobalValue.UserId.ToString();
-                    apicall = apicall.Trim().Trim(new Char[] { '"' });
-
-                    HttpResponseMessage response = await _httpClient.GetAsync(apicall);
-                    response.EnsureSuccessStatusCode();
-
-                    using (Stream stream = await response.Content.ReadAsStreamAsync())
-                    using (StreamReader reader = new StreamReader(stream))
-                    using (JsonTextReader json = new JsonTextReader(reader))
-                    {
-                        var _result_contents = _serializer.Deserialize<List<clTablebilltypeprepare>>(json);
-
-                        lstTablenumbers = new List<string>();
-                        if (_result_contents.Count > 0)
-                        {
-                            for (int i = 0; i < _result_contents.Count; i++)
-                            {
-                                itemstab.Add(new clTablebilltypeprepare()
-                                {
-                                    tableNo = _result_contents[i].tableNo,
-                                    billtype = _result_contents[i].billtype,
-                                    gustCount = _result_contents[i].gustCount,
-                                    prepareorderid = _result_contents[i].prepareorderid
-
-                                });
-                                lstTablenumbers.Add(_result_contents[i].tableNo);
-                            }
-                           drpTable.ItemsSource = lstTablenumbers;
-                        }
-                        else
-                        {
-                            return;
-                        }
-                    }
-
-                }
-            }
-            catch (Exception sv)
-            {
-                DependencyService.Get<Imessage>().LongAlert("Network Failure Please Try Again.");
-                return;
-            }
-        }
-        public async void GetCartCount()
-        {
-            var cartitems = await App.Database.GetItemsguestuserAsync(waiterId);
-            addcartcount = new List<ProductDetails>();
-            foreach (var data in cartitems)
-            {
-                var exist = false;
-
-                if (data.CustomizeId != 0)
-                {
-                    exist = addcartcount.Any(x => x.menuItemId == data.menuItemId && x.CustId == data.CustomizeId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
-                }
-                else
-                {
-                    exist = addcartcount.Any(x => x.menuItemId == data.menuItemId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
-                }
-
-                var quan = 0;
-
-                //custom add and item group
-                if (exist)
-                {
-                    var Index = 0;
-                    var guestno = Convert.ToInt32(data.guestuserId);
-                    if (data.CustomizeId != 0)
-                    {
-                        Index = addcartcount.FindIndex(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.Tableno == data.Tableno);
-                    }
-                    else
-                    {
-                        Index = addcartcount.FindIndex(x => x.menuItemId == data.menuItemId && x.Tableno == data.Tableno);
-                    }
-                    var itemqty = Convert.ToInt32(addcartcount[Index].Qty) + Convert.ToInt32(data.quantity);
-                    addcartcount[Index].Qty = Convert.ToString(itemqty);
-                    string guid = string.Empty;
-                    //guest and item group
-                    if (!addcartcount[Index].guestUID.Contains(data.guestuserId))
-                    {
-                        guid = addcartcount[Index].guestUID + " , " + data.guestuserId;
-                    }
-                    if (guid != string.Empty)
-                    {
-                        addcartcount[Index].guestUID = guid;
-                    }
-                }
-                else
-                {
-                    addcartcount.Add(new ProductDetails()
-                    {
-                        itemName = data.itemName,
-                        VarianceName = data.varianceName,
-                        CustomizeName = data.CustmizeName,
-                        CustId = data.CustomizeId,
-                        menuItemId = data.menuItemId,
-                        description = data.description,
-                        imageUrl = data.imageUrl,
-                        SplCmnts = data.splcmnts,
-                        price = Convert.ToString(data.price),
-                        discount = Convert.ToString(data.discount),
-                        menuVarianceId = data.MenuvarianceId,
-                        guestUID = "Guest " + data.guestuserId,
-                        Qty = Convert.ToString(Convert.ToDecimal(quan) + Convert.ToDecimal(data.quantity)),
-                        Tableno = data.Tableno
-                    });
-                }
-            }
-
-            if (addcartcount.Count > 0)
-            {
-                lblcount.Text = Convert.ToString(addcartcount.Count);
-            }
-            else
-            {
-                lblcount.Text = string.Empty;
             }
         }
        

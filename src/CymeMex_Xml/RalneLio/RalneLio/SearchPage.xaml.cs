@@ -6,7 +6,7 @@ using Plugin.InputKit.Shared.Controls;
 
 namespace RalneLio
 {
-    public partial class SearchPage : ContentPage
+    public partial class SearchPage : ItemsPage
     {
         public SearchPage()
         {

@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 
 namespace RalneLio
 {
-    public partial class SearchPage : ContentPage
+    public partial class SearchPage : ItemsPage
     {
         private static readonly Color AccentColor = Color.FromRgb(238, 86, 47);
 

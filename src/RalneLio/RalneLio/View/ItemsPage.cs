@@ -25,11 +25,11 @@ namespace RalneLio
         public string MemberId;
         public string GuestId;
         public int waiterId;
-        string strselguest = string.Empty;
-        string strseltable = string.Empty;
+        protected string strselguest = string.Empty;
+        protected string strseltable = string.Empty;
         List<string> lstTablenumbers;
         List<int> lsguestnumber;
-        List<MenuCustomwithprice> lstmenuCustomization;
+        protected List<MenuCustomwithprice> lstmenuCustomization;
         protected JsonSerializer _serializer = new JsonSerializer();
         // the page's named controls, found in its name scope (the pages' own fields of these names hide them)
         Dropdown drpTable => (Dropdown)FindByName("drpTable");
