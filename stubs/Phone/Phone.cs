@@ -30,6 +30,8 @@ namespace RalneLio.Phone
         /// <summary>Starts the app as the phone does: a new App on the UI thread, its first page shown.</summary>
         public Phone Start() => OnUiThread(() =>
         {
+            foreach (var open in Application.Alerts.Where(a => !a.Answer.Task.IsCompleted).ToList()) open.Answer.SetResult(false);
+            UiLoop.RunUntilIdle();
             UiLoop.Reset();
             UiLoop.Install();
             Application.Alerts.Clear();
