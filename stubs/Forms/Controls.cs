@@ -29,7 +29,6 @@ namespace Xamarin.Forms
             return hex.Length == 8 ? FromRgba((int)(v >> 16) & 255, (int)(v >> 8) & 255, (int)v & 255, (int)(v >> 24) & 255)
                                    : FromRgb((int)(v >> 16) & 255, (int)(v >> 8) & 255, (int)v & 255);
         }
-        public static readonly Color Default = default;
         public static readonly Color Black = FromRgb(0, 0, 0);
         public static readonly Color White = FromRgb(255, 255, 255);
         public static readonly Color Transparent = new Color(1, 1, 1, 0);
@@ -40,7 +39,6 @@ namespace Xamarin.Forms
         public static readonly Color LightGreen = FromRgb(144, 238, 144);
         public static readonly Color LawnGreen = FromRgb(124, 252, 0);
         public static readonly Color OrangeRed = FromRgb(255, 69, 0);
-        public static readonly Color Red = FromRgb(255, 0, 0);
     }
 
     public struct Thickness
@@ -91,7 +89,6 @@ namespace Xamarin.Forms
     public enum FlexJustify { Start, Center, End, SpaceBetween, SpaceAround, SpaceEvenly }
     public enum FlexWrap { NoWrap, Wrap, Reverse }
     public enum FlexAlignItems { Stretch, Center, Start, End }
-    public enum FlexDirection { Row, Column }
     [Flags] public enum FontAttributes { None = 0, Bold = 1, Italic = 2 }
     public enum LineBreakMode { NoWrap, WordWrap, CharacterWrap, HeadTruncation, TailTruncation, MiddleTruncation }
     public enum SeparatorVisibility { Default, None }
@@ -99,16 +96,12 @@ namespace Xamarin.Forms
     public enum TextAlignment { Start, Center, End }
     public enum ScrollOrientation { Vertical, Horizontal, Both }
     public enum ScrollBarVisibility { Default, Always, Never }
-    public enum Aspect { AspectFit, AspectFill, Fill }
     public enum XamlCompilationOptions { Skip = 1, Compile = 2 }
 
     public class Keyboard
     {
-        public static Keyboard Default { get; } = new Keyboard();
         public static Keyboard Numeric { get; } = new Keyboard();
         public static Keyboard Email { get; } = new Keyboard();
-        public static Keyboard Text { get; } = new Keyboard();
-        public static Keyboard Telephone { get; } = new Keyboard();
     }
 
     public class FontAttributesConverter
@@ -188,7 +181,6 @@ namespace Xamarin.Forms
     {
         public static readonly BindableProperty CommandParameterProperty = BindableProperty.Of(typeof(TapGestureRecognizer), "CommandParameter");
         public object CommandParameter { get; set; }
-        public int NumberOfTapsRequired { get; set; } = 1;
         public event EventHandler Tapped;
         public void SendTapped(View sender) => Tapped?.Invoke(sender, new TappedEventArgs(CommandParameter));
     }
@@ -198,7 +190,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty TextProperty = BindableProperty.Of(typeof(Span), "Text");
         public string Text { get; set; }
         public Color TextColor { get; set; }
-        public Color ForegroundColor { get; set; }
         public Color BackgroundColor { get; set; }
         public double FontSize { get; set; }
         public string FontFamily { get; set; }
@@ -246,7 +237,6 @@ namespace Xamarin.Forms
         public ImageSource Image { get; set; }
         public int CornerRadius { get; set; }
         public Color BorderColor { get; set; }
-        public double BorderWidth { get; set; }
         public Thickness Padding { get; set; }
         public ButtonContentLayout ContentLayout { get; set; }
         public object CommandParameter { get; set; }
@@ -269,7 +259,6 @@ namespace Xamarin.Forms
         public ImageSource Source { get; set; }
         public int CornerRadius { get; set; }
         public Thickness Padding { get; set; }
-        public Aspect Aspect { get; set; }
         public Color BorderColor { get; set; }
         public object CommandParameter { get; set; }
         public event EventHandler Clicked;
@@ -280,7 +269,6 @@ namespace Xamarin.Forms
     {
         public static readonly BindableProperty SourceProperty = BindableProperty.Of(typeof(Image), "Source");
         public ImageSource Source { get; set; }
-        public Aspect Aspect { get; set; }
     }
 
     public class BoxView : View
@@ -310,7 +298,6 @@ namespace Xamarin.Forms
         public string FontFamily { get; set; }
         public FontAttributes FontAttributes { get; set; }
         public Keyboard Keyboard { get; set; }
-        public int MaxLength { get; set; } = int.MaxValue;
         public TextAlignment HorizontalTextAlignment { get; set; }
         public TextAlignment VerticalTextAlignment { get; set; }
         public event EventHandler<TextChangedEventArgs> TextChanged;
@@ -391,10 +378,7 @@ namespace Xamarin.Forms
         public IEnumerable ItemsSource { get => Source; set => Source = value; }
         public DataTemplate ItemTemplate { get => Template; set => Template = value; }
         public bool HasUnevenRows { get; set; }
-        public int RowHeight { get; set; }
         public SeparatorVisibility SeparatorVisibility { get; set; }
-        public Color SeparatorColor { get; set; }
-        public bool IsPullToRefreshEnabled { get; set; }
         public object SelectedItem
         {
             get => selectedItem;
@@ -422,10 +406,6 @@ namespace Xamarin.Forms
         public override void TapRow(int index) { }
     }
 
-    public static class MessagingCenter
-    {
-        public static void Send<TSender>(TSender sender, string message) where TSender : class { }
-    }
 }
 
 namespace Xamarin.Forms.Xaml
@@ -434,11 +414,5 @@ namespace Xamarin.Forms.Xaml
     public sealed class XamlFilePathAttribute : Attribute
     {
         public XamlFilePathAttribute(string filePath = "") { }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class XamlResourceIdAttribute : Attribute
-    {
-        public XamlResourceIdAttribute(string resourceId, string path, Type type) { }
     }
 }

@@ -152,12 +152,9 @@ namespace Xamarin.Forms
         public Color BackgroundColor { get; set; }
         public double Rotation { get; set; }
         public double Opacity { get; set; } = 1;
-        public double Scale { get; set; } = 1;
-        public bool InputTransparent { get; set; }
         public IVisual Visual { get; set; }
         public ResourceDictionary Resources { get; set; } = new ResourceDictionary();
         public INavigation Navigation => Application.Navigator;
-        public bool Focus() => true;
     }
 
     public interface IVisual { }
@@ -263,7 +260,6 @@ namespace Xamarin.Forms
         public FlexJustify JustifyContent { get; set; }
         public FlexWrap Wrap { get; set; }
         public FlexAlignItems AlignItems { get; set; }
-        public FlexDirection Direction { get; set; }
     }
 
     public class AbsoluteLayout : Layout<View>
@@ -302,8 +298,6 @@ namespace Xamarin.Forms
         public static void SetColumn(BindableObject bindable, int value) => bindable.Attached["Column"] = value;
         public static void SetRowSpan(BindableObject bindable, int value) => bindable.Attached["RowSpan"] = value;
         public static void SetColumnSpan(BindableObject bindable, int value) => bindable.Attached["ColumnSpan"] = value;
-        public static int GetRow(BindableObject bindable) => bindable.Attached.TryGetValue("Row", out var v) ? (int)v : 0;
-        public static int GetColumn(BindableObject bindable) => bindable.Attached.TryGetValue("Column", out var v) ? (int)v : 0;
     }
 
     public class RowDefinition { public GridLength Height { get; set; } = GridLength.Star; }
@@ -399,9 +393,6 @@ namespace Xamarin.Forms
             set { mainPage = value; Navigator.ModalStack.Clear(); Rg.Plugins.Popup.Services.PopupNavigation.PopupStack.Clear(); value?.SendAppearing(); }
         }
         public IDictionary<string, object> Properties { get; } = new Dictionary<string, object>();
-        public Task SavePropertiesAsync() => Task.CompletedTask;
-        protected virtual void OnStart() { }
-        public void SendStart() => OnStart();
     }
 
     /// <summary>The modal stack: each push shows the page on top.</summary>

@@ -15,7 +15,6 @@ namespace Rg.Plugins.Popup.Pages
     public class PopupPage : ContentPage
     {
         public bool CloseWhenBackgroundIsClicked { get; set; } = true;
-        public bool HasSystemPadding { get; set; } = true;
         public object Animation { get; set; }
     }
 }
@@ -82,7 +81,6 @@ namespace Plugin.InputKit.Shared.Controls
         public Color TextColor { get; set; }
         public Color BorderColor { get; set; }
         public double TextFontSize { get; set; }
-        public string Key { get; set; }
         public bool IsChecked
         {
             get => isChecked;
@@ -104,7 +102,6 @@ namespace Plugin.InputKit.Shared.Controls
         public double TextFontSize { get; set; }
         public string FontFamily { get; set; }
         public Keyboard Keyboard { get; set; }
-        public int MaxLength { get; set; } = int.MaxValue;
         public bool IsPassword { get; set; }
         public event EventHandler<TextChangedEventArgs> TextChanged;
     }
@@ -124,7 +121,6 @@ namespace Plugin.InputKit.Shared.Controls
                 SelectedItemChanged?.Invoke(this, new SelectedItemChangedArgs(value, itemsSource?.IndexOf(value) ?? -1));
             }
         }
-        public int SelectedIndex => itemsSource?.IndexOf(selectedItem) ?? -1;
         public string Title { get; set; }
         public string Placeholder { get; set; }
         public Color PlaceholderColor { get; set; }
@@ -146,7 +142,6 @@ namespace DLToolkit.Forms.Controls
         public IEnumerable FlowItemsSource { get => ItemsSource; set => ItemsSource = value; }
         public DataTemplate FlowColumnTemplate { get => ItemTemplate; set => ItemTemplate = value; }
         public int FlowColumnCount { get; set; }
-        public double FlowColumnMinWidth { get; set; }
         public event EventHandler<ItemTappedEventArgs> FlowItemTapped;
         public override void TapRow(int index) => FlowItemTapped?.Invoke(this, new ItemTappedEventArgs(null, RowItems[index]));
     }
