@@ -17,16 +17,11 @@ namespace RalneLio
         {
             InitializeComponent();
             this.category = category;
-            restId = GlobalValue.RestuarantId;
-            waiterId = GlobalValue.UserId;
             lblUserName.Text = GlobalValue.MemberName;
             Location.Text = GlobalValue.storeLocation;
             CatName.Text = category;
             ProductsList1.ItemTemplate = new DataTemplate(CreateMenuItemCell);
-            GetAllItems();
-            GetTableDetailbyWaiterid();
-            GetCartCount();
-            StartCartTimer();
+            LoadItems();
         }
 
         // the items of the tapped category: the server gives each category a subcategory of the same name

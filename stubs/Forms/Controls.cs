@@ -87,15 +87,11 @@ namespace Xamarin.Forms
 
     public enum AbsoluteLayoutFlags { None, All }
     public enum FlexJustify { Start, Center, End, SpaceBetween, SpaceAround, SpaceEvenly }
-    public enum FlexWrap { NoWrap, Wrap, Reverse }
-    public enum FlexAlignItems { Stretch, Center, Start, End }
     [Flags] public enum FontAttributes { None = 0, Bold = 1, Italic = 2 }
     public enum LineBreakMode { NoWrap, WordWrap, CharacterWrap, HeadTruncation, TailTruncation, MiddleTruncation }
     public enum SeparatorVisibility { Default, None }
     public enum StackOrientation { Vertical, Horizontal }
     public enum TextAlignment { Start, Center, End }
-    public enum ScrollOrientation { Vertical, Horizontal, Both }
-    public enum ScrollBarVisibility { Default, Always, Never }
     public enum XamlCompilationOptions { Skip = 1, Compile = 2 }
 
     public class Keyboard
@@ -152,9 +148,6 @@ namespace Xamarin.Forms
 
     public class FocusEventArgs : EventArgs
     {
-        public FocusEventArgs(VisualElement visualElement, bool isFocused) { VisualElement = visualElement; IsFocused = isFocused; }
-        public VisualElement VisualElement { get; }
-        public bool IsFocused { get; }
     }
 
     public class ItemTappedEventArgs : EventArgs
@@ -246,9 +239,7 @@ namespace Xamarin.Forms
         public sealed class ButtonContentLayout
         {
             public enum ImagePosition { Left, Top, Right, Bottom }
-            public ButtonContentLayout(ImagePosition position, double spacing) { Position = position; Spacing = spacing; }
-            public ImagePosition Position { get; }
-            public double Spacing { get; }
+            public ButtonContentLayout(ImagePosition position, double spacing) { }
         }
     }
 

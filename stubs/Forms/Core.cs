@@ -17,13 +17,12 @@ namespace Xamarin.Forms
     {
         static readonly Dictionary<(Type, string), BindableProperty> all = new Dictionary<(Type, string), BindableProperty>();
         public string PropertyName { get; }
-        public Type DeclaringType { get; }
-        BindableProperty(Type type, string name) { DeclaringType = type; PropertyName = name; }
+        BindableProperty(string name) { PropertyName = name; }
         public static BindableProperty Of(Type type, string name)
         {
             lock (all)
             {
-                if (!all.TryGetValue((type, name), out var p)) all[(type, name)] = p = new BindableProperty(type, name);
+                if (!all.TryGetValue((type, name), out var p)) all[(type, name)] = p = new BindableProperty(name);
                 return p;
             }
         }
@@ -140,8 +139,6 @@ namespace Xamarin.Forms
         public static T FindByName<T>(this Element element, string name) => (T)element.FindByName(name);
     }
 
-    public class ResourceDictionary : Dictionary<string, object> { }
-
     public class VisualElement : Element
     {
         public static readonly BindableProperty IsVisibleProperty = BindableProperty.Of(typeof(VisualElement), "IsVisible");
@@ -152,12 +149,9 @@ namespace Xamarin.Forms
         public Color BackgroundColor { get; set; }
         public double Rotation { get; set; }
         public double Opacity { get; set; } = 1;
-        public IVisual Visual { get; set; }
-        public ResourceDictionary Resources { get; set; } = new ResourceDictionary();
         public INavigation Navigation => Application.Navigator;
     }
 
-    public interface IVisual { }
     public interface IGestureRecognizer { }
 
     public class View : VisualElement
@@ -235,9 +229,6 @@ namespace Xamarin.Forms
     {
         View content;
         public View Content { get => content; set { content = value; Adopt(value); } }
-        public ScrollOrientation Orientation { get; set; }
-        public ScrollBarVisibility VerticalScrollBarVisibility { get; set; }
-        public ScrollBarVisibility HorizontalScrollBarVisibility { get; set; }
         public override IEnumerable<Element> LogicalChildren => content == null ? Enumerable.Empty<Element>() : new Element[] { content };
     }
 
@@ -258,8 +249,6 @@ namespace Xamarin.Forms
     public class FlexLayout : Layout<View>
     {
         public FlexJustify JustifyContent { get; set; }
-        public FlexWrap Wrap { get; set; }
-        public FlexAlignItems AlignItems { get; set; }
     }
 
     public class AbsoluteLayout : Layout<View>
@@ -308,7 +297,6 @@ namespace Xamarin.Forms
     public class Page : VisualElement
     {
         public string Title { get; set; }
-        public bool IsBusy { get; set; }
         public ImageSource BackgroundImageSource { get; set; }
         public Thickness Padding { get; set; }
 
@@ -415,7 +403,6 @@ namespace Xamarin.Forms
     {
         public const string Android = "Android";
         public const string iOS = "iOS";
-        public const string UWP = "UWP";
         public static string RuntimePlatform => Android;
         public static void BeginInvokeOnMainThread(Action action) => UiLoop.Post(action);
         public static void StartTimer(TimeSpan interval, Func<bool> callback) => UiLoop.StartTimer(interval, callback);

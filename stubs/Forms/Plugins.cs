@@ -62,9 +62,8 @@ namespace Plugin.InputKit.Shared.Utils
 {
     public class SelectedItemChangedArgs : EventArgs
     {
-        public SelectedItemChangedArgs(object newItem, int newItemIndex) { NewItem = newItem; NewItemIndex = newItemIndex; }
+        public SelectedItemChangedArgs(object newItem) { NewItem = newItem; }
         public object NewItem { get; }
-        public int NewItemIndex { get; }
     }
 }
 
@@ -118,7 +117,7 @@ namespace Plugin.InputKit.Shared.Controls
             {
                 if (Equals(selectedItem, value)) return;
                 selectedItem = value;
-                SelectedItemChanged?.Invoke(this, new SelectedItemChangedArgs(value, itemsSource?.IndexOf(value) ?? -1));
+                SelectedItemChanged?.Invoke(this, new SelectedItemChangedArgs(value));
             }
         }
         public string Title { get; set; }

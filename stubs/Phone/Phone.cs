@@ -24,7 +24,6 @@ namespace RalneLio.Phone
     public class Phone
     {
         public Toast Toast { get; } = new Toast();
-        public App App { get; private set; }
         int toastsSeen, alertsSeen, errorsSeen;
 
         /// <summary>Starts the app as the phone does: a new App on the UI thread, its first page shown.</summary>
@@ -37,7 +36,7 @@ namespace RalneLio.Phone
             Application.Alerts.Clear();
             PopupNavigation.PopupStack.Clear();
             DependencyService.RegisterSingleton<Imessage>(Toast);
-            App = new App();
+            new App();
             UiLoop.RunUntilIdle();
             return this;
         });
@@ -130,11 +129,9 @@ namespace RalneLio.Phone
             return sb.ToString();
         }
 
-        public Alert PendingAlert => Application.Alerts.FirstOrDefault(a => !a.Answer.Task.IsCompleted);
-
         void Answer(string button)
         {
-            var alert = PendingAlert ?? throw new InvalidOperationException("no alert is open");
+            var alert = Application.Alerts.FirstOrDefault(a => !a.Answer.Task.IsCompleted) ?? throw new InvalidOperationException("no alert is open");
             if (button != alert.Accept && button != alert.Cancel) throw new ArgumentException("the alert has no button " + button);
             alert.Answer.SetResult(button == alert.Accept && alert.Accept != null);
         }

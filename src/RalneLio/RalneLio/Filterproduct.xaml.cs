@@ -30,15 +30,10 @@ namespace RalneLio
             GlobalValue.minimumvalue = string.Empty;
             GlobalValue.maxmimumvalue = string.Empty;
             GlobalValue.Offerfilter = string.Empty;
-            restId = GlobalValue.RestuarantId;
-            waiterId = GlobalValue.UserId;
             lblUserName.Text = GlobalValue.MemberName;
             Location.Text = GlobalValue.storeLocation;
             CatName.Text = checkCategory != string.Empty ? checkCategory : minimumvalue != string.Empty ? "$" + minimumvalue + " - $" + maxmimumvalue : Offerfilter;
-            GetAllItems();
-            GetTableDetailbyWaiterid();
-            GetCartCount();
-            StartCartTimer();
+            LoadItems();
         }
 
         // the items that match the Filter popup's choice (category, price range of the variance, discount); empty = any

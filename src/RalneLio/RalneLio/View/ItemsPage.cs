@@ -54,6 +54,17 @@ namespace RalneLio
             Mycart_clicked(sender, e);
         }
 
+        // what a page of item cards loads for the logged-in waiter: its items, the waiter's tables, the cart count
+        protected void LoadItems()
+        {
+            restId = GlobalValue.RestuarantId;
+            waiterId = GlobalValue.UserId;
+            GetAllItems();
+            GetTableDetailbyWaiterid();
+            GetCartCount();
+            StartCartTimer();
+        }
+
         protected void StartCartTimer()
         {
             Device.StartTimer(TimeSpan.FromSeconds(5), () =>
