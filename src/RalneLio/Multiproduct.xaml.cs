@@ -24,10 +24,10 @@ namespace RalneLio
             LoadItems();
         }
 
-        // the items of the tapped category: the server gives each category a subcategory of the same name
+        // the items of the tapped category
         protected override bool ShowItem(ImgURLlst item)
         {
-            return item.Subcategoryname == category;
+            return item.Categoryname == category;
         }
     }
 }

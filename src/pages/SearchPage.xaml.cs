@@ -123,18 +123,18 @@ namespace RalneLio
                         var _result_contents = _serializer.Deserialize<List<ProductDetails>>(strJSON);
                         ProductDetails pdm = _result_contents[0];
                         objProductdetail.menuItemId = pdm.menuItemId;
-                        objProductdetail.MenuvarianceId = pdm.menuVariance;
+                        objProductdetail.MenuvarianceId = intItemid;
                         objProductdetail.CustomizeId = CusId;
                         objProductdetail.itemName = pdm.itemName;
                         objProductdetail.CustmizeName = Customname;
-                        objProductdetail.varianceName = pdm.VarianceName;
+                        objProductdetail.varianceName = strBillName;
                         objProductdetail.description = pdm.description;
                         objProductdetail.discount = Convert.ToDecimal(pdm.couponAmt);
                         objProductdetail.discounttype = Convert.ToString(pdm.couponType);
                         objProductdetail.discountqty = Convert.ToInt32(pdm.discountQuan);
                         objProductdetail.couponAmt = Convert.ToInt32(pdm.couponAmt);
                         objProductdetail.couponType = pdm.couponType;
-                        objProductdetail.price = Convert.ToDecimal(pdm.price);
+                        objProductdetail.price = price;
                         objProductdetail.imageUrl = pdm.imageUrl;
                         objProductdetail.saleTax = pdm.salestax;
                         objProductdetail.hospitaltytax = pdm.hospitalitytax;
@@ -259,8 +259,8 @@ namespace RalneLio
                             {
                                 for (int i = 0; i < lstmenuCustomization.Count; i++)
                                 {
-                                    var selitemid = lstmenuCustomization[i].menuItemId;
-                                    int indexOfitem = items1.FindIndex(x => x.MenuitemId == selitemid);
+                                    var selitemid = lstmenuCustomization[i].menuvVarianceId;
+                                    int indexOfitem = items1.FindIndex(x => x.MenuVariance == selitemid);
                                     if (indexOfitem >= 0)
                                     {
                                         items1[indexOfitem].imgaddedproduct = true;

@@ -45,11 +45,7 @@ namespace Xamarin.Forms
     {
         public Thickness(double uniform) : this(uniform, uniform, uniform, uniform) { }
         public Thickness(double horizontal, double vertical) : this(horizontal, vertical, horizontal, vertical) { }
-        public Thickness(double left, double top, double right, double bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
-        public double Left { get; }
-        public double Top { get; }
-        public double Right { get; }
-        public double Bottom { get; }
+        public Thickness(double left, double top, double right, double bottom) { }
     }
 
     public struct Rectangle
@@ -141,9 +137,6 @@ namespace Xamarin.Forms
 
     public class TextChangedEventArgs : EventArgs
     {
-        public TextChangedEventArgs(string oldTextValue, string newTextValue) { OldTextValue = oldTextValue; NewTextValue = newTextValue; }
-        public string OldTextValue { get; }
-        public string NewTextValue { get; }
     }
 
     public class FocusEventArgs : EventArgs
@@ -152,8 +145,7 @@ namespace Xamarin.Forms
 
     public class ItemTappedEventArgs : EventArgs
     {
-        public ItemTappedEventArgs(object group, object item) { Group = group; Item = item; }
-        public object Group { get; }
+        public ItemTappedEventArgs(object item) { Item = item; }
         public object Item { get; }
     }
 
@@ -214,7 +206,7 @@ namespace Xamarin.Forms
         public int MaxLines { get; set; }
         public TextAlignment HorizontalTextAlignment { get; set; }
         public TextAlignment VerticalTextAlignment { get; set; }
-        public new Thickness Padding { get; set; }
+        public Thickness Padding { get; set; }
     }
 
     public class Button : View
@@ -280,7 +272,7 @@ namespace Xamarin.Forms
         public string Text
         {
             get => text;
-            set { var old = text; text = value; if (old != value) TextChanged?.Invoke(this, new TextChangedEventArgs(old, value)); }
+            set { var old = text; text = value; if (old != value) TextChanged?.Invoke(this, new TextChangedEventArgs()); }
         }
         public string Placeholder { get; set; }
         public Color PlaceholderColor { get; set; }
@@ -381,13 +373,7 @@ namespace Xamarin.Forms
             }
         }
         public event EventHandler<SelectedItemChangedEventArgs> ItemSelected;
-        public event EventHandler<ItemTappedEventArgs> ItemTapped;
-        public override void TapRow(int index)
-        {
-            var item = RowItems[index];
-            ItemTapped?.Invoke(this, new ItemTappedEventArgs(null, item));
-            SelectedItem = item;
-        }
+        public override void TapRow(int index) => SelectedItem = RowItems[index];
     }
 
     public class CarouselView : ItemsView

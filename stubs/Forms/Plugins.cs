@@ -94,7 +94,7 @@ namespace Plugin.InputKit.Shared.Controls
         public string Text
         {
             get => text;
-            set { var old = text; text = value; if (old != value) TextChanged?.Invoke(this, new TextChangedEventArgs(old, value)); }
+            set { var old = text; text = value; if (old != value) TextChanged?.Invoke(this, new TextChangedEventArgs()); }
         }
         public string Placeholder { get; set; }
         public Color TextColor { get; set; }
@@ -142,7 +142,7 @@ namespace DLToolkit.Forms.Controls
         public DataTemplate FlowColumnTemplate { get => ItemTemplate; set => ItemTemplate = value; }
         public int FlowColumnCount { get; set; }
         public event EventHandler<ItemTappedEventArgs> FlowItemTapped;
-        public override void TapRow(int index) => FlowItemTapped?.Invoke(this, new ItemTappedEventArgs(null, RowItems[index]));
+        public override void TapRow(int index) => FlowItemTapped?.Invoke(this, new ItemTappedEventArgs(RowItems[index]));
     }
 }
 

@@ -38,17 +38,6 @@ namespace RalneLio.Server
             builder.WebHost.UseUrls(url);
             var app = builder.Build();
 
-            // Errors never reach the app as 4xx/5xx: it calls EnsureSuccessStatusCode on every answer.
-            app.Use(async (ctx, next) =>
-            {
-                try { await next(ctx); }
-                catch (Exception e)
-                {
-                    Console.Error.WriteLine("RalneLio server error on " + ctx.Request.Path + ": " + e.Message);
-                    if (!ctx.Response.HasStarted) { ctx.Response.StatusCode = 200; ctx.Response.ContentType = "application/json"; await ctx.Response.WriteAsync("[]"); }
-                }
-            });
-
             void Get(string path, Func<HttpContext, IResult> f) => app.MapGet("/api/" + path, (HttpContext c) => { lock (db) return f(c); });
 
             // E1
@@ -273,7 +262,6 @@ namespace RalneLio.Server
             int rid = body.RestaurantId != 0 ? body.RestaurantId : w.RestaurantId;
             string tables = string.Join(",", Store.Nos(body.TableNo));
             string now = DateTime.Now.ToString("dd-MM-yyyy HH:mm", Inv);
-            decimal tax = 0;
             foreach (var i in body.Items)
             {
                 i.ItemName ??= ""; i.VarianceName ??= ""; i.SplCmnts ??= ""; i.Discount ??= "0";
@@ -288,11 +276,6 @@ namespace RalneLio.Server
                     e.GuestuserId = Store.Guests(e.GuestuserId);
                     if (e.GuestuserId == "") e.GuestuserId = Store.Nos(i.GuestUID)[0];
                 }
-                // Price arrives with the extras in it; the app's checkout adds the extras (splitem) itself.
-                decimal extras = i.Extras.Sum(e => e.Price);
-                var v = db.Variance(i.MenuVarianceId);
-                i.Price = v != null ? v.Price : i.Price - extras >= 0 ? i.Price - extras : i.Price;
-                tax += (i.Price * Dec(i.Qty) + extras) * (i.Salestax + i.Hospitalitytax + i.Othertax) / 100;
             }
             var o = db.Orders.FirstOrDefault(x => x.WaiterId == w.UserId && x.Type == "Pending" && Store.SameTables(x.TableNo, tables));
             if (o == null)
@@ -304,7 +287,7 @@ namespace RalneLio.Server
                 };
                 db.Orders.Add(o);
             }
-            o.Rounds.Add(new Round { Letter = ((char)('A' + o.Rounds.Count)).ToString(), Date = now, Tax = Math.Round(tax, 2), Net = body.NetAmount, Items = body.Items });
+            o.Rounds.Add(new Round { Letter = ((char)('A' + o.Rounds.Count)).ToString(), Date = now, Tax = body.Tax, Net = body.NetAmount, Items = body.Items });
             return T(o.OrderId.ToString(Inv));
         }
 
@@ -326,6 +309,7 @@ namespace RalneLio.Server
             return db.SubCategories.Where(s => list.Any(i => i.SubCategoryId == s.SubCategoryId)).Select(s => new
             {
                 subCategoryId = s.SubCategoryId, subCategoryName = s.SubCategoryName,
+                categoryName = db.Categories.FirstOrDefault(k => k.CategoryId == s.CategoryId)?.CategoryName,
                 menuitem = list.Where(i => i.SubCategoryId == s.SubCategoryId).Select(ItemJson).ToList()
             }).ToList();
         }

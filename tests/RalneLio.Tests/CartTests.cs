@@ -148,5 +148,25 @@ namespace RalneLio.Tests
             Assert.Equal((11.00m, 0.65m, 11.65m), (GlobalValue.Subtotal.Value, GlobalValue.taxpercent.Value, GlobalValue.NetAmount.Value));
             Assert.Equal("11.65", (string)Server("WaiterOrder/api/Myorder/WaiterReorder?Customer_ID=1")[0]["amountPaid"]);
         }
+
+        [Fact]
+        public void EachTablesOrderSendsOnlyItsLinesAndTheirAmounts()
+        {
+            OpenHome();
+            Do("tap Tables", "wait 3", "type txtNoofGuests 2", "select Ctgry 2", "pick drpBilltype Seperate", "tap Next", "pick drpTable 1");
+            Add("1", 8);
+            Do("pick drpTable 2");
+            Add("1", 5);
+            Do("tap Addtocart.png", "pick drpTable 1", "tap BtnCheckOut", "answer Yes");
+            // Lemonade 2.50 at 5%, then the Double 12.50 at 11%
+            Assert.Equal((2.50m, 0.12m, 2.62m), (GlobalValue.Subtotal.Value, GlobalValue.taxpercent.Value, GlobalValue.NetAmount.Value));
+            Assert.Single(Rows());
+            Do("tap home", "tap Addtocart.png", "pick drpTable 2", "tap BtnCheckOut", "answer Yes");
+            Assert.Equal((12.50m, 1.38m, 13.88m), (GlobalValue.Subtotal.Value, GlobalValue.taxpercent.Value, GlobalValue.NetAmount.Value));
+            Assert.Empty(Rows());
+            var orders = new[] { 1001, 1002 }.Select(id => Server("WaiterOrder/api/Myorder/WaiterOrderDetails?OrderId=" + id).Single())
+                .Select(o => ((string)o["TableNo"], (string)o["itemName"], (decimal)o["iTEMprice"], (string)o["taxAmt"], (string)o["amountPaid"]));
+            Assert.Equal(new[] { ("1", "Lemonade", 2.50m, "0.12", "2.62"), ("2", "Classic Burger", 12.50m, "1.38", "13.88") }, orders);
+        }
     }
 }

@@ -10,9 +10,9 @@ namespace RalneLio.Tests
     {
         // Table 1, guest 1: Pizza x2 (11% tax); guest 2: Iced Coffee x2 (5%) with Vanilla; both share Soup x2 (7%).
         const string Order = "{'UserId':1,'TableNo':'1','Billtype':'BT','GustCount':2,'Items':[" +
-            "{'ItemName':'Margherita Pizza','MenuVarianceId':1006,'Qty':'2','GuestUID':'Guest 1','Salestax':8,'Hospitalitytax':2,'Othertax':1}," +
-            "{'ItemName':'Iced Coffee','MenuVarianceId':1009,'Qty':'2','GuestUID':'Guest 2','Salestax':5,'Extras':[{'ShortName':'Vanilla Syrup','Price':0.50,'GuestuserId':'2'}]}," +
-            "{'ItemName':'Tomato Soup','MenuVarianceId':1003,'Qty':'2','GuestUID':'Guest 1 , 2','Salestax':5,'Hospitalitytax':2}]}";
+            "{'ItemName':'Margherita Pizza','MenuVarianceId':1006,'Price':10.00,'Qty':'2','GuestUID':'Guest 1','Salestax':8,'Hospitalitytax':2,'Othertax':1}," +
+            "{'ItemName':'Iced Coffee','MenuVarianceId':1009,'Price':3.00,'Qty':'2','GuestUID':'Guest 2','Salestax':5,'Extras':[{'ShortName':'Vanilla Syrup','Price':0.50,'GuestuserId':'2'}]}," +
+            "{'ItemName':'Tomato Soup','MenuVarianceId':1003,'Price':5.00,'Qty':'2','GuestUID':'Guest 1 , 2','Salestax':5,'Hospitalitytax':2}]}";
 
         static string Api => Environment.GetEnvironmentVariable("RALNELIO_APIURL");
 

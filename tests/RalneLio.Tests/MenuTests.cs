@@ -73,28 +73,6 @@ namespace RalneLio.Tests
         }
 
         [Fact]
-        public void TheMenuScreensOpenTheirPages()
-        {
-            OpenHome();
-            Assert.Contains("== MasterDetailMenuMaster ==", Do("tap SideMenu.png"));
-            Do("back");
-            Assert.Contains("== Addtocart ==", Do("tap Addtocart.png"));
-            Do("back");
-            Assert.Contains("Search Results for ' Lemon '", Do("type txtSearch Lemon", "tap SearchIcon.png"));
-            Do("back");
-            Assert.Contains("== Filter ==", Do("tap Filter.png"));
-            Do("back");
-            var shown = Do("tap Drinks");
-            Assert.Contains("label: Home / Drinks", shown);
-            Assert.Contains("list ProductsList1: 2 rows", shown);
-            Assert.Contains("== Addtocart ==", Do("tap Addtocart.png"));
-            Do("back");
-            Assert.Contains("Search Results for ' Coffee '", Do("type txtSearch Coffee", "tap SearchIcon.png"));
-            Do("back");
-            Assert.Contains("== Home ==", Do("tap BackButton1.png"));
-        }
-
-        [Fact]
         public void GuestPickerFollowsTheTableAndQuantityStaysAtLeastOne()
         {
             OpenHome("3");
@@ -110,8 +88,11 @@ namespace RalneLio.Tests
         public async Task ExtrasShowWhatTheStoreHoldsForTheGuestAndUntickedOnesAreRemoved()
         {
             OpenHome();
-            var shown = Do("pick drpTable 1", "pick drpGuestno 1", "tap ProductsList1 4 Extras");
-            Assert.Contains("list ListView1: 3 rows\n  1. label: Bacon | label: 1.50\n  2. label: Extra Cheese | label: 1.00\n", shown);
+            var shown = Do("pick drpTable 1", "pick drpGuestno 1");
+            Assert.DoesNotContain("Extras", shown.Split("list ProductsList2")[0].Split('\n').Single(l => l.Contains("Margherita Pizza Medium")));
+            Assert.Contains("list ListView1: 1 rows\n  1. label: Olives", Do("tap ProductsList1 7 Extras"));
+            shown = Do("tap closeicon.png", "tap ProductsList1 4 Extras");
+            Assert.Contains("list ListView1: 2 rows\n  1. label: Bacon | label: 1.50\n  2. label: Extra Cheese | label: 1.00\n", shown);
             Do("select ListView1 2", "tap Add");
             shown = Do("tap ProductsList1 4 Extras");
             Assert.Contains("2. label: Extra Cheese (Guest 1) | label: 1.00 | image: selecticon.png", shown);

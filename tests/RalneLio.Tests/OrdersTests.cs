@@ -7,9 +7,9 @@ namespace RalneLio.Tests
 {
     public class OrdersTests : AppTest
     {
-        const string Bread = "{\"ItemName\":\"Garlic Bread\",\"MenuVarianceId\":1001,\"Qty\":\"2\",\"GuestUID\":\"Guest 1\",\"Salestax\":5,\"Hospitalitytax\":2,\"Extras\":[{\"ShortName\":\"Cheese\",\"Price\":1.0,\"GuestuserId\":\"1\"}]}";
-        const string Burger = "{\"ItemName\":\"Classic Burger\",\"MenuVarianceId\":1004,\"Qty\":\"1\",\"GuestUID\":\"Guest 2\",\"Salestax\":8,\"Hospitalitytax\":2,\"Othertax\":1}";
-        const string Lemonade = "{\"ItemName\":\"Lemonade\",\"MenuVarianceId\":1008,\"Qty\":\"1\",\"GuestUID\":\"Guest 2\",\"Salestax\":5}";
+        const string Bread = "{\"ItemName\":\"Garlic Bread\",\"MenuVarianceId\":1001,\"Price\":4.50,\"Qty\":\"2\",\"GuestUID\":\"Guest 1\",\"Salestax\":5,\"Hospitalitytax\":2,\"Extras\":[{\"ShortName\":\"Cheese\",\"Price\":1.0,\"GuestuserId\":\"1\"}]}";
+        const string Burger = "{\"ItemName\":\"Classic Burger\",\"MenuVarianceId\":1004,\"Price\":9.50,\"Qty\":\"1\",\"GuestUID\":\"Guest 2\",\"Salestax\":8,\"Hospitalitytax\":2,\"Othertax\":1}";
+        const string Lemonade = "{\"ItemName\":\"Lemonade\",\"MenuVarianceId\":1008,\"Price\":2.50,\"Qty\":\"1\",\"GuestUID\":\"Guest 2\",\"Salestax\":5}";
 
         /// <summary>Places a round of an order on the server as the cart's Place Order does.</summary>
         static void PlaceOrder(int user, string table, decimal net, params string[] items)
@@ -46,15 +46,19 @@ namespace RalneLio.Tests
         [Fact]
         public void ViewDetailsShowsTheOrdersItemsAndTotalsAndCloses()
         {
-            Assert.Contains("list Orders: 1 rows", OpenMyOrders());
+            // Garlic Bread for guest 1 with Cheese, a Classic Burger for guest 2, placed from the cart
+            OpenHome();
+            Do("pick drpTable 1", "pick drpGuestno 1", "tap ProductsList1 1 Add To Cart", "tap ProductsList1 1 Extras", "select ListView1 1", "tap btnupdate");
+            Do("pick drpGuestno 2", "tap ProductsList1 4 Add To Cart", "tap Addtocart.png", "tap BtnCheckOut", "answer Yes");
             var shown = Do("tap Orders 1 VIEW DETAILS");
             Assert.Contains("== OrderDetails ==", shown);
             Assert.Contains("label OrderNo: 1001\nlabel: Table Number\nlabel TableNum: 1\n", shown);
             Assert.Contains("label Status: Pending", shown);
-            Assert.Contains("list Orders: 3 rows\n  1. label Itemname: Garlic Bread | label: x2 | label: $ 4.50\n  2. label Itemname: Classic Burger | label: x1 | label: $ 9.50\n"
-                + "  3. label Itemname: Lemonade | label: x1 | label: $ 2.50\n", shown);
-            Assert.Contains("label: Tax\nlabel: $ 1.86\n", shown);
-            Assert.Contains("label: Total Due\nlabel: $ 23.13\n", shown);
+            Assert.Contains("list Orders: 2 rows\n  1. label Itemname: Garlic Bread | label: x1 | label: $ 4.50\n  2. label Itemname: Classic Burger | label: x1 | label: $ 9.50\n", shown);
+            // the figures the app sent: 14.00 + 4.50 at 7% + 9.50 at 11%
+            Assert.Equal((14.00m, 1.36m, 15.36m), (GlobalValue.Subtotal.Value, GlobalValue.taxpercent.Value, GlobalValue.NetAmount.Value));
+            Assert.Contains("label: Tax\nlabel: $ 1.36\n", shown);
+            Assert.Contains("label: Total Due\nlabel: $ 15.36\n", shown);
             Assert.Contains("== MyOrder ==", Do("tap closeicon.png"));
         }
 

@@ -504,6 +504,7 @@ namespace RalneLio
             try
             {
                 var getlistproduct = await App.Database.GetItemsguestuserAsync(waiterId);
+                getlistproduct = getlistproduct.Where(x => GlobalValue.lstclientsalesorderitems.Any(y => y.tableno == x.Tableno)).ToList();
 
                 addcart = new List<ProductDetails>();
 
@@ -673,7 +674,7 @@ namespace RalneLio
                         VarianceName = item.VarianceName,
                         MenuItemId = item.menuItemId,
                         MenuVarianceId = item.MenuVarianceId,
-                        Price = item.Price,
+                        Price = listproduct.First(x => x.MenuvarianceId == item.MenuVarianceId).price,
                         Qty = item.Qty,
                         SplCmnts = item.SplCmnts,
                         GuestUID = item.guestUID,

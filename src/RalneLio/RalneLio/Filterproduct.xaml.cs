@@ -39,7 +39,7 @@ namespace RalneLio
         // the items that match the Filter popup's choice (category, price range of the variance, discount); empty = any
         protected override bool ShowItem(ImgURLlst item)
         {
-            if (checkCategory != string.Empty && item.Subcategoryname != checkCategory)
+            if (checkCategory != string.Empty && item.Categoryname != checkCategory)
             {
                 return false;
             }
