@@ -29,7 +29,7 @@ namespace RalneLio.Phone
         /// <summary>Starts the app as the phone does: a new App on the UI thread, its first page shown.</summary>
         public Phone Start() => OnUiThread(() =>
         {
-            foreach (var open in Application.Alerts.Where(a => !a.Answer.Task.IsCompleted).ToList()) open.Answer.SetResult(false);
+            DismissAlerts();
             UiLoop.RunUntilIdle();
             UiLoop.Reset();
             UiLoop.Install();
@@ -74,7 +74,7 @@ namespace RalneLio.Phone
             if (words.Length == 0) return Show();
             string Rest(int from) => string.Join(" ", words.Skip(from));
             if (words[0] != "answer" && words[0] != "show" && words[0] != "wait")
-                foreach (var open in Application.Alerts.Where(a => !a.Answer.Task.IsCompleted).ToList()) open.Answer.SetResult(false); // a touch outside dismisses it
+                DismissAlerts(); // a touch outside dismisses it
             try
             {
                 switch (words[0])
@@ -127,6 +127,11 @@ namespace RalneLio.Phone
             sb.AppendLine("== " + top.GetType().Name + " ==");
             Print(top, sb, "");
             return sb.ToString();
+        }
+
+        static void DismissAlerts()
+        {
+            foreach (var open in Application.Alerts.Where(a => !a.Answer.Task.IsCompleted).ToList()) open.Answer.SetResult(false);
         }
 
         void Answer(string button)

@@ -58,8 +58,12 @@ namespace RalneLio.Tests
         protected string OpenHome(string guests = "2", int table = 1, string billtype = "Seperate")
         {
             Login();
-            return Do("wait 3", "type txtNoofGuests " + guests, "select Ctgry " + table, "pick drpBilltype " + billtype, "tap Next");
+            return TakeTable(guests, table, billtype);
         }
+
+        /// <summary>On the Tables page: takes a table for the guests with the bill type, and opens Home with Next.</summary>
+        protected string TakeTable(string guests = "2", int table = 1, string billtype = "Seperate")
+            => Do("wait 3", "type txtNoofGuests " + guests, "select Ctgry " + table, "pick drpBilltype " + billtype, "tap Next");
 
         public void Dispose() => server.StopAsync().GetAwaiter().GetResult();
     }

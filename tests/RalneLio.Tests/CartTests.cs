@@ -153,7 +153,9 @@ namespace RalneLio.Tests
         public void EachTablesOrderSendsOnlyItsLinesAndTheirAmounts()
         {
             OpenHome();
-            Do("tap Tables", "wait 3", "type txtNoofGuests 2", "select Ctgry 2", "pick drpBilltype Seperate", "tap Next", "pick drpTable 1");
+            Do("tap Tables");
+            TakeTable(table: 2);
+            Do("pick drpTable 1");
             Add("1", 8);
             Do("pick drpTable 2");
             Add("1", 5);

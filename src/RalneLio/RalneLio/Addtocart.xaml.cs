@@ -665,8 +665,8 @@ namespace RalneLio
                         }
                     }
 
-                    var listproduct = await App.Database.GetItemsguestuseridtolist(item.tableno, waiterId, Convert.ToInt32(item.menuItemId));
-                    lstsentproduct.AddRange(listproduct.Where(x => x.MenuvarianceId == item.MenuVarianceId));
+                    var listproduct = (await App.Database.GetItemsguestuseridtolist(item.tableno, waiterId, Convert.ToInt32(item.menuItemId))).Where(x => x.MenuvarianceId == item.MenuVarianceId).ToList();
+                    lstsentproduct.AddRange(listproduct);
 
                     lstorderitems.Add(new
                     {
@@ -674,7 +674,7 @@ namespace RalneLio
                         VarianceName = item.VarianceName,
                         MenuItemId = item.menuItemId,
                         MenuVarianceId = item.MenuVarianceId,
-                        Price = listproduct.First(x => x.MenuvarianceId == item.MenuVarianceId).price,
+                        Price = listproduct[0].price,
                         Qty = item.Qty,
                         SplCmnts = item.SplCmnts,
                         GuestUID = item.guestUID,
