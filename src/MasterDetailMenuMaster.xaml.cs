@@ -66,8 +66,9 @@ namespace RalneLio
                 Xamarin.Forms.Application.Current.Properties.Remove("MemberName");
                 Xamarin.Forms.Application.Current.Properties.Remove("Password");
                 Xamarin.Forms.Application.Current.Properties.Remove("CustomerId");
-                GlobalValue.MemberId = 0;
-                Navigation.PushModalAsync(new MainPage());
+                GlobalValue.MemberId = GlobalValue.UserId = GlobalValue.GuestMemberId = 0;
+                GlobalValue.MemberName = string.Empty;
+                Xamarin.Forms.Application.Current.MainPage = new MainPage();
             }
             catch (Exception ex)
             {

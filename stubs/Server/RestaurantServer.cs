@@ -39,6 +39,12 @@ namespace RalneLio.Server
             var app = builder.Build();
 
             void Get(string path, Func<HttpContext, IResult> f) => app.MapGet("/api/" + path, (HttpContext c) => { lock (db) return f(c); });
+            // A form body (fields that must stay out of URLs, such as passwords).
+            void Post(string path, Func<IFormCollection, IResult> f) => app.MapPost("/api/" + path, async (HttpContext c) =>
+            {
+                var form = await c.Request.ReadFormAsync();
+                lock (db) return f(form);
+            });
 
             // E1
             Get("Menu/Hours", c =>
@@ -48,9 +54,9 @@ namespace RalneLio.Server
             });
 
             // E2
-            Get("Waiter/Waiterlogin", c =>
+            Post("Waiter/Waiterlogin", f =>
             {
-                var w = db.Waiters.FirstOrDefault(x => string.Equals(x.Login, S(c, "UserId"), StringComparison.OrdinalIgnoreCase) && x.Password == c.Request.Query["password"].ToString());
+                var w = db.Waiters.FirstOrDefault(x => string.Equals(x.Login, f["UserId"].ToString().Trim(), StringComparison.OrdinalIgnoreCase) && x.Password == f["password"].ToString());
                 return w == null ? J(None) : J(new[] { new { userId = w.UserId, userName = w.UserName, mobile = w.Mobile, restaurantId = w.RestaurantId, name = w.Name } });
             });
 
@@ -242,10 +248,10 @@ namespace RalneLio.Server
             });
 
             // E19 (no api/ segment in the middle)
-            Get("WaiterOrder/WaiterReset", c =>
+            Post("WaiterOrder/WaiterReset", f =>
             {
-                var w = db.Waiter(I(c, "CustomerId"));
-                string oldPass = c.Request.Query["oldPass"].ToString(), pw = c.Request.Query["password"].ToString();
+                var w = db.Waiter(int.TryParse(f["CustomerId"].ToString().Trim(), out var id) ? id : 0);
+                string oldPass = f["oldPass"].ToString(), pw = f["password"].ToString();
                 if (w == null || w.Password != oldPass || pw.Trim() == "") return J(new[] { new { reset = "Failure" } });
                 w.Password = pw;
                 return J(new[] { new { reset = "Success" } });

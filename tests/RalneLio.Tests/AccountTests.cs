@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text.RegularExpressions;
@@ -60,6 +61,8 @@ namespace RalneLio.Tests
             Assert.Contains("== MenuPage ==", Do("tap BackButton1.png"));
             Assert.Contains("== MainPage ==", Do("tap SideMenu.png", "tap Logout"));
             Assert.False(Xamarin.Forms.Application.Current.Properties.ContainsKey("MemberName"));
+            Assert.Contains("== MainPage ==", Do("back"));
+            Assert.Equal("", GlobalValue.MemberName);
         }
 
         [Fact]
@@ -84,6 +87,7 @@ namespace RalneLio.Tests
             Do("tap Logout");
             Assert.Contains("Please Enter the Valid EmailId and Password", Login());
             Assert.Contains("== Table ==", Login(password: "New@12345"));
+            Assert.Contains(Sent, u => u.EndsWith("/api/WaiterOrder/WaiterReset")); // nor are the passwords here
         }
 
         [Fact]
@@ -103,7 +107,9 @@ namespace RalneLio.Tests
             Assert.Contains("lblError: Please Enter Confirm Password", Reset("type txtNewPassword New@12345"));
             Assert.Contains("lblError: Please Enter Confirm Password as Same as New Password", Reset("type txtConfirmPassword New@1234"));
             Assert.Contains("lblError: Reset password is not changed", Reset("type txtConfirmPassword New@12345", "type txtOldPassword Wrong@123"));
-            Assert.Contains("John Waiter", await Api("Waiter/Waiterlogin?UserId=waiter1&password=Waiter%40123"));
+            var login = new FormUrlEncodedContent(new Dictionary<string, string> { { "UserId", "waiter1" }, { "password", "Waiter@123" } });
+            var member = await new HttpClient().PostAsync(Environment.GetEnvironmentVariable("RALNELIO_APIURL") + "Waiter/Waiterlogin", login);
+            Assert.Contains("John Waiter", await member.Content.ReadAsStringAsync());
         }
 
         [Fact]

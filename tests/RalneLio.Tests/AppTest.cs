@@ -1,6 +1,8 @@
 // Test helper: each test gets a fresh restaurant server replacement on a free loopback port, the setting that
 // points the app at it, a fresh data folder, and the app started on the phone stand-in.
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -16,7 +18,10 @@ namespace RalneLio.Tests
     {
         static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "ralnelio-tests-" + Guid.NewGuid().ToString("N"));
         readonly WebApplication server;
+        readonly ActivityListener requests;
         protected readonly Phone.Phone Phone;
+        /// <summary>The URL of each HTTP request sent since the test began (a query shows as ?*).</summary>
+        protected readonly List<string> Sent = new List<string>();
 
         protected AppTest()
         {
@@ -35,6 +40,13 @@ namespace RalneLio.Tests
                 store.DeleteAll<Model.ProductDetail>();
                 store.DeleteAll<Model.clExtras>();
             }
+            requests = new ActivityListener
+            {
+                ShouldListenTo = source => source.Name == "System.Net.Http",
+                Sample = (ref ActivityCreationOptions<ActivityContext> _) => ActivitySamplingResult.AllData,
+                ActivityStopped = a => { lock (Sent) Sent.Add(a.GetTagItem("url.full") as string); }
+            };
+            ActivitySource.AddActivityListener(requests);
             Phone = new Phone.Phone().Start();
         }
 
@@ -65,6 +77,10 @@ namespace RalneLio.Tests
         protected string TakeTable(string guests = "2", int table = 1, string billtype = "Seperate")
             => Do("wait 3", "type txtNoofGuests " + guests, "select Ctgry " + table, "pick drpBilltype " + billtype, "tap Next");
 
-        public void Dispose() => server.StopAsync().GetAwaiter().GetResult();
+        public void Dispose()
+        {
+            requests.Dispose();
+            server.StopAsync().GetAwaiter().GetResult();
+        }
     }
 }

@@ -18,6 +18,8 @@ namespace RalneLio.Tests
             Assert.Contains("== Table ==", Login());
             Assert.Equal(1, GlobalValue.UserId);
             Assert.Equal("John Waiter", GlobalValue.MemberName);
+            Assert.Contains(Sent, u => u.EndsWith("/api/Waiter/Waiterlogin")); // the password is not in the URL
+            Assert.False(Xamarin.Forms.Application.Current.Properties.ContainsKey("Password"));
         }
 
         [Fact]

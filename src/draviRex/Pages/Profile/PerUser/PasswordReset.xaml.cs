@@ -104,11 +104,12 @@ namespace RalneLio
                 try
                 {
                  
-                        uri = WebApi.Apiurl() + "WaiterOrder/WaiterReset?oldPass=" + Uri.EscapeDataString(txtOldPassword.Text.Trim()) +
-                         "&password=" + Uri.EscapeDataString(txtNewPassword.Text.Trim()) + "&CustomerId=" + userId.ToString();
+                        uri = WebApi.Apiurl() + "WaiterOrder/WaiterReset";
+                        var content = new FormUrlEncodedContent(new Dictionary<string, string> { { "oldPass", txtOldPassword.Text.Trim() },
+                         { "password", txtNewPassword.Text.Trim() }, { "CustomerId", userId.ToString() } });
                         uri = uri.Trim().Trim('"');
 
-                    HttpResponseMessage response = await _httpClient.GetAsync(uri);
+                    HttpResponseMessage response = await _httpClient.PostAsync(uri, content);
                     response.EnsureSuccessStatusCode();
 
                     using (var stream = await response.Content.ReadAsStreamAsync())

@@ -86,7 +86,7 @@ namespace RalneLio
 
         public void Back_Click(object sender, EventArgs e)
         {
-            Navigation.PushModalAsync(new MainPage());
+            Navigation.PopModalAsync();
         }
     }
 }

@@ -123,9 +123,10 @@ namespace RalneLio
             {
                 try
                 {
-                    strMemberDetails = WebApi.Apiurl() + "Waiter/Waiterlogin?UserId=" + Uri.EscapeDataString(Txtusername.Text.Trim()) + "&password=" + Uri.EscapeDataString(Txtpassword.Text.Trim());
+                    strMemberDetails = WebApi.Apiurl() + "Waiter/Waiterlogin";
                     var url = strMemberDetails.Trim().TrimStart('"').TrimEnd('"');
-                    using (HttpResponseMessage response = await _httpClient.GetAsync(url))
+                    var content = new FormUrlEncodedContent(new Dictionary<string, string> { { "UserId", Txtusername.Text.Trim() }, { "password", Txtpassword.Text.Trim() } });
+                    using (HttpResponseMessage response = await _httpClient.PostAsync(url, content))
                     {
                         response.EnsureSuccessStatusCode();
                         using (Stream stream = await response.Content.ReadAsStreamAsync())
@@ -144,7 +145,7 @@ namespace RalneLio
                                     GlobalValue.storeLocation = objMember.name;
 
                                     Application.Current.Properties["MemberName"] = Txtusername.Text.Trim();
-                                    Application.Current.Properties["Password"] = Txtpassword.Text.Trim();
+                                    Application.Current.Properties.Remove("Password");
                                     Application.Current.Properties["CustomerId"] = objMember.userId;
                                     await Task.Delay(70);
                                     await PopupNavigation.RemovePageAsync(loadingPage, true);
