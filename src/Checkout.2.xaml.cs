@@ -24,16 +24,16 @@ namespace RalneLio
                 {
                     if (itemsunorder[cnt].GustId.ToLower().Contains("guest"))
                     {
-                        itemsunorder[cnt].GustId = itemsunorder[cnt].GustId.Replace("Guest", "").Trim();
+                        itemsunorder[cnt].GustId = itemsunorder[cnt].GustId.Replace("Guest", "", StringComparison.OrdinalIgnoreCase).Trim();
                     }
                     if (itemsunorder[cnt].GustId.Contains(","))
                     {
                         string[] strsplit = itemsunorder[cnt].GustId.Split(',');
                         for (int d = 0; d < strsplit.Length; d++)
                         {
-                            if (!lstTableNoGuestNo.Any(x => x.tableno == Convert.ToString(itemsunorder[cnt].TableNo) && x.Guestnos == strsplit[d].ToString()))
+                            if (!lstTableNoGuestNo.Any(x => x.tableno == Convert.ToString(itemsunorder[cnt].TableNo) && x.Guestnos == strsplit[d].ToString().Trim()))
                             {
-                                lstTableNoGuestNo.Add(new clTablenosGuestnos { tableno = Convert.ToString(itemsunorder[cnt].TableNo), Guestnos = strsplit[d].ToString() });
+                                lstTableNoGuestNo.Add(new clTablenosGuestnos { tableno = Convert.ToString(itemsunorder[cnt].TableNo), Guestnos = strsplit[d].ToString().Trim() });
                             }
                         }
                     }
@@ -75,7 +75,7 @@ namespace RalneLio
 
         void btnPaY4_Clicked(object sender, EventArgs e)
         {
-            if (Convert.ToDouble(txtrecdamt4.Text == string.Empty ? "0" : txtrecdamt4.Text) < Convert.ToDouble(txttotalamt4.Text))
+            if (!double.TryParse(string.IsNullOrEmpty(txtrecdamt4.Text) ? "0" : txtrecdamt4.Text, out double recdamt) || recdamt < Convert.ToDouble(txttotalamt4.Text))
             {
                 DependencyService.Get<Imessage>().LongAlert("Please Enter the Recvd amount greater than  or equal to Total Amount ");
                 return;
@@ -97,16 +97,16 @@ namespace RalneLio
                 {
                     if (itemsunorder[cnt].GustId.ToLower().Contains("guest"))
                     {
-                        itemsunorder[cnt].GustId = itemsunorder[cnt].GustId.Replace("Guest", "").Trim();
+                        itemsunorder[cnt].GustId = itemsunorder[cnt].GustId.Replace("Guest", "", StringComparison.OrdinalIgnoreCase).Trim();
                     }
                     if (itemsunorder[cnt].GustId.Contains(","))
                     {
                         string[] strsplit = itemsunorder[cnt].GustId.Split(',');
                         for (int d = 0; d < strsplit.Length; d++)
                         {
-                            if (!lstTableNoGuestNo.Any(x => x.tableno == Convert.ToString(itemsunorder[cnt].TableNo) && x.Guestnos == strsplit[d].ToString()))
+                            if (!lstTableNoGuestNo.Any(x => x.tableno == Convert.ToString(itemsunorder[cnt].TableNo) && x.Guestnos == strsplit[d].ToString().Trim()))
                             {
-                                lstTableNoGuestNo.Add(new clTablenosGuestnos { tableno = Convert.ToString(itemsunorder[cnt].TableNo), Guestnos = strsplit[d].ToString() });
+                                lstTableNoGuestNo.Add(new clTablenosGuestnos { tableno = Convert.ToString(itemsunorder[cnt].TableNo), Guestnos = strsplit[d].ToString().Trim() });
                             }
                         }
                     }
@@ -148,7 +148,7 @@ namespace RalneLio
 
         void btnPaY5_Clicked(object sender, EventArgs e)
         {
-            if (Convert.ToDouble(txtrecdamt5.Text == string.Empty ? "0" : txtrecdamt5.Text) < Convert.ToDouble(txttotalamt5.Text))
+            if (!double.TryParse(string.IsNullOrEmpty(txtrecdamt5.Text) ? "0" : txtrecdamt5.Text, out double recdamt) || recdamt < Convert.ToDouble(txttotalamt5.Text))
             {
                 DependencyService.Get<Imessage>().LongAlert("Please Enter the Recvd amount greater than  or equal to Total Amount ");
                 return;
@@ -171,16 +171,16 @@ namespace RalneLio
                 {
                     if (itemsunorder[cnt].GustId.ToLower().Contains("guest"))
                     {
-                        itemsunorder[cnt].GustId = itemsunorder[cnt].GustId.Replace("Guest", "").Trim();
+                        itemsunorder[cnt].GustId = itemsunorder[cnt].GustId.Replace("Guest", "", StringComparison.OrdinalIgnoreCase).Trim();
                     }
                     if (itemsunorder[cnt].GustId.Contains(","))
                     {
                         string[] strsplit = itemsunorder[cnt].GustId.Split(',');
                         for (int d = 0; d < strsplit.Length; d++)
                         {
-                            if (!lstTableNoGuestNo.Any(x => x.tableno == Convert.ToString(itemsunorder[cnt].TableNo) && x.Guestnos == strsplit[d].ToString()))
+                            if (!lstTableNoGuestNo.Any(x => x.tableno == Convert.ToString(itemsunorder[cnt].TableNo) && x.Guestnos == strsplit[d].ToString().Trim()))
                             {
-                                lstTableNoGuestNo.Add(new clTablenosGuestnos { tableno = Convert.ToString(itemsunorder[cnt].TableNo), Guestnos = strsplit[d].ToString() });
+                                lstTableNoGuestNo.Add(new clTablenosGuestnos { tableno = Convert.ToString(itemsunorder[cnt].TableNo), Guestnos = strsplit[d].ToString().Trim() });
                             }
                         }
                     }
@@ -223,7 +223,7 @@ namespace RalneLio
 
         void btnPaY6_Clicked(object sender, EventArgs e)
         {
-            if (Convert.ToDouble(txtrecdamt6.Text == string.Empty ? "0" : txtrecdamt6.Text) < Convert.ToDouble(txttotalamt6.Text))
+            if (!double.TryParse(string.IsNullOrEmpty(txtrecdamt6.Text) ? "0" : txtrecdamt6.Text, out double recdamt) || recdamt < Convert.ToDouble(txttotalamt6.Text))
             {
                 DependencyService.Get<Imessage>().LongAlert("Please Enter the Recvd amount greater than  or equal to Total Amount ");
                 return;
@@ -245,16 +245,16 @@ namespace RalneLio
                 {
                     if (itemsunorder[cnt].GustId.ToLower().Contains("guest"))
                     {
-                        itemsunorder[cnt].GustId = itemsunorder[cnt].GustId.Replace("Guest", "").Trim();
+                        itemsunorder[cnt].GustId = itemsunorder[cnt].GustId.Replace("Guest", "", StringComparison.OrdinalIgnoreCase).Trim();
                     }
                     if (itemsunorder[cnt].GustId.Contains(","))
                     {
                         string[] strsplit = itemsunorder[cnt].GustId.Split(',');
                         for (int d = 0; d < strsplit.Length; d++)
                         {
-                            if (!lstTableNoGuestNo.Any(x => x.tableno == Convert.ToString(itemsunorder[cnt].TableNo) && x.Guestnos == strsplit[d].ToString()))
+                            if (!lstTableNoGuestNo.Any(x => x.tableno == Convert.ToString(itemsunorder[cnt].TableNo) && x.Guestnos == strsplit[d].ToString().Trim()))
                             {
-                                lstTableNoGuestNo.Add(new clTablenosGuestnos { tableno = Convert.ToString(itemsunorder[cnt].TableNo), Guestnos = strsplit[d].ToString() });
+                                lstTableNoGuestNo.Add(new clTablenosGuestnos { tableno = Convert.ToString(itemsunorder[cnt].TableNo), Guestnos = strsplit[d].ToString().Trim() });
                             }
                         }
                     }
@@ -297,7 +297,7 @@ namespace RalneLio
 
         void btnPaY7_Clicked(object sender, EventArgs e)
         {
-            if (Convert.ToDouble(txtrecdamt7.Text == string.Empty ? "0" : txtrecdamt7.Text) < Convert.ToDouble(txttotalamt7.Text))
+            if (!double.TryParse(string.IsNullOrEmpty(txtrecdamt7.Text) ? "0" : txtrecdamt7.Text, out double recdamt) || recdamt < Convert.ToDouble(txttotalamt7.Text))
             {
                 DependencyService.Get<Imessage>().LongAlert("Please Enter the Recvd amount greater than  or equal to Total Amount ");
                 return;
@@ -309,7 +309,7 @@ namespace RalneLio
 
         void txtrecdamt7_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (txtrecdamt7.Text == null || txtrecdamt7.Text == "0" || txtrecdamt7.Text == "0.00" || txtrecdamt7.Text.Trim() == string.Empty)
+            if (txtrecdamt7.Text == null || txtrecdamt7.Text == "0" || txtrecdamt7.Text == "0.00" || txtrecdamt7.Text.Trim() == string.Empty || !double.TryParse(txtrecdamt7.Text, out _))
             {
                 lblRepayamount7.Text = "Change $: 0.00";
             }
@@ -321,7 +321,7 @@ namespace RalneLio
 
         void btnPaY8_Clicked(object sender, EventArgs e)
         {
-            if (Convert.ToDouble(txtrecdamt8.Text == string.Empty ? "0" : txtrecdamt8.Text) < Convert.ToDouble(txttotalamt8.Text))
+            if (!double.TryParse(string.IsNullOrEmpty(txtrecdamt8.Text) ? "0" : txtrecdamt8.Text, out double recdamt) || recdamt < Convert.ToDouble(txttotalamt8.Text))
             {
                 DependencyService.Get<Imessage>().LongAlert("Please Enter the Recvd amount greater than  or equal to Total Amount ");
                 return;
@@ -344,16 +344,16 @@ namespace RalneLio
                 {
                     if (itemsunorder[cnt].GustId.ToLower().Contains("guest"))
                     {
-                        itemsunorder[cnt].GustId = itemsunorder[cnt].GustId.Replace("Guest", "").Trim();
+                        itemsunorder[cnt].GustId = itemsunorder[cnt].GustId.Replace("Guest", "", StringComparison.OrdinalIgnoreCase).Trim();
                     }
                     if (itemsunorder[cnt].GustId.Contains(","))
                     {
                         string[] strsplit = itemsunorder[cnt].GustId.Split(',');
                         for (int d = 0; d < strsplit.Length; d++)
                         {
-                            if (!lstTableNoGuestNo.Any(x => x.tableno == Convert.ToString(itemsunorder[cnt].TableNo) && x.Guestnos == strsplit[d].ToString()))
+                            if (!lstTableNoGuestNo.Any(x => x.tableno == Convert.ToString(itemsunorder[cnt].TableNo) && x.Guestnos == strsplit[d].ToString().Trim()))
                             {
-                                lstTableNoGuestNo.Add(new clTablenosGuestnos { tableno = Convert.ToString(itemsunorder[cnt].TableNo), Guestnos = strsplit[d].ToString() });
+                                lstTableNoGuestNo.Add(new clTablenosGuestnos { tableno = Convert.ToString(itemsunorder[cnt].TableNo), Guestnos = strsplit[d].ToString().Trim() });
                             }
                         }
                     }
@@ -396,7 +396,7 @@ namespace RalneLio
 
         void txtrecdamt8_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (txtrecdamt8.Text == null || txtrecdamt8.Text == "0" || txtrecdamt8.Text == "0.00" || txtrecdamt8.Text.Trim() == string.Empty)
+            if (txtrecdamt8.Text == null || txtrecdamt8.Text == "0" || txtrecdamt8.Text == "0.00" || txtrecdamt8.Text.Trim() == string.Empty || !double.TryParse(txtrecdamt8.Text, out _))
             {
                 lblRepayamount8.Text = "Change $: 0.00";
             }
@@ -408,7 +408,7 @@ namespace RalneLio
 
         void txtrecdamt6_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (txtrecdamt6.Text == null || txtrecdamt6.Text == "0" || txtrecdamt6.Text == "0.00" || txtrecdamt6.Text.Trim() == string.Empty)
+            if (txtrecdamt6.Text == null || txtrecdamt6.Text == "0" || txtrecdamt6.Text == "0.00" || txtrecdamt6.Text.Trim() == string.Empty || !double.TryParse(txtrecdamt6.Text, out _))
             {
                 lblRepayamount6.Text = "Change $: 0.00";
             }
@@ -420,7 +420,7 @@ namespace RalneLio
 
         void txtrecdamt5_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (txtrecdamt5.Text == null || txtrecdamt5.Text == "0" || txtrecdamt5.Text == "0.00" || txtrecdamt5.Text.Trim() == string.Empty)
+            if (txtrecdamt5.Text == null || txtrecdamt5.Text == "0" || txtrecdamt5.Text == "0.00" || txtrecdamt5.Text.Trim() == string.Empty || !double.TryParse(txtrecdamt5.Text, out _))
             {
                 lblRepayamount5.Text = "Change $: 0.00";
             }
@@ -432,7 +432,7 @@ namespace RalneLio
 
         void txtrecdamt4_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (txtrecdamt4.Text == null || txtrecdamt4.Text == "0" || txtrecdamt4.Text == "0.00" || txtrecdamt4.Text.Trim() == string.Empty)
+            if (txtrecdamt4.Text == null || txtrecdamt4.Text == "0" || txtrecdamt4.Text == "0.00" || txtrecdamt4.Text.Trim() == string.Empty || !double.TryParse(txtrecdamt4.Text, out _))
             {
                 lblRepayamount4.Text = "Change $: 0.00";
             }
@@ -444,7 +444,7 @@ namespace RalneLio
 
         void txtrecdamt2_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (txtrecdamt2.Text == null || txtrecdamt2.Text == "0" || txtrecdamt2.Text == "0.00" || txtrecdamt2.Text.Trim() == string.Empty)
+            if (txtrecdamt2.Text == null || txtrecdamt2.Text == "0" || txtrecdamt2.Text == "0.00" || txtrecdamt2.Text.Trim() == string.Empty || !double.TryParse(txtrecdamt2.Text, out _))
             {
                 lblRepayamount2.Text = "Change $: 0.00";
             }
@@ -456,7 +456,7 @@ namespace RalneLio
 
         void txtrecdamt3_TextChanged(object sender, Xamarin.Forms.TextChangedEventArgs e)
         {
-            if (txtrecdamt3.Text == null || txtrecdamt3.Text == "0" || txtrecdamt3.Text == "0.00" || txtrecdamt3.Text.Trim() == string.Empty)
+            if (txtrecdamt3.Text == null || txtrecdamt3.Text == "0" || txtrecdamt3.Text == "0.00" || txtrecdamt3.Text.Trim() == string.Empty || !double.TryParse(txtrecdamt3.Text, out _))
             {
                 lblRepayamount3.Text = "Change $: 0.00";
             }

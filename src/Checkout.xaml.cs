@@ -123,7 +123,7 @@ namespace RalneLio
                                     var ordeitemr = orderitems.orderitem[i];
                                     string customizeitem = string.Empty;
                                     decimal extrasamt = 0;
-                                    for (int j = 0; j < ordeitemr.splitem.Count; j++)
+                                    for (int j = 0; ordeitemr.splitem != null && j < ordeitemr.splitem.Count; j++)
                                     {
                                         var customs = ordeitemr.splitem[j];
                                         customizeitem = customizeitem + customs.customize + "-$" + customs.prize.ToString() + "- (G " + customs.gusitid + ")  ";
@@ -195,19 +195,19 @@ namespace RalneLio
                                 {
                                     if (itemsunorder[cnt].GustId.ToLower().Contains("guest"))
                                     {
-                                        itemsunorder[cnt].GustId = itemsunorder[cnt].GustId.Replace("Guest", "").Trim();
+                                        itemsunorder[cnt].GustId = itemsunorder[cnt].GustId.Replace("Guest", "", StringComparison.OrdinalIgnoreCase).Trim();
                                     }
                                     if (itemsunorder[cnt].GustId.Contains(","))
                                     {
                                         string[] strsplit = itemsunorder[cnt].GustId.Split(',');
                                         for (int d = 0; d < strsplit.Length; d++)
                                         {
-                                            if (!ltsgustids.Any(x => x.tableno == Convert.ToString(itemsunorder[cnt].TableNo) && x.Guestnos == strsplit[d].ToString()))
+                                            if (!ltsgustids.Any(x => x.tableno == Convert.ToString(itemsunorder[cnt].TableNo) && x.Guestnos == strsplit[d].ToString().Trim()))
                                             {
                                                 ltsgustids.Add(new clTablenosGuestnos
                                                 {
                                                     tableno = Convert.ToString(itemsunorder[cnt].TableNo),
-                                                    Guestnos = strsplit[d].ToString()
+                                                    Guestnos = strsplit[d].ToString().Trim()
                                                 });
                                             }
                                         }
@@ -234,7 +234,7 @@ namespace RalneLio
                                 {
                                     total += Convert.ToDecimal(itemsunorder[i].price1);
                                     salestax += Convert.ToDecimal(itemsunorder[i].Tax1);
-                                    discount += Convert.ToDecimal(itemsunorder[i].DiscAmt);
+                                    discount = Convert.ToDecimal(itemsunorder[i].DiscAmt);
                                     Extras += Convert.ToDecimal(itemsunorder[i].exras);
                                 }
                                 tableonediscountamt.Text = Math.Round(Convert.ToDouble(discount), 2).ToString("0.00");

@@ -138,7 +138,7 @@ namespace RalneLio
 
                                         if (dataitem.gustId.ToLower().Contains("guest"))
                                         {
-                                            dataitem.gustId = dataitem.gustId.Replace("Guest", "");
+                                            dataitem.gustId = dataitem.gustId.Replace("Guest", "", StringComparison.OrdinalIgnoreCase);
                                             dataitem.gustId = dataitem.gustId.Trim();
                                         }
 
@@ -175,7 +175,7 @@ namespace RalneLio
                                             {
                                                 qty = Convert.ToDecimal(dataitem.qty);
                                             }
-                                            for (int l = 0; l < dataitem.splitem.Count; l++)
+                                            for (int l = 0; dataitem.splitem != null && l < dataitem.splitem.Count; l++)
                                             {
                                                 splitem data1 = dataitem.splitem[l];
                                                 if (guest[k].Trim() == data1.gusitid)
@@ -241,7 +241,7 @@ namespace RalneLio
                                             {
                                                 amt += Convert.ToDecimal(items1[j].price1);
                                                 tx += Convert.ToDecimal(items1[j].Tax1);
-                                                disamt += Convert.ToDecimal(items1[j].DiscAmt);
+                                                disamt = Convert.ToDecimal(items1[j].DiscAmt) / lstclTablenosGuestnos.Count;
                                                 extra += Convert.ToDecimal(items1[j].exras);
                                             }
                                             tableoneTax.Text = Convert.ToDouble(tx).ToString("0.00");
@@ -259,7 +259,7 @@ namespace RalneLio
                                             {
                                                 amt += Convert.ToDecimal(items2[j].price1);
                                                 tx += Convert.ToDecimal(items2[j].Tax1);
-                                                disamt += Convert.ToDecimal(items2[j].DiscAmt);
+                                                disamt = Convert.ToDecimal(items2[j].DiscAmt) / lstclTablenosGuestnos.Count;
                                                 extra += Convert.ToDecimal(items2[j].exras);
                                             }
 
@@ -279,7 +279,7 @@ namespace RalneLio
                                             {
                                                 amt += Convert.ToDecimal(items3[j].price1);
                                                 tx += Convert.ToDecimal(items3[j].Tax1);
-                                                disamt += Convert.ToDecimal(items3[j].DiscAmt);
+                                                disamt = Convert.ToDecimal(items3[j].DiscAmt) / lstclTablenosGuestnos.Count;
                                                 extra += Convert.ToDecimal(items3[j].exras);
                                             }
 
@@ -299,7 +299,7 @@ namespace RalneLio
                                             {
                                                 amt += Convert.ToDecimal(items4[j].price1);
                                                 tx += Convert.ToDecimal(items4[j].Tax1);
-                                                disamt += Convert.ToDecimal(items4[j].DiscAmt);
+                                                disamt = Convert.ToDecimal(items4[j].DiscAmt) / lstclTablenosGuestnos.Count;
                                                 extra += Convert.ToDecimal(items4[j].exras);
                                             }
 
@@ -319,7 +319,7 @@ namespace RalneLio
                                             {
                                                 amt += Convert.ToDecimal(items5[j].price1);
                                                 tx += Convert.ToDecimal(items5[j].Tax1);
-                                                disamt += Convert.ToDecimal(items5[j].DiscAmt);
+                                                disamt = Convert.ToDecimal(items5[j].DiscAmt) / lstclTablenosGuestnos.Count;
                                                 extra += Convert.ToDecimal(items5[j].exras);
                                             }
 
@@ -339,7 +339,7 @@ namespace RalneLio
                                             {
                                                 amt += Convert.ToDecimal(items6[j].price1);
                                                 tx += Convert.ToDecimal(items6[j].Tax1);
-                                                disamt += Convert.ToDecimal(items6[j].DiscAmt);
+                                                disamt = Convert.ToDecimal(items6[j].DiscAmt) / lstclTablenosGuestnos.Count;
                                                 extra += Convert.ToDecimal(items6[j].exras);
                                             }
 
@@ -359,7 +359,7 @@ namespace RalneLio
                                             {
                                                 amt += Convert.ToDecimal(items7[j].price1);
                                                 tx += Convert.ToDecimal(items7[j].Tax1);
-                                                disamt += Convert.ToDecimal(items7[j].DiscAmt);
+                                                disamt = Convert.ToDecimal(items7[j].DiscAmt) / lstclTablenosGuestnos.Count;
                                                 extra += Convert.ToDecimal(items7[j].exras);
                                             }
 
@@ -379,7 +379,7 @@ namespace RalneLio
                                             {
                                                 amt += Convert.ToDecimal(items8[j].price1);
                                                 tx += Convert.ToDecimal(items8[j].Tax1);
-                                                disamt += Convert.ToDecimal(items8[j].DiscAmt);
+                                                disamt = Convert.ToDecimal(items8[j].DiscAmt) / lstclTablenosGuestnos.Count;
                                                 extra += Convert.ToDecimal(items8[j].exras);
                                             }
 

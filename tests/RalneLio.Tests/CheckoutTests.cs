@@ -106,6 +106,9 @@ namespace RalneLio.Tests
             Assert.Contains("entry tableoneaddtip: 4.51", shown);
             Assert.Contains("label: Order Total : $ 27.06", shown);
             Assert.Contains("label: Order Total : $ 22.55", Do("type tableoneaddtip 0"));
+            shown = Do("type tableoneaddtip 4", "type tableoneaddtip .");
+            Assert.Contains("entry tableoneaddtip: 0.00", shown);
+            Assert.Contains("label: Order Total : $ 22.55", shown);
         }
 
         [Fact]
@@ -118,6 +121,12 @@ namespace RalneLio.Tests
             shown = Do("tap btnPaY");
             Assert.Contains("toast: Please Enter the Recvd amount greater than  or equal to Total Amount", shown);
             Assert.Contains("label lblPaid: \n", shown);
+            shown = Do("type txtrecdamt .", "tap btnPaY");
+            Assert.Contains("label lblRepayamount: Change $: 0.00", shown);
+            Assert.Contains("toast: Please Enter the Recvd amount", shown);
+            shown = Do("tap btnCash2", "type txtrecdamt2 -", "tap btnPaY2");
+            Assert.Contains("label lblRepayamount2: Change $: 0.00", shown);
+            Assert.Contains("toast: Please Enter the Recvd amount", shown);
             shown = Do("type txtrecdamt 30", "tap btnPaY");
             Assert.Contains("label lblRepayamount: Change $: 2.45", shown);
             Assert.Contains("toast: Paid Successfully.", shown);

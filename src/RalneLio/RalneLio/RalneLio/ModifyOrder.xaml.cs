@@ -69,7 +69,7 @@ namespace RalneLio
                                 {
                                     orderitem nestItem = Order.orderitem[j];
                                     string Customiz = string.Empty;
-                                    for (int l = 0; l < nestItem.splitem.Count; l++)
+                                    for (int l = 0; nestItem.splitem != null && l < nestItem.splitem.Count; l++)
                                     {
                                         splitem item = nestItem.splitem[l];
                                         Customiz += item.customize + "-$" + item.prize.ToString() + "- (G " + item.gusitid + ")  ";

@@ -50,7 +50,7 @@ namespace RalneLio
                 {
                     if (itemsunorder[num].GustId.ToLower().Contains("guest"))
                     {
-                        itemsunorder[num].GustId = itemsunorder[num].GustId.Replace("Guest", "").Trim();
+                        itemsunorder[num].GustId = itemsunorder[num].GustId.Replace("Guest", "", StringComparison.OrdinalIgnoreCase).Trim();
                     }
 
                     if (itemsunorder[num].GustId.Contains(","))
@@ -58,12 +58,12 @@ namespace RalneLio
                         string[] array = itemsunorder[num].GustId.Split(',');
                         for (int i = 0; i < array.Length; i++)
                         {
-                            if (!tablenosGuestnos.Any(x => x.tableno == Convert.ToString(itemsunorder[num].TableNo) && x.Guestnos == array[i].ToString()))
+                            if (!tablenosGuestnos.Any(x => x.tableno == Convert.ToString(itemsunorder[num].TableNo) && x.Guestnos == array[i].ToString().Trim()))
                             {
                                 tablenosGuestnos.Add(new clTablenosGuestnos
                                 {
                                     tableno = Convert.ToString(itemsunorder[num].TableNo),
-                                    Guestnos = array[i].ToString()
+                                    Guestnos = array[i].ToString().Trim()
                                 });
                             }
                         }
@@ -94,7 +94,7 @@ namespace RalneLio
 
         private void txtrecdamt_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (txtrecdamt.Text == null || txtrecdamt.Text == "0" || txtrecdamt.Text == "0.00" || string.Empty == txtrecdamt.Text.Trim())
+            if (txtrecdamt.Text == null || txtrecdamt.Text == "0" || txtrecdamt.Text == "0.00" || string.Empty == txtrecdamt.Text.Trim() || !double.TryParse(txtrecdamt.Text, out _))
             {
                 lblRepayamount.Text = "Change $: 0.00";
             }
@@ -106,7 +106,7 @@ namespace RalneLio
 
         private void btnPaY_Clicked(object sender, EventArgs e)
         {
-            if (Convert.ToDouble((txtrecdamt.Text == string.Empty) ? "0" : txtrecdamt.Text) < Convert.ToDouble(txttotalamt.Text))
+            if (!double.TryParse(string.IsNullOrEmpty(txtrecdamt.Text) ? "0" : txtrecdamt.Text, out double recdamt) || recdamt < Convert.ToDouble(txttotalamt.Text))
             {
                 DependencyService.Get<Imessage>().LongAlert("Please Enter the Recvd amount greater than  or equal to Total Amount ");
                 return;

@@ -183,7 +183,7 @@ namespace RalneLio
 			}
 		private void tableeightaddtip_TextChanged(object sender, TextChangedEventArgs e)
 		{
-			if (tableeightaddtip.Text != null && tableeightaddtip.Text != string.Empty)
+			if (tableeightaddtip.Text != null && tableeightaddtip.Text != string.Empty && decimal.TryParse(tableeightaddtip.Text, out _))
 			{
 
 				npay = Convert.ToDecimal(tableeightSubtotal.Text) + Convert.ToDecimal(tableeightTax.Text) + Convert.ToDecimal(tableeightaddtip.Text) - Convert.ToDecimal(tableeightdiscountamt.Text) - Convert.ToDecimal(tableeightCouponamnt.Text);
@@ -198,7 +198,7 @@ namespace RalneLio
 		}
 		private void tablesevenaddtip_TextChanged(object sender, TextChangedEventArgs e)
 		{
-			if (tablesevenaddtip.Text != null && tablesevenaddtip.Text != string.Empty)
+			if (tablesevenaddtip.Text != null && tablesevenaddtip.Text != string.Empty && decimal.TryParse(tablesevenaddtip.Text, out _))
 			{
 
 				npay = Convert.ToDecimal(tablesevenSubtotal.Text) + Convert.ToDecimal(tablesevenTax.Text) + Convert.ToDecimal(tablesevenaddtip.Text) - Convert.ToDecimal(tablesevendiscountamt.Text) - Convert.ToDecimal(tablesevenCouponamnt.Text);
@@ -214,7 +214,7 @@ namespace RalneLio
 		}
 		private void tableoneaddtip_TextChanged(object sender, TextChangedEventArgs e)
 		{
-			if (tableoneaddtip.Text != null && tableoneaddtip.Text != string.Empty)
+			if (tableoneaddtip.Text != null && tableoneaddtip.Text != string.Empty && decimal.TryParse(tableoneaddtip.Text, out _))
 			{
 
 				npay = Convert.ToDecimal(tableoneSubtotal.Text) + Convert.ToDecimal(tableoneTax.Text) + Convert.ToDecimal(tableoneaddtip.Text) - Convert.ToDecimal(tableonediscountamt.Text) - Convert.ToDecimal(tableoneCouponamnt.Text);
@@ -230,7 +230,7 @@ namespace RalneLio
 		}
 		private void tabletwoaddtip_TextChanged(object sender, TextChangedEventArgs e)
 		{
-			if (tabletwoaddtip.Text != null && tabletwoaddtip.Text != string.Empty)
+			if (tabletwoaddtip.Text != null && tabletwoaddtip.Text != string.Empty && decimal.TryParse(tabletwoaddtip.Text, out _))
 			{
 
 				npay = Convert.ToDecimal(tabletwoSubtotal.Text) + Convert.ToDecimal(tabletwoTax.Text) + Convert.ToDecimal(tabletwoaddtip.Text) - Convert.ToDecimal(tabletwodiscountamt.Text) - Convert.ToDecimal(tabletwoCouponamnt.Text);
@@ -246,7 +246,7 @@ namespace RalneLio
 		}
 		private void tablethreeaddtip_TextChanged(object sender, TextChangedEventArgs e)
 		{
-			if (tablethreeaddtip.Text != null && tablethreeaddtip.Text != string.Empty)
+			if (tablethreeaddtip.Text != null && tablethreeaddtip.Text != string.Empty && decimal.TryParse(tablethreeaddtip.Text, out _))
 			{
 
 				npay = Convert.ToDecimal(tablethreeSubtotal.Text) + Convert.ToDecimal(tablethreeTax.Text) + Convert.ToDecimal(tablethreeaddtip.Text) - Convert.ToDecimal(tablethreediscountamt.Text) - Convert.ToDecimal(tablethreeCouponamnt.Text);
@@ -262,7 +262,7 @@ namespace RalneLio
 		}
 		private void tablefouraddtip_TextChanged(object sender, TextChangedEventArgs e)
 		{
-			if (tablefouraddtip.Text != null && tablefouraddtip.Text != string.Empty)
+			if (tablefouraddtip.Text != null && tablefouraddtip.Text != string.Empty && decimal.TryParse(tablefouraddtip.Text, out _))
 			{
 
 				npay = Convert.ToDecimal(tablefourSubtotal.Text) + Convert.ToDecimal(tablefourTax.Text) + Convert.ToDecimal(tablefouraddtip.Text) - Convert.ToDecimal(tablefourdiscountamt.Text) - Convert.ToDecimal(tablefourCouponamnt.Text);
@@ -278,7 +278,7 @@ namespace RalneLio
 		}
 		private void tablefiveaddtip_TextChanged(object sender, TextChangedEventArgs e)
 		{
-			if (tablefiveaddtip.Text != null && tablefiveaddtip.Text != string.Empty)
+			if (tablefiveaddtip.Text != null && tablefiveaddtip.Text != string.Empty && decimal.TryParse(tablefiveaddtip.Text, out _))
 			{
 
 				npay = Convert.ToDecimal(tablefiveSubtotal.Text) + Convert.ToDecimal(tablefiveTax.Text) + Convert.ToDecimal(tablefiveaddtip.Text) - Convert.ToDecimal(tablefivediscountamt.Text) - Convert.ToDecimal(tablefiveCouponamnt.Text);
@@ -294,7 +294,7 @@ namespace RalneLio
 		}
 		private void tablesixaddtip_TextChanged(object sender, TextChangedEventArgs e)
 		{
-			if (tablesixaddtip.Text != null && tablesixaddtip.Text != string.Empty)
+			if (tablesixaddtip.Text != null && tablesixaddtip.Text != string.Empty && decimal.TryParse(tablesixaddtip.Text, out _))
 			{
 
 				npay = Convert.ToDecimal(tablesixSubtotal.Text) + Convert.ToDecimal(tablesixTax.Text) + Convert.ToDecimal(tablesixaddtip.Text) - Convert.ToDecimal(tablesixdiscountamt.Text) - Convert.ToDecimal(tablesixCouponamnt.Text);
@@ -322,7 +322,7 @@ namespace RalneLio
 				{
 					if (itemsunorder[cnt].GustId.ToLower().Contains("guest"))
 					{
-						itemsunorder[cnt].GustId = itemsunorder[cnt].GustId.Replace("Guest", "").Trim();
+						itemsunorder[cnt].GustId = itemsunorder[cnt].GustId.Replace("Guest", "", StringComparison.OrdinalIgnoreCase).Trim();
 					}
 
 					if (itemsunorder[cnt].GustId.Contains(","))
@@ -331,9 +331,9 @@ namespace RalneLio
 						int subcnt = 0;
 						while (subcnt < strsplit.Length)
 						{
-							if (!lstTablenosGuestnos.Any(x => x.tableno == Convert.ToString(itemsunorder[cnt].TableNo) && x.Guestnos == strsplit[subcnt].ToString()))
+							if (!lstTablenosGuestnos.Any(x => x.tableno == Convert.ToString(itemsunorder[cnt].TableNo) && x.Guestnos == strsplit[subcnt].ToString().Trim()))
 							{
-								lstTablenosGuestnos.Add(new clTablenosGuestnos { tableno = Convert.ToString(itemsunorder[cnt].TableNo), Guestnos = strsplit[subcnt].ToString() });
+								lstTablenosGuestnos.Add(new clTablenosGuestnos { tableno = Convert.ToString(itemsunorder[cnt].TableNo), Guestnos = strsplit[subcnt].ToString().Trim() });
 							}
 							subcnt++;
 						}
@@ -376,7 +376,7 @@ namespace RalneLio
 		}
 		private void btnPaY2_Clicked(object sender, EventArgs e)
 		{
-			if (Convert.ToDouble(txtrecdamt2.Text == string.Empty ? "0" : txtrecdamt2.Text) < Convert.ToDouble(txttotalamt2.Text))
+			if (!double.TryParse(string.IsNullOrEmpty(txtrecdamt2.Text) ? "0" : txtrecdamt2.Text, out double recdamt) || recdamt < Convert.ToDouble(txttotalamt2.Text))
 			{
 				DependencyService.Get<Imessage>().LongAlert("Please Enter the Recvd amount greater than  or equal to Total Amount ");
 				return;
@@ -401,7 +401,7 @@ namespace RalneLio
 				{
 					if (itemsunorder[cnt].GustId.ToLower().Contains("guest"))
 					{
-						itemsunorder[cnt].GustId = itemsunorder[cnt].GustId.Replace("Guest", "").Trim();
+						itemsunorder[cnt].GustId = itemsunorder[cnt].GustId.Replace("Guest", "", StringComparison.OrdinalIgnoreCase).Trim();
 					}
 
 					if (itemsunorder[cnt].GustId.Contains(","))
@@ -410,9 +410,9 @@ namespace RalneLio
 						int subcnt = 0;
 						while (subcnt < strsplit.Length)
 						{
-							if (!lstTablenosGuestnos.Any(x => x.tableno == Convert.ToString(itemsunorder[cnt].TableNo) && x.Guestnos == strsplit[subcnt].ToString()))
+							if (!lstTablenosGuestnos.Any(x => x.tableno == Convert.ToString(itemsunorder[cnt].TableNo) && x.Guestnos == strsplit[subcnt].ToString().Trim()))
 							{
-								lstTablenosGuestnos.Add(new clTablenosGuestnos { tableno = Convert.ToString(itemsunorder[cnt].TableNo), Guestnos = strsplit[subcnt].ToString() });
+								lstTablenosGuestnos.Add(new clTablenosGuestnos { tableno = Convert.ToString(itemsunorder[cnt].TableNo), Guestnos = strsplit[subcnt].ToString().Trim() });
 							}
 							subcnt++;
 						}
@@ -454,7 +454,7 @@ namespace RalneLio
 		}
 		private void btnPaY3_Clicked(object sender, EventArgs e)
 		{
-			if (Convert.ToDouble(txtrecdamt3.Text == string.Empty ? "0" : txtrecdamt3.Text) < Convert.ToDouble(txttotalamt3.Text))
+			if (!double.TryParse(string.IsNullOrEmpty(txtrecdamt3.Text) ? "0" : txtrecdamt3.Text, out double recdamt) || recdamt < Convert.ToDouble(txttotalamt3.Text))
 			{
 				DependencyService.Get<Imessage>().LongAlert("Please Enter the Recvd amount greater than  or equal to Total Amount ");
 				return;
