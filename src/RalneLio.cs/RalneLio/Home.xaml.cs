@@ -60,6 +60,10 @@ namespace RalneLio
         public void getTableDetails()
         {
             var count = GlobalValue.GuestCount;
+            if (Seatcount.ItemsSource != null && Seatcount.ItemsSource.Count == count)
+            {
+                return; // the same seats: keep the list and the waiter's selection
+            }
             if (count == 1)
             {
                 List<string> colorlist_Type = new List<string>() { "1" };

@@ -20,6 +20,7 @@ namespace RalneLio
         public int restId;
         private List<ProductDetails> addcart;
         public int waiterId;
+        int timerRun; // the cart count timer of the page's current showing; an older one stops at its next tick
 
         public MenuPage()
         {
@@ -132,10 +133,27 @@ namespace RalneLio
             Navigation.PushModalAsync(new Addtocart());
         }
 
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            StartTimer();
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            timerRun++;
+        }
+
         private async void StartTimer()
         {
+            int run = ++timerRun;
             Device.StartTimer(TimeSpan.FromSeconds(5), () =>
             {
+                if (run != timerRun)
+                {
+                    return false;
+                }
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     GetCartCount();
