@@ -74,7 +74,7 @@ namespace RalneLio
                 lbl.Text = string.Empty;
             }
             Entry Quan = (Entry)gqrow.Children[7];
-            if (Quan.Text == null || Quan.Text.Trim() == string.Empty || Convert.ToInt32(Quan.Text) == 0)
+            if (Quan.Text == null || Quan.Text.Trim() == string.Empty || !int.TryParse(Quan.Text, out int qty) || qty == 0)
             {
                 await DisplayAlert("Alert", "Please Enter the Valid Quantity", "OK");
                 return;
@@ -95,7 +95,7 @@ namespace RalneLio
             }
 
             int intItemid= Convert.ToInt32(lblitemid.Text.Trim());
-            int CusId = Convert.ToInt32(lbl.Text.Trim());
+            int CusId = lbl.Text.Trim() == string.Empty ? 0 : Convert.ToInt32(lbl.Text.Trim());
             var strBillName = sp.Text != null ? sp.Text.Trim() : string.Empty;
             string Customname = splcust.Text == null ? string.Empty : splcust.Text.Trim();
             var price = Convert.ToDecimal(spanDesc.Text.Trim());
@@ -158,7 +158,7 @@ namespace RalneLio
                         else
                         {
                             int indexOfGuestTableno = GlobalValue.lsttabenoGuestno.FindIndex(x => x.tableno == Convert.ToString(strseltable));
-                            if (!GlobalValue.lsttabenoGuestno[indexOfGuestTableno].Guestnos.Contains(strselguest))
+                            if (!GlobalValue.lsttabenoGuestno[indexOfGuestTableno].Guestnos.Replace("Guests", "").Split(',').Contains(strselguest))
                             {
                                 GlobalValue.lsttabenoGuestno[indexOfGuestTableno].Guestnos =  GlobalValue.lsttabenoGuestno[indexOfGuestTableno].Guestnos + ',' + strselguest;
                             }
@@ -166,7 +166,7 @@ namespace RalneLio
                         }
                         await Task.Delay(50);
 
-                        App.Database.SaveProductDetailsItemAsync(objProductdetail);
+                        await App.Database.SaveProductDetailsItemAsync(objProductdetail);
                         DependencyService.Get<Imessage>().LongAlert("Item Added to the Cart");
                         await PopupNavigation.RemovePageAsync(loadingPage, true);
                     }

@@ -49,6 +49,8 @@ namespace RalneLio.Tests
             Assert.Contains("toast: Please Select the Guest", Do("tap ProductsList1 1 Extras"));
             Assert.Contains("alert: Alert: Please Enter the Valid Quantity [OK]", Do("pick drpGuestno 1", "type 01 0", "tap ProductsList1 1 Add To Cart"));
             Do("answer OK");
+            Assert.Contains("alert: Alert: Please Enter the Valid Quantity [OK]", Do("type 0 1.5", "tap ProductsList1 1 Add To Cart"));
+            Do("answer OK");
             Assert.Empty(await App.Database.GetItemsguestuserAsync(1));
         }
 
@@ -82,6 +84,8 @@ namespace RalneLio.Tests
             Assert.Equal("3", Qty(Do("tap ProductsList1 1 plus.png", "tap ProductsList1 1 plus.png")));
             Assert.Equal("2", Qty(Do("tap ProductsList1 1 minus.png")));
             Assert.Equal("1", Qty(Do("type 2 0", "tap ProductsList1 1 plus.png")));
+            Assert.Equal("1", Qty(Do("type 1 1.5", "tap ProductsList1 1 minus.png")));
+            Assert.Equal("1", Qty(Do("type 1 abc", "tap ProductsList1 1 plus.png")));
         }
 
         [Fact]

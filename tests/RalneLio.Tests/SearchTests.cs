@@ -25,7 +25,8 @@ namespace RalneLio.Tests
             Assert.Contains("list ProductsList1: 2 rows", shown);
             Assert.Contains("Classic Burger Regular", shown);
             Assert.Contains("Classic Burger Double", shown);
-            Assert.Contains("toast: Item Added to the Cart", Do("pick drpTable 1", "pick drpGuestno 2", "tap ProductsList1 2 plus.png", "tap ProductsList1 2 Add To Cart"));
+            Assert.Contains("alert: Alert: Please Enter the Valid Quantity [OK]", Do("pick drpTable 1", "pick drpGuestno 2", "type ProductsList1 1 01 1.5", "tap ProductsList1 1 Add To Cart"));
+            Assert.Contains("toast: Item Added to the Cart", Do("answer OK", "tap ProductsList1 2 plus.png", "tap ProductsList1 2 Add To Cart"));
             Assert.Contains("label: (1)", Do("wait 5"));
             var line = Assert.Single(await App.Database.GetItemsguestuserAsync(1));
             Assert.Equal((103, 1005, "Double", 12.5m, "2", "1", "2"), (line.menuItemId, line.MenuvarianceId, line.varianceName, line.price, line.quantity, line.Tableno, line.guestuserId));

@@ -80,7 +80,6 @@ namespace RalneLio
                 FormattedText = nameText,
                 FontFamily = PlatformFont("Cairo-Bold.ttf#Cairo-Bold", "Cairo-Bold")
             };
-            nameLabel.SetBinding(Label.TextProperty, "Itemname");
 
             var descriptionLabel = new Label
             {
@@ -287,6 +286,7 @@ namespace RalneLio
                 HorizontalOptions = LayoutOptions.Start
             };
             imgAddvariance.SetBinding(VisualElement.IsVisibleProperty, "imgaddedproduct");
+            imgAddvariance.Clicked += imgAddvariance_Clicked;
             Grid.SetColumn(imgAddvariance, 0);
             Grid.SetRow(imgAddvariance, 7);
 

@@ -460,6 +460,7 @@ namespace RalneLio
                     HorizontalOptions=LayoutOptions.Start
                 };
                 addVarianceButton.SetBinding(VisualElement.IsVisibleProperty, new Binding("imgaddedproduct"));
+                addVarianceButton.Clicked += imgAddvariance_Clicked;
                 Grid.SetColumn(addVarianceButton, 0);
                 Grid.SetRow(addVarianceButton, 7);
                 RegisterName("imgAddvariance", addVarianceButton);

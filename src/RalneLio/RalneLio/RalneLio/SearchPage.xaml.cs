@@ -69,7 +69,6 @@ namespace RalneLio
                 },
                 FontFamily = PlatformFont("Cairo-Bold.ttf#Cairo-Bold", "Cairo-Bold")
             };
-            nameLabel.SetBinding(Label.TextProperty, "Itemname");
 
             var descriptionLabel = new Label
             {
@@ -296,6 +295,7 @@ namespace RalneLio
                 HorizontalOptions = LayoutOptions.Start
             };
             addVarianceButton.SetBinding(VisualElement.IsVisibleProperty, "imgaddedproduct");
+            addVarianceButton.Clicked += imgAddvariance_Clicked;
             Grid.SetColumn(addVarianceButton, 0);
             Grid.SetRow(addVarianceButton, 7);
 

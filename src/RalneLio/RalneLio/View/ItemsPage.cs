@@ -259,7 +259,7 @@ namespace RalneLio
             if (lblCus.Text == null) { lblCus.Text = string.Empty; }
 
             var entqty = (Entry)grid_grandfather.Children[7];
-            if (entqty.Text == null || entqty.Text.Trim() == string.Empty || Convert.ToInt32(entqty.Text) == 0)
+            if (entqty.Text == null || entqty.Text.Trim() == string.Empty || !int.TryParse(entqty.Text, out int qty) || qty == 0)
             {
                 DisplayAlert("Alert", "Please Enter the Valid Quantity", "OK");
                 return;
@@ -279,7 +279,7 @@ namespace RalneLio
             }
 
             int menuvar= Convert.ToInt32(lblProduct.Text.Trim());
-            int CusId = Convert.ToInt32(lblCus.Text.Trim()); 
+            int CusId = lblCus.Text.Trim() == string.Empty ? 0 : Convert.ToInt32(lblCus.Text.Trim());
             string varncename = sst_Vartce.Text == null ? string.Empty : sst_Vartce.Text.Trim();
             string Customname = sst_price.Text == null ? string.Empty : sst_price.Text.Trim();
             var Price = Convert.ToDecimal(txtSp.Text.Trim());
@@ -333,13 +333,13 @@ namespace RalneLio
                             else
                             {
                                 int Index = GlobalValue.lsttabenoGuestno.FindIndex(x => x.tableno == Convert.ToString(strseltable));
-                                if (!GlobalValue.lsttabenoGuestno[Index].Guestnos.Contains(strselguest))
+                                if (!GlobalValue.lsttabenoGuestno[Index].Guestnos.Replace("Guests", "").Split(',').Contains(strselguest))
                                 {
                                     GlobalValue.lsttabenoGuestno[Index].Guestnos = GlobalValue.lsttabenoGuestno[Index].Guestnos + "," + strselguest;
                                 }
                             }
                             await Task.Delay(50);
-                            App.Database.SaveProductDetailsItemAsync(list);
+                            await App.Database.SaveProductDetailsItemAsync(list);
                             DependencyService.Get<Imessage>().LongAlert("Item Added to the Cart");
                             entspeCmgt.Text = string.Empty;
                             await PopupNavigation.RemovePageAsync(loadingPage, true);
@@ -359,7 +359,7 @@ namespace RalneLio
         {
             var grid_father = (Grid)((ImageButton)sender).Parent;
             var stk = (Entry)grid_father.Children[7];
-            if (stk.Text == null || stk.Text.Trim() == string.Empty || Convert.ToInt32(stk.Text) == 0)
+            if (stk.Text == null || stk.Text.Trim() == string.Empty || !int.TryParse(stk.Text, out int qty) || qty == 0)
             {
                 stk.Text = Convert.ToString(1);
             }
@@ -373,7 +373,7 @@ namespace RalneLio
         {
             var grid_father = (Grid)((ImageButton)sender).Parent;
             var stk = (Entry)grid_father.Children[7];
-            if (stk.Text == null || stk.Text == String.Empty || Convert.ToInt32(stk.Text) == 0)
+            if (stk.Text == null || stk.Text == String.Empty || !int.TryParse(stk.Text, out int qty) || qty == 0)
             {
                 stk.Text = Convert.ToString(1);
                 return;
@@ -415,7 +415,7 @@ namespace RalneLio
                         addcartcount[menualreadyPresentindex].Qty = Convert.ToString(Totalqty);
 
                     string tgg = string.Empty;
-                    if (!addcartcount[menualreadyPresentindex].guestUID.Contains(data.guestuserId))
+                    if (!addcartcount[menualreadyPresentindex].guestUID.Replace("Guest ", "").Split(',').Any(x => x.Trim() == data.guestuserId))
                     {
                         tgg =addcartcount[menualreadyPresentindex].guestUID + " , " + data.guestuserId;
                     }
@@ -559,7 +559,7 @@ namespace RalneLio
                 return;
             }
 
-            var grid_grandfather = (Grid)((Label)sender).Parent;
+            var grid_grandfather = (Grid)((View)sender).Parent;
 
             var grid_father = (Grid)((StackLayout)grid_grandfather.Children[0]).Children[0];
 
