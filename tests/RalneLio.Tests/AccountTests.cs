@@ -34,7 +34,7 @@ namespace RalneLio.Tests
         }
 
         [Fact]
-        public void TapAndNextRefuseMissingTableGuestsOrBillType()
+        public void TapAndNextRefuseMissingTableGuestsOrBillTypeAndShowAFailedCall()
         {
             Login();
             Assert.Contains("toast: Please select the Table number", Do("wait 3", "tap Next"));
@@ -42,6 +42,12 @@ namespace RalneLio.Tests
             Assert.Contains("toast: Please Enter the No Of Guests", Do("type txtNoofGuests 2", "select Ctgry 1", "type txtNoofGuests", "tap Next"));
             var shown = Do("type txtNoofGuests 2", "tap Next");
             Assert.Contains("toast: Please select the Bill Type", shown);
+            Assert.Contains("== Table ==", shown);
+            var server = Environment.GetEnvironmentVariable("RALNELIO_APIURL");
+            Environment.SetEnvironmentVariable("RALNELIO_APIURL", "http://127.0.0.1:9/api/");
+            try { shown = Do("pick drpBilltype Seperate", "tap Next"); }
+            finally { Environment.SetEnvironmentVariable("RALNELIO_APIURL", server); }
+            Assert.Contains("toast: Connection refused", shown);
             Assert.Contains("== Table ==", shown);
         }
     }

@@ -22,6 +22,7 @@ namespace RalneLio
         List<string> lstTablenos = new List<string>();
         public int lcGuestCount;
         List<string> seat;
+        int timerRun;
 
         public Table()
         {
@@ -50,10 +51,26 @@ namespace RalneLio
             Navigation.PushModalAsync(new MasterDetailMenuMaster());
         }
 
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            StartTimer();
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            timerRun++;
+        }
+
+        // only the latest timer runs, and only while the page is shown
         private async void StartTimer()
         {
+            int run = ++timerRun;
             Device.StartTimer(TimeSpan.FromSeconds(3), () =>
             {
+                if (run != timerRun)
+                    return false;
                 Device.BeginInvokeOnMainThread(() =>
                 {
 
@@ -130,7 +147,7 @@ namespace RalneLio
                                     {
                                         lblTableDetails.Text += "," + Convert.ToString(strTable);
                                     }
-                                    strGuests = Convert.ToString(txtNoofGuests.Text.Trim());
+                                    strGuests = Convert.ToString(txtNoofGuests.Text?.Trim());
                                     lblGuestDetails.Text = "Guest Nos : " + Convert.ToString(strGuests);
 
                                     if (!(GlobalValue.lstTablenoseatnos.Any(x => x.tableno == dataa.tableNo)))
@@ -183,6 +200,7 @@ namespace RalneLio
             menupage SubCatdetail = e.Item as menupage;
             int selectedseatcount = SubCatdetail.SeatCount;
             GlobalValue.Tablenumber = Convert.ToInt32(SubCatdetail.tablenum.ToString().Split('(')[0].Trim());
+            int tablenumber = GlobalValue.Tablenumber; // the refresh timer sets GlobalValue.Tablenumber while this awaits
             if (selectedseatcount <= 5)
             {
                 seat = new List<string>() { "1", "2", "3", "4", "5" };
@@ -212,7 +230,7 @@ namespace RalneLio
             {
                 using (var _httpClient = new HttpClient())
                 {
-                    strURL = WebApi.Apiurl() + "WaiterOrder/api/WaiterOrder/WaiterDeselect?UserId=" + GlobalValue.UserId.ToString() + "&tableno=" + GlobalValue.Tablenumber.ToString() + "&Tableid=" + SubCatdetail.tableId.ToString();
+                    strURL = WebApi.Apiurl() + "WaiterOrder/api/WaiterOrder/WaiterDeselect?UserId=" + GlobalValue.UserId.ToString() + "&tableno=" + tablenumber.ToString() + "&Tableid=" + SubCatdetail.tableId.ToString();
                     strURL = strURL.Trim().Trim('"');
 
                     var response = await _httpClient.GetAsync(strURL);
@@ -222,7 +240,7 @@ namespace RalneLio
                         string _result = (await response.Content.ReadAsStringAsync()).ToString().Replace("\"", "");
                         if (_result == "Deleted")
                         {
-                            lstTablenos.Remove(Convert.ToString(GlobalValue.Tablenumber));
+                            lstTablenos.Remove(Convert.ToString(tablenumber));
                             await Task.Delay(50);
                             await PopupNavigation.RemovePageAsync(loadingPage);
                             return;
@@ -248,7 +266,7 @@ namespace RalneLio
             }
 
 
-            strTable = Convert.ToString(GlobalValue.Tablenumber);
+            strTable = Convert.ToString(tablenumber);
             lblTableDetails.Text = string.Empty;
             lblGuestDetails.Text = string.Empty;
             if (lblTableDetails.Text.Length == 0)
@@ -261,7 +279,7 @@ namespace RalneLio
             }
             strGuests = Convert.ToString(txtNoofGuests.Text.Trim());
             lblGuestDetails.Text = "Guest Nos : " + Convert.ToString(strGuests);
-            lstTablenos.Add(GlobalValue.Tablenumber.ToString());
+            lstTablenos.Add(tablenumber.ToString());
 
             if (SubCatdetail.imgremovedproduct == true)
             {
@@ -349,13 +367,13 @@ namespace RalneLio
                 {
                     if (!strTables.Split(',').Contains(lstTablenos[i]))
                     {
-                        if (i == lstTablenos.Count - 1)
+                        if (strTables.Length == 0)
                         {
                             strTables += lstTablenos[i].ToString();
                         }
                         else
                         {
-                            strTables += lstTablenos[i].ToString() + ",";
+                            strTables += "," + lstTablenos[i].ToString();
                         }
                     }
                 }
@@ -364,49 +382,80 @@ namespace RalneLio
 
 
 
-            using (var _httpClient = new HttpClient())
+            try
             {
-                strURL = WebApi.Apiurl() + "WaiterOrder/api/WaiterOrder/WaiterTabledata?UserID=" + GlobalValue.UserId.ToString();
-                strURL = strURL.Trim().Trim('"');
-
-                var response = await _httpClient.GetAsync(strURL);
-                response.EnsureSuccessStatusCode();
-                using (var strm = await response.Content.ReadAsStreamAsync())
-                using (var sr = new System.IO.StreamReader(strm))
-                using (var strJSON = new JsonTextReader(sr))
+                using (var _httpClient = new HttpClient())
                 {
-                    List<clTablebilltypeprepare> pdata = _serializer.Deserialize<List<clTablebilltypeprepare>>(strJSON);
-                    if (pdata.Count > 0)
+                    strURL = WebApi.Apiurl() + "WaiterOrder/api/WaiterOrder/WaiterTabledata?UserID=" + GlobalValue.UserId.ToString();
+                    strURL = strURL.Trim().Trim('"');
+
+                    var response = await _httpClient.GetAsync(strURL);
+                    response.EnsureSuccessStatusCode();
+                    using (var strm = await response.Content.ReadAsStreamAsync())
+                    using (var sr = new System.IO.StreamReader(strm))
+                    using (var strJSON = new JsonTextReader(sr))
                     {
-                        for (int i = 0; i < pdata.Count; i++)
+                        List<clTablebilltypeprepare> pdata = _serializer.Deserialize<List<clTablebilltypeprepare>>(strJSON);
+                        if (pdata.Count > 0)
                         {
-                            var strArrTablenos = pdata[i].tableNo.Split(',');
-                            for (int y = 0; y < strArrTablenos.Length; y++)
+                            for (int i = 0; i < pdata.Count; i++)
                             {
-                                if (lstTablenos.Contains(strArrTablenos[y]))
+                                var strArrTablenos = pdata[i].tableNo.Split(',');
+                                for (int y = 0; y < strArrTablenos.Length; y++)
+                                {
+                                    if (lstTablenos.Contains(strArrTablenos[y]))
+                                    {
+                                        await Task.Delay(50);
+                                        await PopupNavigation.RemovePageAsync(loadingPage);
+                                        await Navigation.PushModalAsync(new MasterDetailMenuDetail("home"));
+                                        return;
+                                    }
+                                }
+
+                            }
+
+                            using (var _httpClient1 = new HttpClient())
+                            {
+                                try
+                                {
+                                    strURL = WebApi.Apiurl() + "WaiterOrder/api/WaiterOrder/Waiterprepare?UserId=" + GlobalValue.UserId.ToString() + "&tableno=" + strTables + "&billtype=" + GlobalValue.strglobalbilltype + "&Gustcount=" + txtNoofGuests.Text.Trim();
+                                    strURL = strURL.Trim().Trim('"');
+
+                                    var response1 = await _httpClient1.GetAsync(strURL);
+                                    response1.EnsureSuccessStatusCode();
+
+                                    if (response1.StatusCode == System.Net.HttpStatusCode.OK)
+                                    {
+                                        string _result = (await response1.Content.ReadAsStringAsync()).ToString().Replace("\"", "");
+                                        await Task.Delay(50);
+                                        await PopupNavigation.RemovePageAsync(loadingPage);
+                                        lstTablenos = new List<string>();
+                                        GlobalValue.GuestCount = lcGuestCount;
+                                        await Navigation.PushModalAsync(new MasterDetailMenuDetail("home"));
+                                    }
+                                }
+                                catch (Exception ex)
                                 {
                                     await Task.Delay(50);
                                     await PopupNavigation.RemovePageAsync(loadingPage);
-                                    await Navigation.PushModalAsync(new MasterDetailMenuDetail("home"));
-                                    return;
+                                    DependencyService.Get<RalneLio.Imessage>().LongAlert(ex.Message.ToString());
                                 }
                             }
-
+                            return;
                         }
-
-                        using (var _httpClient1 = new HttpClient())
+                        using (var _httpClients = new HttpClient())
                         {
                             try
                             {
                                 strURL = WebApi.Apiurl() + "WaiterOrder/api/WaiterOrder/Waiterprepare?UserId=" + GlobalValue.UserId.ToString() + "&tableno=" + strTables + "&billtype=" + GlobalValue.strglobalbilltype + "&Gustcount=" + txtNoofGuests.Text.Trim();
                                 strURL = strURL.Trim().Trim('"');
 
-                                var response1 = await _httpClient1.GetAsync(strURL);
-                                response1.EnsureSuccessStatusCode();
+                                var responses2 = await _httpClients.GetAsync(strURL);
+                                responses2.EnsureSuccessStatusCode();
 
-                                if (response1.StatusCode == System.Net.HttpStatusCode.OK)
+                                if (responses2.StatusCode == System.Net.HttpStatusCode.OK)
                                 {
-                                    string _result = (await response1.Content.ReadAsStringAsync()).ToString().Replace("\"", "");
+                                    string _result = (await responses2.Content.ReadAsStringAsync()).ToString().Replace("\"", "");
                                     await Task.Delay(50);
                                     await PopupNavigation.RemovePageAsync(loadingPage);
                                     lstTablenos = new List<string>();
@@ -421,36 +470,14 @@ namespace RalneLio
                                 DependencyService.Get<RalneLio.Imessage>().LongAlert(ex.Message.ToString());
                             }
                         }
-                        return;
-                    }
-                    using (var _httpClients = new HttpClient())
-                    {
-                        try
-                        {
-                            strURL = WebApi.Apiurl() + "WaiterOrder/api/WaiterOrder/Waiterprepare?UserId=" + GlobalValue.UserId.ToString() + "&tableno=" + strTables + "&billtype=" + GlobalValue.strglobalbilltype + "&Gustcount=" + txtNoofGuests.Text.Trim();
-                            strURL = strURL.Trim().Trim('"');
-
-                            var responses2 = await _httpClients.GetAsync(strURL);
-                            responses2.EnsureSuccessStatusCode();
-
-                            if (responses2.StatusCode == System.Net.HttpStatusCode.OK)
-                            {
-                                string _result = (await responses2.Content.ReadAsStringAsync()).ToString().Replace("\"", "");
-                                await Task.Delay(50);
-                                await PopupNavigation.RemovePageAsync(loadingPage);
-                                lstTablenos = new List<string>();
-                                GlobalValue.GuestCount = lcGuestCount;
-                                await Navigation.PushModalAsync(new MasterDetailMenuDetail("home"));
-                            }
-                        }
-                        catch (Exception ex)
-                        {
-                            await Task.Delay(50);
-                            await PopupNavigation.RemovePageAsync(loadingPage);
-                            DependencyService.Get<RalneLio.Imessage>().LongAlert(ex.Message.ToString());
-                        }
                     }
                 }
+            }
+            catch (Exception ex)
+            {
+                await Task.Delay(50);
+                await PopupNavigation.RemovePageAsync(loadingPage);
+                DependencyService.Get<RalneLio.Imessage>().LongAlert(ex.Message.ToString());
             }
         }
 
