@@ -31,7 +31,7 @@ namespace RalneLio.Data
         }
         public Task<clExtras> isGetItemsextrasbywaiter(int menuItemId, int MenuvarianceId, string Tableno, string guestuserId,string shortname, int intWaiterid)
         {
-            return database.Table<clExtras>().Where(i => i.Tableno == Tableno
+            return database.Table<clExtras>().Where(i => i.menuItemId == menuItemId && i.MenuvarianceId == MenuvarianceId && i.Tableno == Tableno
             && i.guestuserId == guestuserId && i.shortName==shortname && i.WaiterId == intWaiterid).FirstOrDefaultAsync();
         }
         public Task<List<clExtras>> isGetItemsextrasbywaitergetordertolist(int menuItemId, int MenuvarianceId, string Tableno, string guestuserId, int intWaiterid)

@@ -53,7 +53,7 @@ namespace RalneLio
                             isselcted = true;
                             btnupdate.Text = "Update";
                         }
-                        statusRecords.Add(new HelperModel { IsSelected = isselcted, Name = !isselcted ? lstmenuCustomizationthis[cnt].customization : lstmenuCustomizationthis[cnt].customization + " (Guest " + strSplit[j].Trim() + ")", itemshortname = lstmenuCustomizationthis[cnt].customization, Price = lstmenuCustomizationthis[cnt].price, menuCustomizationId = lstmenuCustomizationthis[cnt].menuCustomizationId, menuItemId = lstmenuCustomizationthis[cnt].menuItemId, menuvVarianceId = lstmenuCustomizationthis[cnt].menuvVarianceId, tableno = sstrtableno, guestno = sstrGuestuserid, Waiterid = sstrWaiterId });
+                        statusRecords.Add(new HelperModel { IsSelected = isselcted, Name = !isselcted ? lstmenuCustomizationthis[cnt].customization : lstmenuCustomizationthis[cnt].customization + " (Guest " + strSplit[j].Trim() + ")", itemshortname = lstmenuCustomizationthis[cnt].customization, Price = lstmenuCustomizationthis[cnt].price, menuCustomizationId = lstmenuCustomizationthis[cnt].menuCustomizationId, menuItemId = lstmenuCustomizationthis[cnt].menuItemId, menuvVarianceId = lstmenuCustomizationthis[cnt].menuvVarianceId, tableno = sstrtableno, guestno = strSplit[j].Trim(), Waiterid = sstrWaiterId });
 
                     }
                 }
@@ -99,11 +99,11 @@ namespace RalneLio
                             clExtras.itemName = statusRecords[cnt].Name;
                             clExtras.price = statusRecords[cnt].Price;
                             clExtras.Tableno = sstrtableno;
-                            clExtras.guestuserId = sstrGuestuserid;
+                            clExtras.guestuserId = statusRecords[cnt].guestno;
                             clExtras.WaiterId = sstrWaiterId;
                             clExtras.MenuvarianceId = statusRecords[cnt].menuvVarianceId;
                             clExtras.shortName = statusRecords[cnt].itemshortname;
-                            App.Database.SaveExtraItemAsync(clExtras);
+                            await App.Database.SaveExtraItemAsync(clExtras);
                         }
                     }
                     else

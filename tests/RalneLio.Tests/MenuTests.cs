@@ -102,6 +102,8 @@ namespace RalneLio.Tests
             Do("tap closeicon.png", "pick drpGuestno 1", "tap ProductsList1 4 Extras", "select ListView1 2");
             Assert.Contains("toast: Updated", Do("tap Update"));
             Assert.Empty(await App.Database.GetItemsextras(1));
+            Do("tap ProductsList1 4 Extras", "select ListView1 1", "tap Add");
+            Assert.Contains("1. label: Bacon | label: 1.50\n", Do("tap ProductsList1 5 Extras"));
         }
     }
 }
