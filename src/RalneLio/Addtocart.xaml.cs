@@ -94,7 +94,7 @@ namespace RalneLio
                     if (data.CustomizeId != 0)
                         bfound = addcart.Any(x => x.menuItemId == data.menuItemId && x.CustId == data.CustomizeId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
                     else
-                        bfound = addcart.Any(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
+                        bfound = addcart.Any(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.CustId == data.CustomizeId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
 
                     string strquanitytlp = string.Empty;
                     string priceFltamt = string.Empty;
@@ -110,13 +110,13 @@ namespace RalneLio
                         int mappingid = System.Convert.ToInt32(data.guestuserId);
                         if (data.CustomizeId != 0)
                         {
-                            intindex = addcart.FindIndex(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.Tableno == data.Tableno);
-                            intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == data.menuItemId && x.MenuVarianceId == data.MenuvarianceId && x.tableno == data.Tableno);
+                            intindex = addcart.FindIndex(x => x.menuItemId == data.menuItemId && x.CustId == data.CustomizeId && x.Tableno == data.Tableno);
+                            intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == data.menuItemId && x.CustId == data.CustomizeId && x.tableno == data.Tableno);
                         }
                         else
                         {
-                            intindex = addcart.FindIndex(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.Tableno == data.Tableno);
-                            intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == data.menuItemId && x.MenuVarianceId == data.MenuvarianceId && x.tableno == data.Tableno);
+                            intindex = addcart.FindIndex(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.CustId == data.CustomizeId && x.Tableno == data.Tableno);
+                            intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == data.menuItemId && x.MenuVarianceId == data.MenuvarianceId && x.CustId == data.CustomizeId && x.tableno == data.Tableno);
                         }
                         var dishextras = await App.Database.GetItemsextrasbywaiter(data.menuItemId, data.MenuvarianceId, data.Tableno, data.guestuserId);
                         if (dishextras != null && dishextras.Count > 0)
@@ -135,8 +135,12 @@ namespace RalneLio
                         priceFltamt = System.Convert.ToString(System.Convert.ToInt32(GlobalValue.lstclientsalesorderitems[intindexc].Qty) + System.Convert.ToInt32(data.quantity));
                         addcart[intindex].Qty = strquanitytlp;
                         GlobalValue.lstclientsalesorderitems[intindexc].Qty = priceFltamt;
+                        if (data.discounttype == "P")
+                        {
+                            GlobalValue.lstclientsalesorderitems[intindexc].Discount = System.Convert.ToString(System.Convert.ToDecimal(data.price) * System.Convert.ToDecimal(priceFltamt) * System.Convert.ToDecimal(data.discount) / 100);
+                        }
                         strtextedit = string.Empty; strtaxtextedit = string.Empty;
-                        if (!addcart[intindex].guestUID.Contains(data.guestuserId))
+                        if (!addcart[intindex].guestUID.Replace("Guest", string.Empty).Split(',').Select(x => x.Trim()).Contains(data.guestuserId))
                         {
                             strtextedit = addcart[intindex].guestUID + " , " + data.guestuserId;
                         }
@@ -144,7 +148,7 @@ namespace RalneLio
                         {
                             addcart[intindex].guestUID = strtextedit;
                         }
-                        if (!GlobalValue.lstclientsalesorderitems[intindexc].guestUID.Contains(data.guestuserId))
+                        if (!GlobalValue.lstclientsalesorderitems[intindexc].guestUID.Replace("Guest", string.Empty).Split(',').Select(x => x.Trim()).Contains(data.guestuserId))
                         {
                             strtaxtextedit = GlobalValue.lstclientsalesorderitems[intindexc].guestUID + " , " + data.guestuserId; ;
                         }
@@ -233,7 +237,7 @@ namespace RalneLio
                 if (data.CustomizeId != 0)
                     bfound = addcart.Any(x => x.menuItemId == data.menuItemId && x.CustId == data.CustomizeId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
                 else
-                    bfound = addcart.Any(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
+                    bfound = addcart.Any(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.CustId == data.CustomizeId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
 
                 string strquanitytlp = string.Empty;
                 string priceFltamt = string.Empty;
@@ -248,13 +252,13 @@ namespace RalneLio
                     int mappingid = System.Convert.ToInt32(data.guestuserId);
                     if (data.CustomizeId != 0)
                     {
-                        intindex = addcart.FindIndex(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.Tableno == data.Tableno);
-                        intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == data.menuItemId && x.MenuVarianceId == data.MenuvarianceId && x.tableno == data.Tableno);
+                        intindex = addcart.FindIndex(x => x.menuItemId == data.menuItemId && x.CustId == data.CustomizeId && x.Tableno == data.Tableno);
+                        intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == data.menuItemId && x.CustId == data.CustomizeId && x.tableno == data.Tableno);
                     }
                     else
                     {
-                        intindex = addcart.FindIndex(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.Tableno == data.Tableno);
-                        intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == data.menuItemId && x.MenuVarianceId == data.MenuvarianceId && x.tableno == data.Tableno);
+                        intindex = addcart.FindIndex(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.CustId == data.CustomizeId && x.Tableno == data.Tableno);
+                        intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == data.menuItemId && x.MenuVarianceId == data.MenuvarianceId && x.CustId == data.CustomizeId && x.tableno == data.Tableno);
                     }
                     var dishextras = await App.Database.GetItemsextrasbywaiter(data.menuItemId, data.MenuvarianceId, data.Tableno, data.guestuserId);
                     if (dishextras != null && dishextras.Count > 0)
@@ -273,8 +277,12 @@ namespace RalneLio
                     priceFltamt = System.Convert.ToString(System.Convert.ToInt32(GlobalValue.lstclientsalesorderitems[intindexc].Qty) + System.Convert.ToInt32(data.quantity));
                     addcart[intindex].Qty = strquanitytlp;
                     GlobalValue.lstclientsalesorderitems[intindexc].Qty = priceFltamt;
+                    if (data.discounttype == "P")
+                    {
+                        GlobalValue.lstclientsalesorderitems[intindexc].Discount = System.Convert.ToString(System.Convert.ToDecimal(data.price) * System.Convert.ToDecimal(priceFltamt) * System.Convert.ToDecimal(data.discount) / 100);
+                    }
                     strtextedit = string.Empty; strtaxtextedit = string.Empty;
-                    if (!addcart[intindex].guestUID.Contains(data.guestuserId))
+                    if (!addcart[intindex].guestUID.Replace("Guest", string.Empty).Split(',').Select(x => x.Trim()).Contains(data.guestuserId))
                     {
                         strtextedit = addcart[intindex].guestUID + " , " + data.guestuserId;
                     }
@@ -282,7 +290,7 @@ namespace RalneLio
                     {
                         addcart[intindex].guestUID = strtextedit;
                     }
-                    if (!GlobalValue.lstclientsalesorderitems[intindexc].guestUID.Contains(data.guestuserId))
+                    if (!GlobalValue.lstclientsalesorderitems[intindexc].guestUID.Replace("Guest", string.Empty).Split(',').Select(x => x.Trim()).Contains(data.guestuserId))
                     {
                         strtaxtextedit = GlobalValue.lstclientsalesorderitems[intindexc].guestUID + " , " + data.guestuserId; ;
                     }

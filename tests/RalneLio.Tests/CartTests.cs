@@ -1,6 +1,10 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -54,6 +58,8 @@ namespace RalneLio.Tests
             Assert.Equal(new[] { "1", "2" }, bread.Select(x => x.guestuserId));
             Assert.All(bread, x => Assert.Equal(("2", "no butter", "Regular", 1001L), (x.quantity, x.splcmnts, x.varianceName, (long)x.MenuvarianceId)));
             Assert.Equal("01", Rows().Single(x => x.menuItemId == 103).quantity);
+            Do("type atc 1 Qty 3", "tap atc 1 cart");
+            Assert.Equal(3, Rows().Where(x => x.menuItemId == 101).Sum(x => int.Parse(x.quantity)));
         }
 
         [Fact]
@@ -117,6 +123,7 @@ namespace RalneLio.Tests
                 Assert.Contains("== Addtocart ==", shown);
             }
             finally { Environment.SetEnvironmentVariable("RALNELIO_APIURL", server); }
+            Assert.Contains("toast: Item Updated", Do("tap atc 1 cart"));
             Assert.Single(Rows());
             Assert.Empty((JArray)Server("WaiterOrder/api/Myorder/WaiterReorder?Customer_ID=1"));
         }
@@ -124,17 +131,18 @@ namespace RalneLio.Tests
         [Fact]
         public void LinesAreGroupedByItemAndVarianceWithEachGuestOnce()
         {
-            OpenHome();
+            OpenHome("12");
             Do("pick drpTable 1");
-            Add("1", 4); Add("2", 5); Add("2", 4); Add("1", 8); Add("1", 8);
+            Add("1", 4); Add("2", 5); Add("2", 4); Add("11", 8); Add("1", 8);
             var shown = Do("tap Addtocart.png");
             Assert.Contains("list atc: 3 rows", shown);
             Assert.Contains("Classic Burger Regular  | label: Beef burger with lettuce and tomato | label price: $ 9.5 | label: Guest 1 , 2 Tab : 1 | imagebutton: plus.png | entry Qty: 2", shown);
             Assert.Contains("Classic Burger Double  | label: Beef burger with lettuce and tomato | label price: $ 12.5 | label: Guest 2 Tab : 1 | imagebutton: plus.png | entry Qty: 1", shown);
-            Assert.Contains("Lemonade Glass  | label: Fresh lemonade | label price: $ 2.5 | label: Guest 1 Tab : 1 | imagebutton: plus.png | entry Qty: 2", shown);
+            Assert.Contains("Lemonade Glass  | label: Fresh lemonade | label price: $ 2.5 | label: Guest 11 , 1 Tab : 1 | imagebutton: plus.png | entry Qty: 2", shown);
+            Assert.Equal(1.9m, Convert.ToDecimal(GlobalValue.lstclientsalesorderitems[0].Discount)); // 10 % of 2 x 9.50
             Do("tap BtnCheckOut", "answer Yes");
             var guests = Server("WaiterOrder/api/Myorder/WaiterOrderDetails?OrderId=1001")[0]["orderitem"].Select(i => (string)i["gustId"]);
-            Assert.Equal(new[] { "1,2", "2", "1" }, guests);
+            Assert.Equal(new[] { "1,2", "2", "11,1" }, guests);
         }
 
         [Fact]
@@ -169,6 +177,70 @@ namespace RalneLio.Tests
             var orders = new[] { 1001, 1002 }.Select(id => Server("WaiterOrder/api/Myorder/WaiterOrderDetails?OrderId=" + id).Single())
                 .Select(o => ((string)o["TableNo"], (string)o["itemName"], (decimal)o["iTEMprice"], (string)o["taxAmt"], (string)o["amountPaid"]));
             Assert.Equal(new[] { ("1", "Lemonade", 2.50m, "0.12", "2.62"), ("2", "Classic Burger", 12.50m, "1.38", "13.88") }, orders);
+        }
+
+        // Each cart row as (name, guests, quantity).
+        static (string, string, string)[] Lines(string shown) => Regex.Matches(shown, @"\d+\. image: \S+ \| label: (.+?) +\| label: [^|]*\| label price: [^|]*\| label: (.+?) Tab : \S+ \| imagebutton: plus.png \| entry Qty: (\d+)")
+            .Select(m => (m.Groups[1].Value, m.Groups[2].Value, m.Groups[3].Value)).ToArray();
+
+        [Fact]
+        public void CustomizedAndPlainOrdersOfAnItemKeepTheirOwnLines()
+        {
+            OpenHome();
+            Do("pick drpTable 1");
+            Add("1", 4);
+            Do("tap ProductsList2 5 Add To Cart", "pick drpGuestno 2", "tap ProductsList2 5 Add To Cart", "pick drpGuestno 1", "tap ProductsList2 1 Add To Cart");
+            Add("2", 1);
+            var lines = new[] { ("Classic Burger Regular", "Guest 1", "1"), ("Classic Burger Regular Bacon", "Guest 1 , 2", "2"),
+                ("Garlic Bread Regular Cheese", "Guest 1", "1"), ("Garlic Bread Regular", "Guest 2", "1") };
+            Assert.Equal(lines, Lines(Do("tap Addtocart.png")));
+            Do("back", "tap Tables");
+            TakeTable(table: 2);
+            Assert.Equal(lines, Lines(Do("tap Addtocart.png", "pick drpTable 1")));
+            Assert.Equal(new[] { 0.95m, 1.9m, 0, 0 }, GlobalValue.lstclientsalesorderitems.Select(x => Convert.ToDecimal(x.Discount)));
+            Do("type atc 1 Qty 4", "tap atc 1 cart");
+            Assert.Equal(new[] { "4", "01", "01" }, Rows().Where(x => x.menuItemId == 103).Select(x => x.quantity));
+            Assert.Equal(3.8m, Convert.ToDecimal(GlobalValue.lstclientsalesorderitems[0].Discount));
+            Do("tap atc 4 Delete");
+            Assert.Equal(new[] { ("Classic Burger Regular", "Guest 1", "4"), lines[1], lines[2] }, Lines(Do("answer Yes")));
+            Assert.Equal(new[] { 3.8m, 1.9m, 0 }, GlobalValue.lstclientsalesorderitems.Select(x => Convert.ToDecimal(x.Discount)));
+        }
+
+        [Fact]
+        public void ExtrasOpenedFromALineAreKeptForEachOfItsGuests()
+        {
+            OpenCart();
+            Do("tap atc 1 imgAddvariance", "select ListView1 2", "tap btnupdate");
+            var shown = Do("tap atc 1 imgAddvariance");
+            Assert.Contains("1. label: Cheese (Guest 1) | label: 1.00 | image: selecticon.png\n  2. label: Cheese (Guest 2) | label: 1.00 | image: selecticon.png\n", shown);
+            Assert.Equal(new[] { "1", "2" }, App.Database.GetItemsextras(1).Result.Select(x => x.guestuserId));
+        }
+
+        [Fact]
+        public void PlaceOrderIsRefusedOnceTheRestaurantHasClosed()
+        {
+            // the restaurant was open for the two hours that ended a minute ago
+            var seed = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
+            seed["restaurants"][0]["stHours"] = DateTime.Now.AddHours(-2).ToString("HH:mm");
+            seed["restaurants"][0]["endHours"] = DateTime.Now.AddMinutes(-1).ToString("HH:mm");
+            var path = Path.GetTempFileName();
+            File.WriteAllText(path, seed.ToString());
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var server = RalneLio.Server.RestaurantServer.Start(url, path);
+            try
+            {
+                Environment.SetEnvironmentVariable("RALNELIO_APIURL", url + "/api/");
+                Phone.Start();
+                OpenHome();
+                Do("pick drpTable 1");
+                Add("1", 8);
+                Assert.Contains("toast: Please place the Order during restaurant time", Do("tap Addtocart.png", "tap BtnCheckOut", "answer Yes"));
+                Assert.Single(Rows());
+            }
+            finally { server.StopAsync().GetAwaiter().GetResult(); File.Delete(path); }
         }
     }
 }

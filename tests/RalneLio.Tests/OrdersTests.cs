@@ -55,10 +55,10 @@ namespace RalneLio.Tests
             Assert.Contains("label OrderNo: 1001\nlabel: Table Number\nlabel TableNum: 1\n", shown);
             Assert.Contains("label Status: Pending", shown);
             Assert.Contains("list Orders: 2 rows\n  1. label Itemname: Garlic Bread | label: x1 | label: $ 4.50\n  2. label Itemname: Classic Burger | label: x1 | label: $ 9.50\n", shown);
-            // the figures the app sent: 14.00 + 4.50 at 7% + 9.50 at 11%
-            Assert.Equal((14.00m, 1.36m, 15.36m), (GlobalValue.Subtotal.Value, GlobalValue.taxpercent.Value, GlobalValue.NetAmount.Value));
+            // the figures the app sent: 14.00 and the Cheese 1.00 + 4.50 at 7% + 9.50 at 11%
+            Assert.Equal((15.00m, 1.36m, 16.36m), (GlobalValue.Subtotal.Value, GlobalValue.taxpercent.Value, GlobalValue.NetAmount.Value));
             Assert.Contains("label: Tax\nlabel: $ 1.36\n", shown);
-            Assert.Contains("label: Total Due\nlabel: $ 15.36\n", shown);
+            Assert.Contains("label: Total Due\nlabel: $ 16.36\n", shown);
             Assert.Contains("== MyOrder ==", Do("tap closeicon.png"));
         }
 

@@ -36,7 +36,7 @@ namespace RalneLio
                 }
                 else
                 {
-                    ismodifier = addcart.Any(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
+                    ismodifier = addcart.Any(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.CustId == data.CustomizeId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
                 }
 
                 var dqty = 0;
@@ -49,13 +49,13 @@ namespace RalneLio
                     var previousguest = Convert.ToInt32(data.guestuserId);
                     if (data.CustomizeId != 0)
                     {
-                        intindex = addcart.FindIndex(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.Tableno == data.Tableno);
-                        intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == data.menuItemId && x.MenuVarianceId == data.MenuvarianceId && x.tableno == data.Tableno);
+                        intindex = addcart.FindIndex(x => x.menuItemId == data.menuItemId && x.CustId == data.CustomizeId && x.Tableno == data.Tableno);
+                        intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == data.menuItemId && x.CustId == data.CustomizeId && x.tableno == data.Tableno);
                     }
                     else
                     {
-                        intindex = addcart.FindIndex(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.Tableno == data.Tableno);
-                        intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == data.menuItemId && x.MenuVarianceId == data.MenuvarianceId && x.tableno == data.Tableno);
+                        intindex = addcart.FindIndex(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.CustId == data.CustomizeId && x.Tableno == data.Tableno);
+                        intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == data.menuItemId && x.MenuVarianceId == data.MenuvarianceId && x.CustId == data.CustomizeId && x.tableno == data.Tableno);
                     }
 
                     /// Check Extras is Available
@@ -81,13 +81,15 @@ namespace RalneLio
 
                     addcart[intindex].Qty = Convert.ToString(deductqty);
                     GlobalValue.lstclientsalesorderitems[intindexc].Qty = Convert.ToString(deductqty_s);
+                    if (data.discounttype == "P")
+                        GlobalValue.lstclientsalesorderitems[intindexc].Discount = Convert.ToString(Convert.ToDecimal(data.price) * deductqty_s * Convert.ToDecimal(data.discount) / 100);
 
                     var currentguest = string.Empty;
                     var currentguest_s = string.Empty;
 
 
                     //Addcart
-                    if (!addcart[intindex].guestUID.Contains(data.guestuserId))
+                    if (!addcart[intindex].guestUID.Replace("Guest", string.Empty).Split(',').Select(x => x.Trim()).Contains(data.guestuserId))
                     {
                         currentguest = addcart[intindex].guestUID + " , " + data.guestuserId;
                     }
@@ -98,7 +100,7 @@ namespace RalneLio
                         //AddcartUpdate
                         addcart[intindex].guestUID = currentguest;
                     }
-                    if (!GlobalValue.lstclientsalesorderitems[intindexc].guestUID.Contains(data.guestuserId))
+                    if (!GlobalValue.lstclientsalesorderitems[intindexc].guestUID.Replace("Guest", string.Empty).Split(',').Select(x => x.Trim()).Contains(data.guestuserId))
                     {
                         currentguest_s = GlobalValue.lstclientsalesorderitems[intindexc].guestUID + " , " + data.guestuserId;
                     }
@@ -203,7 +205,7 @@ namespace RalneLio
                     var getlistproduct = await App.Database.GetItemsguestuserAsync(waiterId);
                     var cartline = (ProductDetails)clickDynamicButton.BindingContext;
 
-                    foreach (var data in getlistproduct.Where(x => x.menuItemId == intProductid && x.MenuvarianceId == cartline.menuVarianceId && x.Tableno == cartline.Tableno))
+                    foreach (var data in getlistproduct.Where(x => x.menuItemId == intProductid && x.MenuvarianceId == cartline.menuVarianceId && x.CustomizeId == cartline.CustId && x.Tableno == cartline.Tableno))
                     {
                         var getListExtras = await App.Database.GetItemsextrasbywaiter(data.menuItemId, data.MenuvarianceId, data.Tableno, data.guestuserId);
                         foreach (var extra in getListExtras)
@@ -232,6 +234,7 @@ namespace RalneLio
 
                 await Task.Delay(50);
                 await PopupNavigation.RemovePageAsync(loadingPage, true);
+                DependencyService.Get<Imessage>().LongAlert(ex.Message);
             }
 
         }
@@ -347,7 +350,7 @@ namespace RalneLio
                         ProductDetails vproduct = list[0];
 
                         var listproduct = await App.Database.GetItemsguestuseridtolist(drpTable.IsVisible ? drpTable.SelectedItem.ToString() : tablenumber.Text.ToString(), waiterId, vproduct.menuItemId);
-                        listproduct = listproduct.Where(x => x.MenuvarianceId == cartline.menuVarianceId).ToList();
+                        listproduct = listproduct.Where(x => x.MenuvarianceId == cartline.menuVarianceId && x.CustomizeId == cartline.CustId).ToList();
 
                         foreach (var data in listproduct)
                         {
@@ -368,7 +371,7 @@ namespace RalneLio
                             objProductdetail.couponType = vproduct.couponType;
                             objProductdetail.price = data.price;
                             objProductdetail.imageUrl = vproduct.imageUrl;
-                            objProductdetail.quantity = Convert.ToString(Math.Ceiling((Convert.ToDecimal(DefaultQty) / listproduct.Count)));
+                            objProductdetail.quantity = Convert.ToString(Convert.ToInt32(DefaultQty) / listproduct.Count + (listproduct.IndexOf(data) < Convert.ToInt32(DefaultQty) % listproduct.Count ? 1 : 0));
                             objProductdetail.splcmnts = splCmnts;
                             objProductdetail.WaiterId = waiterId;
                             objProductdetail.proId = data.proId;
@@ -390,7 +393,7 @@ namespace RalneLio
 
                             objProductdetail.guestuserId = Convert.ToString(data.guestuserId);
 
-                            App.Database.UpdateProductDetailsItemAsync(objProductdetail);
+                            await App.Database.UpdateProductDetailsItemAsync(objProductdetail);
 
 
                             //update the above rows to datatabe and public list
@@ -398,20 +401,22 @@ namespace RalneLio
                             var intindex = 0;
                             var intindexc = 0;
 
-                            if (vproduct.CustId != 0)
+                            if (objProductdetail.CustomizeId != 0)
                             {
-                                intindex = addcart.FindIndex(x => x.menuItemId == vproduct.menuItemId && x.menuVarianceId == vproduct.menuVarianceId && x.Tableno == objProductdetail.Tableno);
-                                intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == vproduct.menuItemId && x.MenuVarianceId == vproduct.menuVarianceId && x.tableno == objProductdetail.Tableno);
+                                intindex = addcart.FindIndex(x => x.menuItemId == vproduct.menuItemId && x.CustId == objProductdetail.CustomizeId && x.Tableno == objProductdetail.Tableno);
+                                intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == vproduct.menuItemId && x.CustId == objProductdetail.CustomizeId && x.tableno == objProductdetail.Tableno);
                             }
                             else
                             {
-                                intindex = addcart.FindIndex(x => x.menuItemId == vproduct.menuItemId && x.menuVarianceId == objProductdetail.MenuvarianceId && x.Tableno == objProductdetail.Tableno);
-                                intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == vproduct.menuItemId && x.MenuVarianceId == objProductdetail.MenuvarianceId && x.tableno == objProductdetail.Tableno);
+                                intindex = addcart.FindIndex(x => x.menuItemId == vproduct.menuItemId && x.menuVarianceId == objProductdetail.MenuvarianceId && x.CustId == objProductdetail.CustomizeId && x.Tableno == objProductdetail.Tableno);
+                                intindexc = GlobalValue.lstclientsalesorderitems.FindIndex(x => x.menuItemId == vproduct.menuItemId && x.MenuVarianceId == objProductdetail.MenuvarianceId && x.CustId == objProductdetail.CustomizeId && x.tableno == objProductdetail.Tableno);
                             }
 
 
                             addcart[intindex].Qty = Convert.ToString(DefaultQty);
                             GlobalValue.lstclientsalesorderitems[intindexc].Qty = Convert.ToString(DefaultQty);
+                            if (objProductdetail.discounttype == "P")
+                                GlobalValue.lstclientsalesorderitems[intindexc].Discount = Convert.ToString(objProductdetail.price * Convert.ToDecimal(DefaultQty) * objProductdetail.discount / 100);
                             addcart[intindex].SplCmnts = Convert.ToString(splCmnts);
                             GlobalValue.lstclientsalesorderitems[intindexc].SplCmnts = Convert.ToString(splCmnts);
 
@@ -474,8 +479,8 @@ namespace RalneLio
                 {
                     var resEndTime = Convert.ToDateTime(GlobalValue.EndTime);
                     var resStart = Convert.ToDateTime(GlobalValue.startTime);
-                    var systemTimex = DateTime.Now.TimeOfDay;
-                    if (resEndTime.Hour < systemTimex.Hours || resStart.Hour > systemTimex.Hours)
+                    var systemTimex = TimeSpan.FromMinutes(Math.Floor(DateTime.Now.TimeOfDay.TotalMinutes));
+                    if (resStart.TimeOfDay <= resEndTime.TimeOfDay ? (systemTimex < resStart.TimeOfDay || systemTimex > resEndTime.TimeOfDay) : (systemTimex < resStart.TimeOfDay && systemTimex > resEndTime.TimeOfDay))
                     {
                         DependencyService.Get<Imessage>().LongAlert("Please place the Order during restaurant time");
                         return;
@@ -506,7 +511,7 @@ namespace RalneLio
                 var getlistproduct = await App.Database.GetItemsguestuserAsync(waiterId);
                 getlistproduct = getlistproduct.Where(x => GlobalValue.lstclientsalesorderitems.Any(y => y.tableno == x.Tableno)).ToList();
 
-                addcart = new List<ProductDetails>();
+                var addcart = new List<ProductDetails>();
 
                 var totalamt = 0.0M;
                 var taxpercent = 0.0M;
@@ -589,6 +594,14 @@ namespace RalneLio
                             GlobalValue.Subtotal = totalamt;
                         }
                     }
+                    foreach (var guestitem in getlistproduct.Select(x => new { x.menuItemId, x.MenuvarianceId, x.Tableno, x.guestuserId }).Distinct())
+                    {
+                        foreach (var extra in await App.Database.GetItemsextrasbywaiter(guestitem.menuItemId, guestitem.MenuvarianceId, guestitem.Tableno, guestitem.guestuserId))
+                        {
+                            totalamt += extra.price ?? 0;
+                        }
+                    }
+                    GlobalValue.Subtotal = totalamt;
 
                     Ordertotal = GlobalValue.Subtotal + taxpercent;
                     npay = Ordertotal;
