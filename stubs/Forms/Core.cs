@@ -313,6 +313,7 @@ namespace Xamarin.Forms
         protected virtual void OnDisappearing() { }
         protected virtual bool OnBackButtonPressed() => false;
         public void SendAppearing() => OnAppearing();
+        public void SendDisappearing() => OnDisappearing();
         public bool SendBackButtonPressed() => OnBackButtonPressed();
     }
 
@@ -342,11 +343,21 @@ namespace Xamarin.Forms
         public TabbedPage() { Children = new ElementList<Page>(this); }
         public ElementList<Page> Children { get; }
         Page currentPage;
+        bool shown;
         public Page CurrentPage
         {
             get => currentPage;
-            set { if (currentPage == value) return; currentPage = value; CurrentPageChanged?.Invoke(this, EventArgs.Empty); }
+            set
+            {
+                if (currentPage == value) return;
+                if (shown) currentPage?.SendDisappearing();
+                currentPage = value;
+                if (shown) value?.SendAppearing();
+                CurrentPageChanged?.Invoke(this, EventArgs.Empty);
+            }
         }
+        protected override void OnAppearing() { shown = true; currentPage?.SendAppearing(); }
+        protected override void OnDisappearing() { shown = false; currentPage?.SendDisappearing(); }
         public event EventHandler CurrentPageChanged;
         public override IEnumerable<Element> LogicalChildren => Children;
     }
@@ -378,23 +389,30 @@ namespace Xamarin.Forms
         public Page MainPage
         {
             get => mainPage;
-            set { mainPage = value; Navigator.ModalStack.Clear(); Rg.Plugins.Popup.Services.PopupNavigation.PopupStack.Clear(); value?.SendAppearing(); }
+            set
+            {
+                var top = Navigator.Top;
+                mainPage = value; Navigator.ModalStack.Clear(); Rg.Plugins.Popup.Services.PopupNavigation.PopupStack.Clear();
+                top?.SendDisappearing(); value?.SendAppearing();
+            }
         }
         public IDictionary<string, object> Properties { get; } = new Dictionary<string, object>();
     }
 
-    /// <summary>The modal stack: each push shows the page on top.</summary>
+    /// <summary>The modal stack: each push shows the page on top; the page it covers disappears, and appears again when it is uncovered.</summary>
     public class Navigator : INavigation
     {
         public List<Page> ModalStack { get; } = new List<Page>();
+        public Page Top => ModalStack.LastOrDefault() ?? Application.Current?.MainPage;
         public Task PushModalAsync(Page page) => PushModalAsync(page, true);
-        public Task PushModalAsync(Page page, bool animated) { ModalStack.Add(page); page.SendAppearing(); return Task.CompletedTask; }
+        public Task PushModalAsync(Page page, bool animated) { var below = Top; ModalStack.Add(page); below?.SendDisappearing(); page.SendAppearing(); return Task.CompletedTask; }
         public Task PushAsync(Page page) => PushModalAsync(page);
         public Task<Page> PopModalAsync()
         {
             if (ModalStack.Count == 0) return Task.FromResult<Page>(null);
             var page = ModalStack[ModalStack.Count - 1];
             ModalStack.RemoveAt(ModalStack.Count - 1);
+            page.SendDisappearing(); Top?.SendAppearing();
             return Task.FromResult(page);
         }
     }

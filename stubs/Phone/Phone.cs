@@ -55,7 +55,7 @@ namespace RalneLio.Phone
             get
             {
                 Page page = PopupNavigation.PopupStack.LastOrDefault();
-                page ??= Application.Navigator.ModalStack.LastOrDefault() ?? Application.Current.MainPage;
+                page ??= Application.Navigator.Top;
                 while (page is TabbedPage tabs && tabs.CurrentPage != null) page = tabs.CurrentPage;
                 return page;
             }
@@ -63,7 +63,7 @@ namespace RalneLio.Phone
 
         /// <summary>The tab titled TITLE of the tabbed page on top (no popup open, no element showing TITLE), or null.</summary>
         Page Tab(string title) => PopupNavigation.PopupStack.Count > 0 || Walk(Top).Any(e => e.StyleId == title || Text(e)?.Trim() == title) ? null
-            : ((Application.Navigator.ModalStack.LastOrDefault() ?? Application.Current.MainPage) as TabbedPage)?.Children.FirstOrDefault(p => p.Title == title);
+            : (Application.Navigator.Top as TabbedPage)?.Children.FirstOrDefault(p => p.Title == title);
 
         /// <summary>Runs one command line and returns what the phone shows after it.</summary>
         public string Do(string line) => OnUiThread(() => Run(line));

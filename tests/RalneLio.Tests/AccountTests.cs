@@ -32,6 +32,9 @@ namespace RalneLio.Tests
             Assert.Contains("== Home ==", OpenHome("3", 2, "Together - One Bill"));
             var prepared = await AccountTests.Api("WaiterOrder/api/WaiterOrder/WaiterTabledata?UserID=1");
             Assert.Contains("\"tableNo\":\"2\",\"billtype\":\"Together - One Bill\",\"gustCount\":3", prepared);
+            lock (Sent) Sent.Clear();
+            Do("wait 6"); // the tables stop refreshing once Home covers them
+            Assert.DoesNotContain(Sent, u => u.Contains("/api/Table/TableApp"));
         }
 
         [Fact]
