@@ -343,21 +343,21 @@ namespace Xamarin.Forms
         public TabbedPage() { Children = new ElementList<Page>(this); }
         public ElementList<Page> Children { get; }
         Page currentPage;
-        bool shown;
         public Page CurrentPage
         {
             get => currentPage;
             set
             {
                 if (currentPage == value) return;
+                bool shown = Application.Navigator.Top == this;
                 if (shown) currentPage?.SendDisappearing();
                 currentPage = value;
                 if (shown) value?.SendAppearing();
                 CurrentPageChanged?.Invoke(this, EventArgs.Empty);
             }
         }
-        protected override void OnAppearing() { shown = true; currentPage?.SendAppearing(); }
-        protected override void OnDisappearing() { shown = false; currentPage?.SendDisappearing(); }
+        protected override void OnAppearing() => currentPage?.SendAppearing();
+        protected override void OnDisappearing() => currentPage?.SendDisappearing();
         public event EventHandler CurrentPageChanged;
         public override IEnumerable<Element> LogicalChildren => Children;
     }

@@ -25,12 +25,7 @@ namespace RalneLio.Tests
 
         protected AppTest()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            server = RestaurantServer.Start("http://127.0.0.1:" + port);
-            Environment.SetEnvironmentVariable("RALNELIO_APIURL", "http://127.0.0.1:" + port + "/api/");
+            server = StartServer();
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataFolder);
             Directory.CreateDirectory(DataFolder);
             using (var store = new SQLite.SQLiteConnection(Path.Combine(DataFolder, "RalneLio.db3")))
@@ -48,6 +43,18 @@ namespace RalneLio.Tests
             };
             ActivitySource.AddActivityListener(requests);
             Phone = new Phone.Phone().Start();
+        }
+
+        /// <summary>Starts a restaurant server on a free loopback port (on the seed file given, else the default one) and points the app at it.</summary>
+        protected static WebApplication StartServer(string seedPath = null)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var started = RestaurantServer.Start("http://127.0.0.1:" + port, seedPath);
+            Environment.SetEnvironmentVariable("RALNELIO_APIURL", "http://127.0.0.1:" + port + "/api/");
+            return started;
         }
 
         /// <summary>Runs phone commands, one a line; returns what the phone shows after the last.</summary>

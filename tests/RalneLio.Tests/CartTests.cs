@@ -1,9 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -225,14 +223,9 @@ namespace RalneLio.Tests
             seed["restaurants"][0]["endHours"] = DateTime.Now.AddMinutes(-1).ToString("HH:mm");
             var path = Path.GetTempFileName();
             File.WriteAllText(path, seed.ToString());
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            var server = RalneLio.Server.RestaurantServer.Start(url, path);
+            var server = StartServer(path);
             try
             {
-                Environment.SetEnvironmentVariable("RALNELIO_APIURL", url + "/api/");
                 Phone.Start();
                 OpenHome();
                 Do("pick drpTable 1");
