@@ -46,14 +46,12 @@ namespace RalneLio.Server
                 lock (db) return f(form);
             });
 
-            // E1
             Get("Menu/Hours", c =>
             {
                 var r = db.Restaurant(I(c, "RestaruntId"));
                 return r == null ? J(None) : J(new[] { new { stHours = r.StHours, endHours = r.EndHours } });
             });
 
-            // E2
             Post("Waiter/Waiterlogin", f =>
             {
                 var w = db.Waiters.FirstOrDefault(x => string.Equals(x.Login, f["UserId"].ToString().Trim(), StringComparison.OrdinalIgnoreCase) && x.Password == f["password"].ToString());
@@ -69,7 +67,6 @@ namespace RalneLio.Server
                 return J(new[] { new { reset = "Success" } });
             });
 
-            // E3
             Get("Table/TableApp", c => J(db.Tables.Where(t => t.RestaurantId == I(c, "RestaurantId")).OrderBy(t => t.TableNo).Select(t => new
             {
                 tableId = t.TableId,
@@ -79,7 +76,7 @@ namespace RalneLio.Server
                     .Select(b => new { bookedTableId = b.Id, bookedseat = b.Seats, waiterid = b.WaiterId, status = "Booked", Active = "Active" }).ToList()
             })));
 
-            // E4: a tap on a table this waiter holds frees it.
+            // A tap on a table this waiter holds frees it.
             Get("WaiterOrder/api/WaiterOrder/WaiterDeselect", c =>
             {
                 int uid = I(c, "UserId"), tid = I(c, "Tableid");
@@ -95,7 +92,7 @@ namespace RalneLio.Server
                 return T("Deleted");
             });
 
-            // E5 (tableno carries the table id)
+            // tableno carries the table id
             Get("Table/UpdateWaiter", c =>
             {
                 var b = db.Bookings.FirstOrDefault(x => x.Id == I(c, "Bookedtableid"));
@@ -105,7 +102,7 @@ namespace RalneLio.Server
                 return T("Updated");
             });
 
-            // E6 (tableno carries the table id)
+            // tableno carries the table id
             Get("Table/InsertWaiter", c =>
             {
                 var t = db.Tables.FirstOrDefault(x => x.TableId == I(c, "tableno") && x.RestaurantId == I(c, "RestaurantId"));
@@ -117,11 +114,10 @@ namespace RalneLio.Server
                 return T("Inserted");
             });
 
-            // E7
             Get("WaiterOrder/api/WaiterOrder/WaiterTabledata", c => J(db.Sessions.Where(s => s.WaiterId == I(c, "UserID"))
                 .Select(s => new { prepareorderid = s.Id, tableNo = s.TableNo, billtype = s.Billtype, gustCount = s.GustCount })));
 
-            // E8: one prepared session per set of tables; it replaces the waiter's sessions on the same tables.
+            // One prepared session per set of tables; it replaces the waiter's sessions on the same tables.
             Get("WaiterOrder/api/WaiterOrder/Waiterprepare", c =>
             {
                 int uid = I(c, "UserId");
@@ -133,11 +129,10 @@ namespace RalneLio.Server
                 return T(session.Id.ToString(Inv));
             });
 
-            // E9
             Get("Menu/Sub", c => J(db.Categories.Where(x => x.RestaurantId == I(c, "RestaruntId"))
                 .Select(x => new { categoryId = x.CategoryId, categoryName = x.CategoryName, appImageUrl = x.AppImageUrl })));
 
-            // E10 / E11: one element per subcategory. Remaining = not yet in a Pending order of the restaurant.
+            // One element per subcategory. Remaining = not yet in a Pending order of the restaurant.
             Get("Menuitem/Allitemstest", c => J(BySubCategory(db, db.Items.Where(i => i.RestaurantId == I(c, "res")))));
             Get("Menuitem/Remainingitemstest", c =>
             {
@@ -147,7 +142,7 @@ namespace RalneLio.Server
                 return J(BySubCategory(db, db.Items.Where(i => i.RestaurantId == rid && !ordered.Contains(i.MenuItemId))));
             });
 
-            // E12 (food/ and Food/ alike: routes ignore case)
+            // food/ and Food/ alike: routes ignore case
             Get("food/GetItemDetails", c =>
             {
                 var i = db.Items.FirstOrDefault(x => x.MenuItemId == I(c, "ItemID"));
@@ -162,7 +157,6 @@ namespace RalneLio.Server
                 } });
             });
 
-            // E13
             Get("Menuitem/Searchresult", c =>
             {
                 string text = S(c, "search");
@@ -179,7 +173,6 @@ namespace RalneLio.Server
                 lock (db) return PlaceOrder(db, body);
             });
 
-            // E14
             Get("WaiterOrder/api/Myorder/WaiterReorder", c => J(db.Orders.Where(o => o.WaiterId == I(c, "Customer_ID")).OrderByDescending(o => o.OrderId).Select(o =>
             {
                 var lines = o.Rounds.SelectMany(r => r.Items).ToList();
@@ -193,7 +186,7 @@ namespace RalneLio.Server
                 };
             })));
 
-            // E15: one element per item line (OrderDetails reads its top-level item fields); a round's orderitem[] (read by
+            // One element per item line (OrderDetails reads its top-level item fields); a round's orderitem[] (read by
             // ModifyOrder and Checkout) rides on its first line
             Get("WaiterOrder/api/Myorder/WaiterOrderDetails", c =>
             {
@@ -216,14 +209,13 @@ namespace RalneLio.Server
                 })));
             });
 
-            // E16
             Get("Checkout/Tips", c =>
             {
                 var r = db.Restaurant(I(c, "Resturant"));
                 return r == null ? J(None) : J(r.Tips.Select((p, n) => new { tipsId = n + 1, tipsPercentage = p }));
             });
 
-            // E17: a flat amount, never "0"
+            // A flat amount, never "0"
             Get("Checkout/CouponValidate", c =>
             {
                 var r = db.Restaurant(I(c, "Restarunt"));
@@ -232,7 +224,7 @@ namespace RalneLio.Server
                 return hit?.Key == null || Dec(hit.Value.Value) <= 0 ? J(None) : J(new[] { new { couponAmt = hit.Value.Value } });
             });
 
-            // E18: the order's status; its tables and the waiter's prepared session are freed.
+            // The order's status; its tables and the waiter's prepared session are freed.
             Get("ViewOrders/OrderWaiterStatus", c =>
             {
                 var o = db.Orders.FirstOrDefault(x => x.OrderId == I(c, "OrderId"));
@@ -247,7 +239,7 @@ namespace RalneLio.Server
                 return T("Success");
             });
 
-            // E19 (no api/ segment in the middle)
+            // No api/ segment in the middle
             Post("WaiterOrder/WaiterReset", f =>
             {
                 var w = db.Waiter(int.TryParse(f["CustomerId"].ToString().Trim(), out var id) ? id : 0);

@@ -54,7 +54,7 @@ namespace RalneLio.Tests
             Assert.Contains("toast: Item Updated", Do("type atc 1 SplCmnts no butter", "tap atc 1 cart"));
             var bread = Rows().Where(x => x.menuItemId == 101).OrderBy(x => x.guestuserId).ToList();
             Assert.Equal(new[] { "1", "2" }, bread.Select(x => x.guestuserId));
-            Assert.All(bread, x => Assert.Equal(("2", "no butter", "Regular", 1001L), (x.quantity, x.splcmnts, x.varianceName, (long)x.MenuvarianceId)));
+            Assert.All(bread, x => Assert.Equal(("2", "no butter", "Regular", 1001), (x.quantity, x.splcmnts, x.varianceName, x.MenuvarianceId)));
             Assert.Equal("01", Rows().Single(x => x.menuItemId == 103).quantity);
             Do("type atc 1 Qty 3", "tap atc 1 cart");
             Assert.Equal(3, Rows().Where(x => x.menuItemId == 101).Sum(x => int.Parse(x.quantity)));
