@@ -15,7 +15,7 @@ namespace RalneLio
         void btnCash4_Clicked(object sender, EventArgs e)
         {
             int cnt;
-            txttotalamt4.Text = Convert.ToDouble(Convert.ToDouble(tablefournetpay.Text == string.Empty ? "0.00" : tablefournetpay.Text)).ToString("0.00");
+            txttotalamt4.Text = Convert.ToDouble(tablefournetpay.Text == string.Empty ? "0.00" : tablefournetpay.Text).ToString("0.00");
             stTotal4.IsVisible = true;
             if (itemsunorder[0].billtype == "Together Split Equally")
             {
@@ -88,7 +88,7 @@ namespace RalneLio
         void btnCash5_Clicked(object sender, EventArgs e)
         {
             int cnt;
-            txttotalamt5.Text = Convert.ToDouble(Convert.ToDouble(tablefivenetpay.Text == string.Empty ? "0.00" : tablefivenetpay.Text)).ToString("0.00");
+            txttotalamt5.Text = Convert.ToDouble(tablefivenetpay.Text == string.Empty ? "0.00" : tablefivenetpay.Text).ToString("0.00");
             stTotal5.IsVisible = true;
             if (itemsunorder[0].billtype == "Together Split Equally")
             {
@@ -161,7 +161,7 @@ namespace RalneLio
         void btnCash6_Clicked(object sender, EventArgs e)
         {
             int cnt;
-            txttotalamt6.Text = Convert.ToDouble(Convert.ToDouble(tablesixnetpay.Text == string.Empty ? "0.00" : tablesixnetpay.Text)).ToString("0.00");
+            txttotalamt6.Text = Convert.ToDouble(tablesixnetpay.Text == string.Empty ? "0.00" : tablesixnetpay.Text).ToString("0.00");
             stTotal6.IsVisible = true;
 
             if (itemsunorder[0].billtype == "Together Split Equally")
@@ -236,7 +236,7 @@ namespace RalneLio
         void btnCash7_Clicked(object sender, EventArgs e)
         {
             int cnt;
-            txttotalamt7.Text = Convert.ToDouble(Convert.ToDouble(tablesevennetpay.Text == string.Empty ? "0.00" : tablesevennetpay.Text)).ToString("0.00");
+            txttotalamt7.Text = Convert.ToDouble(tablesevennetpay.Text == string.Empty ? "0.00" : tablesevennetpay.Text).ToString("0.00");
             stTotal7.IsVisible = true;
             if (itemsunorder[0].billtype == "Together Split Equally")
             {
@@ -334,7 +334,7 @@ namespace RalneLio
         void btnCash8_Clicked(object sender, EventArgs e)
         {
             int cnt;
-            txttotalamt8.Text = Convert.ToDouble(Convert.ToDouble(tableeightnetpay.Text == string.Empty ? "0.00" : tableeightnetpay.Text)).ToString("0.00");
+            txttotalamt8.Text = Convert.ToDouble(tableeightnetpay.Text == string.Empty ? "0.00" : tableeightnetpay.Text).ToString("0.00");
             stTotal8.IsVisible = true;
             if (itemsunorder[0].billtype == "Together Split Equally")
             {

@@ -14,66 +14,66 @@ namespace RalneLio
         private void tabletwobtn3_Clicked(object sender, EventArgs e)
         {
             string text = ((Button)sender).Text.Replace("%", "");
-            decimal? num = Convert.ToDecimal(text);
-            decimal? num2 = (decimal?)(((Convert.ToDecimal(tabletwonetpay.Text) - Convert.ToDecimal(tabletwoaddtip.Text)) * num) / (decimal?)Convert.ToDecimal(100));
-            decimal value = Math.Round(num2.Value, 2);
-            tabletwoaddtip.Text = Convert.ToString(value);
-            npay = Convert.ToDecimal(tabletwoSubtotal.Text) + Convert.ToDecimal(tabletwoTax.Text) + value - Convert.ToDecimal(tabletwodiscountamt.Text) - Convert.ToDecimal(tabletwoCouponamnt.Text);
-            decimal num3 = Math.Round(npay.Value, 2);
-            GlobalValue.NetAmount = num3;
-            tabletwonetpay.Text = Convert.ToString(num3);
+            decimal? tipPercent = Convert.ToDecimal(text);
+            decimal? tip = ((Convert.ToDecimal(tabletwonetpay.Text) - Convert.ToDecimal(tabletwoaddtip.Text)) * tipPercent) / 100;
+            decimal roundedTip = Math.Round(tip.Value, 2);
+            tabletwoaddtip.Text = Convert.ToString(roundedTip);
+            npay = Convert.ToDecimal(tabletwoSubtotal.Text) + Convert.ToDecimal(tabletwoTax.Text) + roundedTip - Convert.ToDecimal(tabletwodiscountamt.Text) - Convert.ToDecimal(tabletwoCouponamnt.Text);
+            decimal roundedNetPay = Math.Round(npay.Value, 2);
+            GlobalValue.NetAmount = roundedNetPay;
+            tabletwonetpay.Text = Convert.ToString(roundedNetPay);
         }
 
         private void tabletwobtn4_Clicked(object sender, EventArgs e)
         {
             string text = ((Button)sender).Text.Replace("%", "");
-            decimal? num = Convert.ToDecimal(text);
-            decimal? num2 = (decimal?)(((Convert.ToDecimal(tabletwonetpay.Text) - Convert.ToDecimal(tabletwoaddtip.Text)) * num) / (decimal?)Convert.ToDecimal(100));
-            decimal value = Math.Round(num2.Value, 2);
-            tabletwoaddtip.Text = Convert.ToString(value);
-            npay = Convert.ToDecimal(tabletwoSubtotal.Text) + Convert.ToDecimal(tabletwoTax.Text) + value - Convert.ToDecimal(tabletwodiscountamt.Text) - Convert.ToDecimal(tabletwoCouponamnt.Text);
-            decimal num3 = Math.Round(npay.Value, 2);
-            GlobalValue.NetAmount = num3;
-            tabletwonetpay.Text = Convert.ToString(num3);
+            decimal? tipPercent = Convert.ToDecimal(text);
+            decimal? tip = ((Convert.ToDecimal(tabletwonetpay.Text) - Convert.ToDecimal(tabletwoaddtip.Text)) * tipPercent) / 100;
+            decimal roundedTip = Math.Round(tip.Value, 2);
+            tabletwoaddtip.Text = Convert.ToString(roundedTip);
+            npay = Convert.ToDecimal(tabletwoSubtotal.Text) + Convert.ToDecimal(tabletwoTax.Text) + roundedTip - Convert.ToDecimal(tabletwodiscountamt.Text) - Convert.ToDecimal(tabletwoCouponamnt.Text);
+            decimal roundedNetPay = Math.Round(npay.Value, 2);
+            GlobalValue.NetAmount = roundedNetPay;
+            tabletwonetpay.Text = Convert.ToString(roundedNetPay);
         }
 
         private void btnCash_Clicked(object sender, EventArgs e)
         {
-            int num;
-            double num2 = Convert.ToDouble((tableonenetpay.Text == string.Empty) ? "0.00" : tableonenetpay.Text);
-            txttotalamt.Text = Convert.ToDouble(num2).ToString("0.00");
+            int cnt;
+            double netpay = Convert.ToDouble((tableonenetpay.Text == string.Empty) ? "0.00" : tableonenetpay.Text);
+            txttotalamt.Text = netpay.ToString("0.00");
             stTotal.IsVisible = true;
             if (itemsunorder[0].billtype == "Together Split Equally")
             {
                 List<clTablenosGuestnos> tablenosGuestnos = new List<clTablenosGuestnos>();
-                for (num = 0; num < itemsunorder.Count; num++)
+                for (cnt = 0; cnt < itemsunorder.Count; cnt++)
                 {
-                    if (itemsunorder[num].GustId.ToLower().Contains("guest"))
+                    if (itemsunorder[cnt].GustId.ToLower().Contains("guest"))
                     {
-                        itemsunorder[num].GustId = itemsunorder[num].GustId.Replace("Guest", "", StringComparison.OrdinalIgnoreCase).Trim();
+                        itemsunorder[cnt].GustId = itemsunorder[cnt].GustId.Replace("Guest", "", StringComparison.OrdinalIgnoreCase).Trim();
                     }
 
-                    if (itemsunorder[num].GustId.Contains(","))
+                    if (itemsunorder[cnt].GustId.Contains(","))
                     {
-                        string[] array = itemsunorder[num].GustId.Split(',');
-                        for (int i = 0; i < array.Length; i++)
+                        string[] strsplit = itemsunorder[cnt].GustId.Split(',');
+                        for (int i = 0; i < strsplit.Length; i++)
                         {
-                            if (!tablenosGuestnos.Any(x => x.tableno == Convert.ToString(itemsunorder[num].TableNo) && x.Guestnos == array[i].ToString().Trim()))
+                            if (!tablenosGuestnos.Any(x => x.tableno == Convert.ToString(itemsunorder[cnt].TableNo) && x.Guestnos == strsplit[i].ToString().Trim()))
                             {
                                 tablenosGuestnos.Add(new clTablenosGuestnos
                                 {
-                                    tableno = Convert.ToString(itemsunorder[num].TableNo),
-                                    Guestnos = array[i].ToString().Trim()
+                                    tableno = Convert.ToString(itemsunorder[cnt].TableNo),
+                                    Guestnos = strsplit[i].ToString().Trim()
                                 });
                             }
                         }
                     }
-                    else if (!tablenosGuestnos.Any(x => x.tableno == Convert.ToString(itemsunorder[num].TableNo) && x.Guestnos == itemsunorder[num].GustId))
+                    else if (!tablenosGuestnos.Any(x => x.tableno == Convert.ToString(itemsunorder[cnt].TableNo) && x.Guestnos == itemsunorder[cnt].GustId))
                     {
                         tablenosGuestnos.Add(new clTablenosGuestnos
                         {
-                            tableno = Convert.ToString(itemsunorder[num].TableNo),
-                            Guestnos = itemsunorder[num].GustId
+                            tableno = Convert.ToString(itemsunorder[cnt].TableNo),
+                            Guestnos = itemsunorder[cnt].GustId
                         });
                     }
                 }
@@ -120,92 +120,92 @@ namespace RalneLio
         private void tablethreebtn1_Clicked(object sender, EventArgs e)
         {
             string text = ((Button)sender).Text.Replace("%", "");
-            decimal? num = Convert.ToDecimal(text);
-            decimal? num2 = (decimal?)(((Convert.ToDecimal(tablethreenetpay.Text) - Convert.ToDecimal(tablethreeaddtip.Text)) * num) / (decimal?)Convert.ToDecimal(100));
-            decimal value = Math.Round(num2.Value, 2);
-            tablethreeaddtip.Text = Convert.ToString(value);
-            npay = Convert.ToDecimal(tablethreeSubtotal.Text) + Convert.ToDecimal(tablethreeTax.Text) + value - Convert.ToDecimal(tablethreediscountamt.Text) - Convert.ToDecimal(tablethreeCouponamnt.Text);
-            decimal num3 = Math.Round(npay.Value, 2);
-            GlobalValue.NetAmount = num3;
-            tablethreenetpay.Text = Convert.ToString(num3);
+            decimal? tipPercent = Convert.ToDecimal(text);
+            decimal? tip = ((Convert.ToDecimal(tablethreenetpay.Text) - Convert.ToDecimal(tablethreeaddtip.Text)) * tipPercent) / 100;
+            decimal roundedTip = Math.Round(tip.Value, 2);
+            tablethreeaddtip.Text = Convert.ToString(roundedTip);
+            npay = Convert.ToDecimal(tablethreeSubtotal.Text) + Convert.ToDecimal(tablethreeTax.Text) + roundedTip - Convert.ToDecimal(tablethreediscountamt.Text) - Convert.ToDecimal(tablethreeCouponamnt.Text);
+            decimal roundedNetPay = Math.Round(npay.Value, 2);
+            GlobalValue.NetAmount = roundedNetPay;
+            tablethreenetpay.Text = Convert.ToString(roundedNetPay);
         }
 
         private void tablethreebtn2_Clicked(object sender, EventArgs e)
         {
             string text = ((Button)sender).Text.Replace("%", "");
-            decimal? num = Convert.ToDecimal(text);
-            decimal? num2 = (decimal?)(((Convert.ToDecimal(tablethreenetpay.Text) - Convert.ToDecimal(tablethreeaddtip.Text)) * num) / (decimal?)Convert.ToDecimal(100));
-            decimal value = Math.Round(num2.Value, 2);
-            tablethreeaddtip.Text = Convert.ToString(value);
-            npay = Convert.ToDecimal(tablethreeSubtotal.Text) + Convert.ToDecimal(tablethreeTax.Text) + value - Convert.ToDecimal(tablethreediscountamt.Text) - Convert.ToDecimal(tablethreeCouponamnt.Text);
-            decimal num3 = Math.Round(npay.Value, 2);
-            GlobalValue.NetAmount = num3;
-            tablethreenetpay.Text = Convert.ToString(num3);
+            decimal? tipPercent = Convert.ToDecimal(text);
+            decimal? tip = ((Convert.ToDecimal(tablethreenetpay.Text) - Convert.ToDecimal(tablethreeaddtip.Text)) * tipPercent) / 100;
+            decimal roundedTip = Math.Round(tip.Value, 2);
+            tablethreeaddtip.Text = Convert.ToString(roundedTip);
+            npay = Convert.ToDecimal(tablethreeSubtotal.Text) + Convert.ToDecimal(tablethreeTax.Text) + roundedTip - Convert.ToDecimal(tablethreediscountamt.Text) - Convert.ToDecimal(tablethreeCouponamnt.Text);
+            decimal roundedNetPay = Math.Round(npay.Value, 2);
+            GlobalValue.NetAmount = roundedNetPay;
+            tablethreenetpay.Text = Convert.ToString(roundedNetPay);
         }
 
         private void tablethreebtn3_Clicked(object sender, EventArgs e)
         {
             string text = ((Button)sender).Text.Replace("%", "");
-            decimal? num = Convert.ToDecimal(text);
-            decimal? num2 = (decimal?)(((Convert.ToDecimal(tablethreenetpay.Text) - Convert.ToDecimal(tablethreeaddtip.Text)) * num) / (decimal?)Convert.ToDecimal(100));
-            decimal value = Math.Round(num2.Value, 2);
-            tablethreeaddtip.Text = Convert.ToString(value);
-            npay = Convert.ToDecimal(tablethreeSubtotal.Text) + Convert.ToDecimal(tablethreeTax.Text) + value - Convert.ToDecimal(tablethreediscountamt.Text) - Convert.ToDecimal(tablethreeCouponamnt.Text);
-            decimal num3 = Math.Round(npay.Value, 2);
-            GlobalValue.NetAmount = num3;
-            tablethreenetpay.Text = Convert.ToString(num3);
+            decimal? tipPercent = Convert.ToDecimal(text);
+            decimal? tip = ((Convert.ToDecimal(tablethreenetpay.Text) - Convert.ToDecimal(tablethreeaddtip.Text)) * tipPercent) / 100;
+            decimal roundedTip = Math.Round(tip.Value, 2);
+            tablethreeaddtip.Text = Convert.ToString(roundedTip);
+            npay = Convert.ToDecimal(tablethreeSubtotal.Text) + Convert.ToDecimal(tablethreeTax.Text) + roundedTip - Convert.ToDecimal(tablethreediscountamt.Text) - Convert.ToDecimal(tablethreeCouponamnt.Text);
+            decimal roundedNetPay = Math.Round(npay.Value, 2);
+            GlobalValue.NetAmount = roundedNetPay;
+            tablethreenetpay.Text = Convert.ToString(roundedNetPay);
         }
 
         private void tablethreebtn4_Clicked(object sender, EventArgs e)
         {
             string text = ((Button)sender).Text.Replace("%", "");
-            decimal? num = Convert.ToDecimal(text);
-            decimal? num2 = (decimal?)(((Convert.ToDecimal(tablethreenetpay.Text) - Convert.ToDecimal(tablethreeaddtip.Text)) * num) / (decimal?)Convert.ToDecimal(100));
-            decimal value = Math.Round(num2.Value, 2);
-            tablethreeaddtip.Text = Convert.ToString(value);
-            npay = Convert.ToDecimal(tablethreeSubtotal.Text) + Convert.ToDecimal(tablethreeTax.Text) + value - Convert.ToDecimal(tablethreediscountamt.Text) - Convert.ToDecimal(tablethreeCouponamnt.Text);
-            decimal num3 = Math.Round(npay.Value, 2);
-            GlobalValue.NetAmount = num3;
-            tablethreenetpay.Text = Convert.ToString(num3);
+            decimal? tipPercent = Convert.ToDecimal(text);
+            decimal? tip = ((Convert.ToDecimal(tablethreenetpay.Text) - Convert.ToDecimal(tablethreeaddtip.Text)) * tipPercent) / 100;
+            decimal roundedTip = Math.Round(tip.Value, 2);
+            tablethreeaddtip.Text = Convert.ToString(roundedTip);
+            npay = Convert.ToDecimal(tablethreeSubtotal.Text) + Convert.ToDecimal(tablethreeTax.Text) + roundedTip - Convert.ToDecimal(tablethreediscountamt.Text) - Convert.ToDecimal(tablethreeCouponamnt.Text);
+            decimal roundedNetPay = Math.Round(npay.Value, 2);
+            GlobalValue.NetAmount = roundedNetPay;
+            tablethreenetpay.Text = Convert.ToString(roundedNetPay);
         }
 
         private void tablefourbtn1_Clicked(object sender, EventArgs e)
         {
             string text = ((Button)sender).Text.Replace("%", "");
-            decimal? num = Convert.ToDecimal(text);
-            decimal? num2 = (decimal?)(((Convert.ToDecimal(tablefournetpay.Text) - Convert.ToDecimal(tablefouraddtip.Text)) * num) / (decimal?)Convert.ToDecimal(100));
-            decimal value = Math.Round(num2.Value, 2);
-            tablefouraddtip.Text = Convert.ToString(value);
-            npay = Convert.ToDecimal(tablefourSubtotal.Text) + Convert.ToDecimal(tablefourTax.Text) + value - Convert.ToDecimal(tablefourdiscountamt.Text) - Convert.ToDecimal(tablefourCouponamnt.Text);
-            decimal num3 = Math.Round(npay.Value, 2);
-            GlobalValue.NetAmount = num3;
-            tablefournetpay.Text = Convert.ToString(num3);
+            decimal? tipPercent = Convert.ToDecimal(text);
+            decimal? tip = ((Convert.ToDecimal(tablefournetpay.Text) - Convert.ToDecimal(tablefouraddtip.Text)) * tipPercent) / 100;
+            decimal roundedTip = Math.Round(tip.Value, 2);
+            tablefouraddtip.Text = Convert.ToString(roundedTip);
+            npay = Convert.ToDecimal(tablefourSubtotal.Text) + Convert.ToDecimal(tablefourTax.Text) + roundedTip - Convert.ToDecimal(tablefourdiscountamt.Text) - Convert.ToDecimal(tablefourCouponamnt.Text);
+            decimal roundedNetPay = Math.Round(npay.Value, 2);
+            GlobalValue.NetAmount = roundedNetPay;
+            tablefournetpay.Text = Convert.ToString(roundedNetPay);
         }
 
         private void tablefourbtn2_Clicked(object sender, EventArgs e)
         {
             string text = ((Button)sender).Text.Replace("%", "");
-            decimal? num = Convert.ToDecimal(text);
-            decimal? num2 = (decimal?)(((Convert.ToDecimal(tablefournetpay.Text) - Convert.ToDecimal(tablefouraddtip.Text)) * num) / (decimal?)Convert.ToDecimal(100));
-            decimal value = Math.Round(num2.Value, 2);
-            tablefouraddtip.Text = Convert.ToString(value);
-            npay = Convert.ToDecimal(tablefourSubtotal.Text) + Convert.ToDecimal(tablefourTax.Text) + value - Convert.ToDecimal(tablefourdiscountamt.Text) - Convert.ToDecimal(tablefourCouponamnt.Text);
-            decimal num3 = Math.Round(npay.Value, 2);
-            GlobalValue.NetAmount = num3;
-            tablefournetpay.Text = Convert.ToString(num3);
+            decimal? tipPercent = Convert.ToDecimal(text);
+            decimal? tip = ((Convert.ToDecimal(tablefournetpay.Text) - Convert.ToDecimal(tablefouraddtip.Text)) * tipPercent) / 100;
+            decimal roundedTip = Math.Round(tip.Value, 2);
+            tablefouraddtip.Text = Convert.ToString(roundedTip);
+            npay = Convert.ToDecimal(tablefourSubtotal.Text) + Convert.ToDecimal(tablefourTax.Text) + roundedTip - Convert.ToDecimal(tablefourdiscountamt.Text) - Convert.ToDecimal(tablefourCouponamnt.Text);
+            decimal roundedNetPay = Math.Round(npay.Value, 2);
+            GlobalValue.NetAmount = roundedNetPay;
+            tablefournetpay.Text = Convert.ToString(roundedNetPay);
         }
 
         private void tablefourbtn3_Clicked(object sender, EventArgs e)
         {
             string text = ((Button)sender).Text.Replace("%", "");
-            decimal? num = Convert.ToDecimal(text);
-            decimal? num2 = (decimal?)(((Convert.ToDecimal(tablefournetpay.Text) - Convert.ToDecimal(tablefouraddtip.Text)) * num) / (decimal?)Convert.ToDecimal(100));
-            decimal value = Math.Round(num2.Value, 2);
-            tablefouraddtip.Text = Convert.ToString(value);
-            npay = Convert.ToDecimal(tablefourSubtotal.Text) + Convert.ToDecimal(tablefourTax.Text) + value - Convert.ToDecimal(tablefourdiscountamt.Text) - Convert.ToDecimal(tablefourCouponamnt.Text);
-            decimal num3 = Math.Round(npay.Value, 2);
-            GlobalValue.NetAmount = num3;
-            tablefournetpay.Text = Convert.ToString(num3);
+            decimal? tipPercent = Convert.ToDecimal(text);
+            decimal? tip = ((Convert.ToDecimal(tablefournetpay.Text) - Convert.ToDecimal(tablefouraddtip.Text)) * tipPercent) / 100;
+            decimal roundedTip = Math.Round(tip.Value, 2);
+            tablefouraddtip.Text = Convert.ToString(roundedTip);
+            npay = Convert.ToDecimal(tablefourSubtotal.Text) + Convert.ToDecimal(tablefourTax.Text) + roundedTip - Convert.ToDecimal(tablefourdiscountamt.Text) - Convert.ToDecimal(tablefourCouponamnt.Text);
+            decimal roundedNetPay = Math.Round(npay.Value, 2);
+            GlobalValue.NetAmount = roundedNetPay;
+            tablefournetpay.Text = Convert.ToString(roundedNetPay);
         }
     }
 }

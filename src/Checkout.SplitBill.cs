@@ -165,7 +165,7 @@ namespace RalneLio
                                         for (int k = 0; k < guest.Length; k++)
                                         {
                                             decimal qty = 0;
-                                            string lblspltsmsg = string.Empty;
+                                            string extrasText = string.Empty;
                                             decimal extraprice = 0;
                                             if (guest.Length > 1)
                                             {
@@ -177,11 +177,11 @@ namespace RalneLio
                                             }
                                             for (int l = 0; dataitem.splitem != null && l < dataitem.splitem.Count; l++)
                                             {
-                                                splitem data1 = dataitem.splitem[l];
-                                                if (guest[k].Trim() == data1.gusitid)
+                                                splitem customization = dataitem.splitem[l];
+                                                if (guest[k].Trim() == customization.gusitid)
                                                 {
-                                                    lblspltsmsg = lblspltsmsg + data1.customize + "-$" + data1.prize.ToString() + "- (G " + data1.gusitid + ")  ";
-                                                    extraprice = extraprice + data1.prize;
+                                                    extrasText = extrasText + customization.customize + "-$" + customization.prize.ToString() + "- (G " + customization.gusitid + ")  ";
+                                                    extraprice = extraprice + customization.prize;
                                                 }
                                             }
                                             itemsunorder.Add(new Orderlist1
@@ -197,7 +197,7 @@ namespace RalneLio
                                                 Tax1 = Convert.ToString(Convert.ToDecimal(dataitem.iTEMprice) * Convert.ToDecimal(qty) * Convert.ToDecimal(dataitem.salestax) / 100 + Convert.ToDecimal(dataitem.iTEMprice) * Convert.ToDecimal(qty) * Convert.ToDecimal(dataitem.hospitalitytax) / 100 + Convert.ToDecimal(dataitem.iTEMprice) * Convert.ToDecimal(qty) * Convert.ToDecimal(dataitem.othertax) / 100),
                                                 billtype = data.billtype,
                                                 DiscAmt = data.disAmt,
-                                                splItem = lblspltsmsg,
+                                                splItem = extrasText,
                                                 isvisible = dataitem.splitem == null ? false : true,
                                                 SplCmnts1 = data.SplCmnts1,
                                                 exras = extraprice
@@ -225,15 +225,15 @@ namespace RalneLio
                                 {
                                     for (int i = 0; i < lstclTablenosGuestnos.Count; i++)
                                     {
-                                        var strdata = Convert.ToString(lstclTablenosGuestnos[i].Guestnos);
-                                        var strdatatbl = Convert.ToString(lstclTablenosGuestnos[i].tableno);
+                                        var guestNo = Convert.ToString(lstclTablenosGuestnos[i].Guestnos);
+                                        var tableNo = Convert.ToString(lstclTablenosGuestnos[i].tableno);
 
                                         if (i == 0)
                                         {
-                                            items1 = itemsunorder.Where(x => x.GustId == strdata.Trim() && x.TableNo == strdatatbl).ToList();
+                                            items1 = itemsunorder.Where(x => x.GustId == guestNo.Trim() && x.TableNo == tableNo).ToList();
 
-                                            lblGuestNo1.Text = "Guest No : " + strdata;
-                                            lblTableNo1.Text = "Table No : " + Convert.ToString(strdatatbl);
+                                            lblGuestNo1.Text = "Guest No : " + guestNo;
+                                            lblTableNo1.Text = "Table No : " + Convert.ToString(tableNo);
 
                                             decimal amt = 0, tx = 0, disamt = 0, extra = 0;
 
@@ -251,9 +251,9 @@ namespace RalneLio
                                         }
                                         else if (i == 1)
                                         {
-                                            items2 = itemsunorder.Where(x => x.GustId == strdata.Trim() && x.TableNo == strdatatbl).ToList();
-                                            lblGuestNo2.Text = "Guest No : " + strdata;
-                                            lblTableNo2.Text = "Table No : " + Convert.ToString(strdatatbl);
+                                            items2 = itemsunorder.Where(x => x.GustId == guestNo.Trim() && x.TableNo == tableNo).ToList();
+                                            lblGuestNo2.Text = "Guest No : " + guestNo;
+                                            lblTableNo2.Text = "Table No : " + Convert.ToString(tableNo);
                                             decimal amt = 0, tx = 0, disamt = 0, extra = 0;
                                             for (int j = 0; j < items2.Count; j++)
                                             {
@@ -271,9 +271,9 @@ namespace RalneLio
                                         }
                                         else if (i == 2)
                                         {
-                                            items3 = itemsunorder.Where(x => x.GustId == strdata.Trim() && x.TableNo == strdatatbl).ToList();
-                                            lblGuestNo3.Text = "Guest No : " + strdata;
-                                            lblTableNo3.Text = "Table No : " + Convert.ToString(strdatatbl);
+                                            items3 = itemsunorder.Where(x => x.GustId == guestNo.Trim() && x.TableNo == tableNo).ToList();
+                                            lblGuestNo3.Text = "Guest No : " + guestNo;
+                                            lblTableNo3.Text = "Table No : " + Convert.ToString(tableNo);
                                             decimal amt = 0, tx = 0, disamt = 0, extra = 0;
                                             for (int j = 0; j < items3.Count; j++)
                                             {
@@ -291,9 +291,9 @@ namespace RalneLio
                                         }
                                         else if (i == 3)
                                         {
-                                            items4 = itemsunorder.Where(x => x.GustId == strdata.Trim() && x.TableNo == strdatatbl).ToList();
-                                            lblGuestNo4.Text = "Guest No : " + strdata;
-                                            lblTableNo4.Text = "Table No : " + Convert.ToString(strdatatbl);
+                                            items4 = itemsunorder.Where(x => x.GustId == guestNo.Trim() && x.TableNo == tableNo).ToList();
+                                            lblGuestNo4.Text = "Guest No : " + guestNo;
+                                            lblTableNo4.Text = "Table No : " + Convert.ToString(tableNo);
                                             decimal amt = 0, tx = 0, disamt = 0, extra = 0;
                                             for (int j = 0; j < items4.Count; j++)
                                             {
@@ -311,9 +311,9 @@ namespace RalneLio
                                         }
                                         else if (i == 4)
                                         {
-                                            items5 = itemsunorder.Where(x => x.GustId == strdata.Trim() && x.TableNo == strdatatbl).ToList();
-                                            lblGuestNo5.Text = "Guest No : " + strdata;
-                                            lblTableNo5.Text = "Table No : " + Convert.ToString(strdatatbl);
+                                            items5 = itemsunorder.Where(x => x.GustId == guestNo.Trim() && x.TableNo == tableNo).ToList();
+                                            lblGuestNo5.Text = "Guest No : " + guestNo;
+                                            lblTableNo5.Text = "Table No : " + Convert.ToString(tableNo);
                                             decimal amt = 0, tx = 0, disamt = 0, extra = 0;
                                             for (int j = 0; j < items5.Count; j++)
                                             {
@@ -331,9 +331,9 @@ namespace RalneLio
                                         }
                                         else if (i == 5)
                                         {
-                                            items6 = itemsunorder.Where(x => x.GustId == strdata.Trim() && x.TableNo == strdatatbl).ToList();
-                                            lblGuestNo6.Text = "Guest No : " + strdata;
-                                            lblTableNo6.Text = "Table No : " + Convert.ToString(strdatatbl);
+                                            items6 = itemsunorder.Where(x => x.GustId == guestNo.Trim() && x.TableNo == tableNo).ToList();
+                                            lblGuestNo6.Text = "Guest No : " + guestNo;
+                                            lblTableNo6.Text = "Table No : " + Convert.ToString(tableNo);
                                             decimal amt = 0, tx = 0, disamt = 0, extra = 0;
                                             for (int j = 0; j < items6.Count; j++)
                                             {
@@ -351,9 +351,9 @@ namespace RalneLio
                                         }
                                         else if (i == 6)
                                         {
-                                            items7 = itemsunorder.Where(x => x.GustId == strdata.Trim() && x.TableNo == strdatatbl).ToList();
-                                            lblGuestNo7.Text = "Guest No : " + strdata;
-                                            lblTableNo7.Text = "Table No : " + Convert.ToString(strdatatbl);
+                                            items7 = itemsunorder.Where(x => x.GustId == guestNo.Trim() && x.TableNo == tableNo).ToList();
+                                            lblGuestNo7.Text = "Guest No : " + guestNo;
+                                            lblTableNo7.Text = "Table No : " + Convert.ToString(tableNo);
                                             decimal amt = 0, tx = 0, disamt = 0, extra = 0;
                                             for (int j = 0; j < items7.Count; j++)
                                             {
@@ -371,9 +371,9 @@ namespace RalneLio
                                         }
                                         else if (i == 7)
                                         {
-                                            items8 = itemsunorder.Where(x => x.GustId == strdata.Trim() && x.TableNo == strdatatbl).ToList();
-                                            lblGuestNo8.Text = "Guest No : " + strdata;
-                                            lblTableNo8.Text = "Table No : " + Convert.ToString(strdatatbl);
+                                            items8 = itemsunorder.Where(x => x.GustId == guestNo.Trim() && x.TableNo == tableNo).ToList();
+                                            lblGuestNo8.Text = "Guest No : " + guestNo;
+                                            lblTableNo8.Text = "Table No : " + Convert.ToString(tableNo);
                                             decimal amt = 0, tx = 0, disamt = 0, extra = 0;
                                             for (int j = 0; j < items8.Count; j++)
                                             {

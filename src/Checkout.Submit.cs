@@ -103,7 +103,7 @@ namespace RalneLio
                     }
                 }
                 if (checkstatus) { 
-                string jsonin = string.Empty;
+                string url = string.Empty;
 
                 LoaderPage loadingPage = new LoaderPage();
                 await PopupNavigation.PushAsync(loadingPage);
@@ -111,9 +111,9 @@ namespace RalneLio
                     {
                         try
                         {
-                            jsonin = WebApi.Apiurl() + "ViewOrders/OrderWaiterStatus?OrderType=Delivered&OrderId=" + intorderid.ToString() + "&UserId=" + GlobalValue.UserId;
-                            jsonin = jsonin.Trim().Trim('"');                            
-                            HttpResponseMessage message = await _httpClient.GetAsync(jsonin);
+                            url = WebApi.Apiurl() + "ViewOrders/OrderWaiterStatus?OrderType=Delivered&OrderId=" + intorderid.ToString() + "&UserId=" + GlobalValue.UserId;
+                            url = url.Trim().Trim('"');                            
+                            HttpResponseMessage message = await _httpClient.GetAsync(url);
                             message.EnsureSuccessStatusCode();
                             if (message.StatusCode == HttpStatusCode.OK)
                             {

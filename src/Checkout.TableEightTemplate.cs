@@ -121,7 +121,7 @@ namespace RalneLio
             menuItemIdLabel.SetBinding(Label.TextProperty, "menuItemId");
             grid.Children.Add(menuItemIdLabel);
 
-            var tableSevenPriceDeleteGuest = new ImageButton
+            var tableEightPriceDeleteGuest = new ImageButton
             {
                 StyleId = "tablesevenpricedeleteguest",
                 IsVisible = false,
@@ -132,10 +132,10 @@ namespace RalneLio
                 HeightRequest = 10,
                 WidthRequest = 15
             };
-            tableSevenPriceDeleteGuest.SetBinding(ImageButton.CommandParameterProperty, "menuItemId");
-            Grid.SetRow(tableSevenPriceDeleteGuest, 0);
-            Grid.SetColumn(tableSevenPriceDeleteGuest, 3);
-            grid.Children.Add(tableSevenPriceDeleteGuest);
+            tableEightPriceDeleteGuest.SetBinding(ImageButton.CommandParameterProperty, "menuItemId");
+            Grid.SetRow(tableEightPriceDeleteGuest, 0);
+            Grid.SetColumn(tableEightPriceDeleteGuest, 3);
+            grid.Children.Add(tableEightPriceDeleteGuest);
 
             var stack = new StackLayout();
             stack.Children.Add(grid);

@@ -7,7 +7,7 @@ namespace RalneLio
 	public partial class Checkout : ContentPage
 	{
 
-		private DataTemplate CreateTableFourPriceTemplate ()
+		private DataTemplate CreateTableFiveGuestTemplate ()
 		{
 			return new DataTemplate (() => {
 				Grid grid = new Grid ();

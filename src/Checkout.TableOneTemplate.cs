@@ -25,7 +25,7 @@ public partial class Checkout : ContentPage
 		    Console.WriteLine ("MyEditor was focused!");
 		}
 
-		private sealed partial class bk
+		private sealed partial class TableOneItemTemplate
 		{
 			internal Checkout root;
 

@@ -21,7 +21,7 @@ namespace RalneLio
         {
             return new DataTemplate(() =>
             {
-                Grid tableAreaSectionTemplate = new Grid
+                Grid grid = new Grid
                 {
                     RowDefinitions =
                         {
@@ -36,7 +36,7 @@ namespace RalneLio
                                 new ColumnDefinition {Width = new GridLength(60, GridUnitType.Absolute)}
                         },
                 };
-                tableAreaSectionTemplate.Children.Add(new Label
+                grid.Children.Add(new Label
                 {
                     FontSize = 17,
                     TextColor = Color.Black,
@@ -60,7 +60,7 @@ namespace RalneLio
                     }
                 }, 0, 0);
 
-                tableAreaSectionTemplate.Children.Add(new Label
+                grid.Children.Add(new Label
                 {
                     FontSize = 12,
                     LineBreakMode = LineBreakMode.TailTruncation,
@@ -86,10 +86,10 @@ namespace RalneLio
                 }, 0, 1);
 
 
-                tableAreaSectionTemplate.Children.Add(Bound(new Label
+                grid.Children.Add(Bound(new Label
                 {
                     FontSize = 16,
-                    FontAttributes = (FontAttributes)new FontAttributesConverter().ConvertFromInvariantString("Bold"),
+                    FontAttributes = FontAttributes.Bold,
                     LineBreakMode = LineBreakMode.WordWrap,
                     TextColor = Color.SlateGray,
 
@@ -106,7 +106,7 @@ namespace RalneLio
 
 
 
-                tableAreaSectionTemplate.Children.Add(new Label
+                grid.Children.Add(new Label
                 {
                     FontSize = 16,
                     TextColor = Color.Black,
@@ -130,7 +130,7 @@ namespace RalneLio
                 }, 1, 0);
 
 
-                tableAreaSectionTemplate.Children.Add(new Label
+                grid.Children.Add(new Label
                 {
                     FontSize = 16,
                     StyleId = "tablesixprice",
@@ -155,15 +155,15 @@ namespace RalneLio
                 }, 2, 0);
 
 
-                tableAreaSectionTemplate.Children.Add(Bound(new Label
+                grid.Children.Add(Bound(new Label
                 {
-                    IsVisible = bool.Parse("false")
+                    IsVisible = false
                 }, Label.TextProperty, "menuItemId"));
 
-                tableAreaSectionTemplate.Children.Add(Bound(new ImageButton
+                grid.Children.Add(Bound(new ImageButton
                 {
                     StyleId = "tablefourpricedeleteguest",
-                    IsVisible = bool.Parse("false"),
+                    IsVisible = false,
                     Source = ImageSource.FromFile("IconsTrash32.png"),
                     BackgroundColor = Color.Transparent,
                     ClassId = "BtnDel",
@@ -176,7 +176,7 @@ namespace RalneLio
                 {
                     View = new StackLayout
                     {
-                        Children = { tableAreaSectionTemplate }
+                        Children = { grid }
                     }
                 };
             });

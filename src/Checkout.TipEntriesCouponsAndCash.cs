@@ -39,27 +39,27 @@ namespace RalneLio
 
 
 
-			string content = string.Empty;
+			string url = string.Empty;
 
 			using (HttpClient _httpClient = new HttpClient())
 			{
 
 				try
 				{
-					content = WebApi.Apiurl() + "Checkout/CouponValidate?Restarunt=" + ResId + "&Coupon=" + tablesevenCouponCode.Text.Trim();
-					content = content.Trim().Trim('"');
-					var response = await  _httpClient.GetAsync(content);
+					url = WebApi.Apiurl() + "Checkout/CouponValidate?Restarunt=" + ResId + "&Coupon=" + tablesevenCouponCode.Text.Trim();
+					url = url.Trim().Trim('"');
+					var response = await  _httpClient.GetAsync(url);
 					response.EnsureSuccessStatusCode();
 					using (var stream = await response.Content.ReadAsStreamAsync())
 					using (var reader = new StreamReader(stream))
 					using (var strJSON = new JsonTextReader(reader))
 
 					{
-						var messages = _serializer.Deserialize<List<Orderdetails>>(strJSON);
-						if (messages.Count > 0)
+						var couponlist = _serializer.Deserialize<List<Orderdetails>>(strJSON);
+						if (couponlist.Count > 0)
 						{
-							var list = messages[0];
-							if (list.couponAmt == null || list.couponAmt == "0")
+							var coupon = couponlist[0];
+							if (coupon.couponAmt == null || coupon.couponAmt == "0")
 							{
 								
 								DisplayAlert("Coupon", "Please Enter the Valid Coupon", "ok");
@@ -67,7 +67,7 @@ namespace RalneLio
 								await PopupNavigation.RemovePageAsync(loadingPage);
 								return;
 							}
-                            Couponamt = Convert.ToDecimal( list.couponAmt);
+                            Couponamt = Convert.ToDecimal( coupon.couponAmt);
                             tablesevenCouponamnt.Text = Couponamt.ToString();
                             npay = Convert.ToDecimal(tablesevenSubtotal.Text) + Convert.ToDecimal(tablesevenTax.Text) + Convert.ToDecimal(tablesevenaddtip.Text) - Convert.ToDecimal(tablesevendiscountamt.Text) - Couponamt;
 							tablesevennetpay.Text = Convert.ToDouble(npay).ToString("0.00");
@@ -121,27 +121,27 @@ namespace RalneLio
 
 
 
-				string content = string.Empty;
+				string url = string.Empty;
 
 				using (HttpClient _httpClient = new HttpClient())
 				{
 
 					try
 					{
-						content = WebApi.Apiurl() + "Checkout/CouponValidate?Restarunt=" + ResId + "&Coupon=" + tableeightCouponCode.Text.Trim();
-						content = content.Trim().Trim('"');
-						var response = await _httpClient.GetAsync(content);
+						url = WebApi.Apiurl() + "Checkout/CouponValidate?Restarunt=" + ResId + "&Coupon=" + tableeightCouponCode.Text.Trim();
+						url = url.Trim().Trim('"');
+						var response = await _httpClient.GetAsync(url);
 						response.EnsureSuccessStatusCode();
 						using (var stream = await response.Content.ReadAsStreamAsync())
 						using (var reader = new StreamReader(stream))
 						using (var strJSON = new JsonTextReader(reader))
 
 						{
-							var messages = _serializer.Deserialize<List<Orderdetails>>(strJSON);
-							if (messages.Count > 0)
+							var couponlist = _serializer.Deserialize<List<Orderdetails>>(strJSON);
+							if (couponlist.Count > 0)
 							{
-								var list = messages[0];
-								if (list.couponAmt == null || list.couponAmt == "0")
+								var coupon = couponlist[0];
+								if (coupon.couponAmt == null || coupon.couponAmt == "0")
 								{
 									
 									DisplayAlert("Coupon", "Please Enter the Valid Coupon", "ok");
@@ -149,7 +149,7 @@ namespace RalneLio
                                     await PopupNavigation.RemovePageAsync(loadingPage);
                                     return;
 								}
-                                Couponamt =Convert.ToDecimal( list.couponAmt);
+                                Couponamt =Convert.ToDecimal( coupon.couponAmt);
                                 tableeightCouponamnt.Text = Couponamt.ToString();
                                 npay = Convert.ToDecimal(tableeightSubtotal.Text) + Convert.ToDecimal(tableeightTax.Text) + Convert.ToDecimal(tableeightaddtip.Text) - Convert.ToDecimal(tableeightdiscountamt.Text) - Couponamt;
 								tableeightnetpay.Text = Convert.ToDouble(npay).ToString("0.00");
@@ -312,7 +312,7 @@ namespace RalneLio
 		{
 			int cnt;
 
-			txttotalamt2.Text = (Convert.ToDouble(Convert.ToDouble(tabletwonetpay.Text == string.Empty ? "0.00" : tabletwonetpay.Text))).ToString("0.00");
+			txttotalamt2.Text = (Convert.ToDouble(tabletwonetpay.Text == string.Empty ? "0.00" : tabletwonetpay.Text)).ToString("0.00");
 			stTotal2.IsVisible = true;
 			if (itemsunorder[0].billtype == "Together Split Equally")
 			{
@@ -391,7 +391,7 @@ namespace RalneLio
 		private void btnCash3_Clicked(object sender, EventArgs e)
 		{
 			int cnt;
-			txttotalamt3.Text = (Convert.ToDouble(Convert.ToDouble(tablethreenetpay.Text == string.Empty ? "0.00" : tablethreenetpay.Text))).ToString("0.00");
+			txttotalamt3.Text = (Convert.ToDouble(tablethreenetpay.Text == string.Empty ? "0.00" : tablethreenetpay.Text)).ToString("0.00");
 			stTotal3.IsVisible = true;
 			if (itemsunorder[0].billtype == "Together Split Equally")
 			{

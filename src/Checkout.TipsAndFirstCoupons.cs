@@ -148,9 +148,9 @@ namespace RalneLio
                         List<Orderdetails> couponlist = _serializer.Deserialize<List<Orderdetails>>(strJSON);
                         if (couponlist.Count > 0)
                         {
-                            var allOuter = couponlist[0];
+                            var coupon = couponlist[0];
 
-                            if (allOuter.couponAmt == null || allOuter.couponAmt == "0")
+                            if (coupon.couponAmt == null || coupon.couponAmt == "0")
                             {
                                 DisplayAlert("Coupon", "Please Enter the Valid Coupon", "ok");
                                 await Task.Delay(50);
@@ -158,7 +158,7 @@ namespace RalneLio
                                 return;
                             }
 
-                            Couponamt = Convert.ToDecimal(allOuter.couponAmt);
+                            Couponamt = Convert.ToDecimal(coupon.couponAmt);
                             tableoneCouponamnt.Text = Couponamt.ToString();
                             npay = Convert.ToDecimal(tableoneSubtotal.Text) + Convert.ToDecimal(tableoneTax.Text) + Convert.ToDecimal(tableoneaddtip.Text) - Convert.ToDecimal(tableonediscountamt.Text) - Couponamt;
                             tableonenetpay.Text = Convert.ToDouble(npay).ToString("0.00");
@@ -218,9 +218,9 @@ namespace RalneLio
                         List<Orderdetails> couponlist = _serializer.Deserialize<List<Orderdetails>>(strJSON);
                         if (couponlist.Count > 0)
                         {
-                            var allOuter = couponlist[0];
+                            var coupon = couponlist[0];
 
-                            if (allOuter.couponAmt == null || allOuter.couponAmt == "0")
+                            if (coupon.couponAmt == null || coupon.couponAmt == "0")
                             {
                                 DisplayAlert("Coupon", "Please Enter the Valid Coupon", "ok");
                                 await Task.Delay(50);
@@ -228,7 +228,7 @@ namespace RalneLio
                                 return;
                             }
 
-                            Couponamt = Convert.ToDecimal(allOuter.couponAmt);
+                            Couponamt = Convert.ToDecimal(coupon.couponAmt);
 
                             tabletwoCouponamnt.Text = Couponamt.ToString();
                             npay = Convert.ToDecimal(tabletwoSubtotal.Text) + Convert.ToDecimal(tabletwoTax.Text) + Convert.ToDecimal(tabletwoaddtip.Text) - Convert.ToDecimal(tabletwodiscountamt.Text) - Couponamt;
@@ -260,9 +260,9 @@ namespace RalneLio
             decimal TipPercent = Convert.ToDecimal(btntext);
             decimal currentpay = (Convert.ToDecimal(tableonenetpay.Text) - Convert.ToDecimal(tableoneaddtip.Text));
             decimal? AddTip = (currentpay * TipPercent) / 100;
-            var a1 = (decimal?)(Math.Round((decimal)AddTip, 2));
-            tableoneaddtip.Text = Convert.ToString(a1);
-            npay = Convert.ToDecimal(tableoneSubtotal.Text) + Convert.ToDecimal(tableoneTax.Text) + a1 - Convert.ToDecimal(tableonediscountamt.Text) - Convert.ToDecimal(tableoneCouponamnt.Text);
+            var roundedTip = (decimal?)(Math.Round((decimal)AddTip, 2));
+            tableoneaddtip.Text = Convert.ToString(roundedTip);
+            npay = Convert.ToDecimal(tableoneSubtotal.Text) + Convert.ToDecimal(tableoneTax.Text) + roundedTip - Convert.ToDecimal(tableonediscountamt.Text) - Convert.ToDecimal(tableoneCouponamnt.Text);
             decimal npay1 = (decimal)(Math.Round((decimal)npay, 2));
             GlobalValue.NetAmount = npay1;
             tableonenetpay.Text = Convert.ToString(npay1);
@@ -274,9 +274,9 @@ namespace RalneLio
             decimal TipPercent = Convert.ToDecimal(btntext);
             decimal currentpay = (Convert.ToDecimal(tableonenetpay.Text) - Convert.ToDecimal(tableoneaddtip.Text));
             decimal? AddTip = (currentpay * TipPercent) / 100;
-            var a1 = (decimal?)(Math.Round((decimal)AddTip, 2));
-            tableoneaddtip.Text = Convert.ToString(a1);
-            npay = Convert.ToDecimal(tableoneSubtotal.Text) + Convert.ToDecimal(tableoneTax.Text) + a1 - Convert.ToDecimal(tableonediscountamt.Text) - Convert.ToDecimal(tableoneCouponamnt.Text);
+            var roundedTip = (decimal?)(Math.Round((decimal)AddTip, 2));
+            tableoneaddtip.Text = Convert.ToString(roundedTip);
+            npay = Convert.ToDecimal(tableoneSubtotal.Text) + Convert.ToDecimal(tableoneTax.Text) + roundedTip - Convert.ToDecimal(tableonediscountamt.Text) - Convert.ToDecimal(tableoneCouponamnt.Text);
             decimal npay1 = (decimal)(Math.Round((decimal)npay, 2));
             GlobalValue.NetAmount = npay1;
             tableonenetpay.Text = Convert.ToString(npay1);
@@ -288,9 +288,9 @@ namespace RalneLio
             decimal TipPercent = Convert.ToDecimal(btntext);
             decimal currentpay = (Convert.ToDecimal(tableonenetpay.Text) - Convert.ToDecimal(tableoneaddtip.Text));
             decimal? AddTip = (currentpay * TipPercent) / 100;
-            var a1 = (decimal?)(Math.Round((decimal)AddTip, 2));
-            tableoneaddtip.Text = Convert.ToString(a1);
-            npay = Convert.ToDecimal(tableoneSubtotal.Text) + Convert.ToDecimal(tableoneTax.Text) + a1 - Convert.ToDecimal(tableonediscountamt.Text) - Convert.ToDecimal(tableoneCouponamnt.Text);
+            var roundedTip = (decimal?)(Math.Round((decimal)AddTip, 2));
+            tableoneaddtip.Text = Convert.ToString(roundedTip);
+            npay = Convert.ToDecimal(tableoneSubtotal.Text) + Convert.ToDecimal(tableoneTax.Text) + roundedTip - Convert.ToDecimal(tableonediscountamt.Text) - Convert.ToDecimal(tableoneCouponamnt.Text);
             decimal npay1 = (decimal)(Math.Round((decimal)npay, 2));
             GlobalValue.NetAmount = npay1;
             tableonenetpay.Text = Convert.ToString(npay1);
@@ -302,9 +302,9 @@ namespace RalneLio
             decimal TipPercent = Convert.ToDecimal(btntext);
             decimal currentpay = (Convert.ToDecimal(tableonenetpay.Text) - Convert.ToDecimal(tableoneaddtip.Text));
             decimal? AddTip = (currentpay * TipPercent) / 100;
-            var a1 = (decimal?)(Math.Round((decimal)AddTip, 2));
-            tableoneaddtip.Text = Convert.ToString(a1);
-            npay = Convert.ToDecimal(tableoneSubtotal.Text) + Convert.ToDecimal(tableoneTax.Text) + a1 - Convert.ToDecimal(tableonediscountamt.Text) - Convert.ToDecimal(tableoneCouponamnt.Text);
+            var roundedTip = (decimal?)(Math.Round((decimal)AddTip, 2));
+            tableoneaddtip.Text = Convert.ToString(roundedTip);
+            npay = Convert.ToDecimal(tableoneSubtotal.Text) + Convert.ToDecimal(tableoneTax.Text) + roundedTip - Convert.ToDecimal(tableonediscountamt.Text) - Convert.ToDecimal(tableoneCouponamnt.Text);
             decimal npay1 = (decimal)(Math.Round((decimal)npay, 2));
             GlobalValue.NetAmount = npay1;
             tableonenetpay.Text = Convert.ToString(npay1);
@@ -316,9 +316,9 @@ namespace RalneLio
             decimal TipPercent = Convert.ToDecimal(btntext);
             decimal currentpay = (Convert.ToDecimal(tabletwonetpay.Text) - Convert.ToDecimal(tabletwoaddtip.Text));
             decimal? AddTip = (currentpay * TipPercent) / 100;
-            var a1 = (decimal?)(Math.Round((decimal)AddTip, 2));
-            tabletwoaddtip.Text = Convert.ToString(a1);
-            npay = Convert.ToDecimal(tabletwoSubtotal.Text) + Convert.ToDecimal(tabletwoTax.Text) + a1 - Convert.ToDecimal(tabletwodiscountamt.Text) - Convert.ToDecimal(tabletwoCouponamnt.Text);
+            var roundedTip = (decimal?)(Math.Round((decimal)AddTip, 2));
+            tabletwoaddtip.Text = Convert.ToString(roundedTip);
+            npay = Convert.ToDecimal(tabletwoSubtotal.Text) + Convert.ToDecimal(tabletwoTax.Text) + roundedTip - Convert.ToDecimal(tabletwodiscountamt.Text) - Convert.ToDecimal(tabletwoCouponamnt.Text);
             decimal npay1 = (decimal)(Math.Round((decimal)npay, 2));
             GlobalValue.NetAmount = npay1;
             tabletwonetpay.Text = Convert.ToString(npay1);
@@ -330,9 +330,9 @@ namespace RalneLio
             decimal TipPercent = Convert.ToDecimal(btntext);
             decimal currentpay = (Convert.ToDecimal(tabletwonetpay.Text) - Convert.ToDecimal(tabletwoaddtip.Text));
             decimal? AddTip = (currentpay * TipPercent) / 100;
-            var a1 = (decimal?)(Math.Round((decimal)AddTip, 2));
-            tabletwoaddtip.Text = Convert.ToString(a1);
-            npay = Convert.ToDecimal(tabletwoSubtotal.Text) + Convert.ToDecimal(tabletwoTax.Text) + a1 - Convert.ToDecimal(tabletwodiscountamt.Text) - Convert.ToDecimal(tabletwoCouponamnt.Text);
+            var roundedTip = (decimal?)(Math.Round((decimal)AddTip, 2));
+            tabletwoaddtip.Text = Convert.ToString(roundedTip);
+            npay = Convert.ToDecimal(tabletwoSubtotal.Text) + Convert.ToDecimal(tabletwoTax.Text) + roundedTip - Convert.ToDecimal(tabletwodiscountamt.Text) - Convert.ToDecimal(tabletwoCouponamnt.Text);
             decimal npay1 = (decimal)(Math.Round((decimal)npay, 2));
             GlobalValue.NetAmount = npay1;
             tabletwonetpay.Text = Convert.ToString(npay1);

@@ -22,11 +22,11 @@ namespace RalneLio
         public Checkout(int orderid, string strBilltype)
         {
             InitializeComponent();
-            chckoutguest1.ItemTemplate = new DataTemplate(new bk { root = this }.LoadDataTemplate);
+            chckoutguest1.ItemTemplate = new DataTemplate(new TableOneItemTemplate { root = this }.LoadDataTemplate);
             chckoutguest2.ItemTemplate = new DataTemplate(CreateTableTwoGuestCell);
             chckoutguest3.ItemTemplate = CreateGuestItemTemplate();
             chckoutguest4.ItemTemplate = new DataTemplate(CreateOrderItemCell);
-            chckoutguest5.ItemTemplate = CreateTableFourPriceTemplate();
+            chckoutguest5.ItemTemplate = CreateTableFiveGuestTemplate();
             chckoutguest6.ItemTemplate = LoadDataTemplate();
             chckoutguest7.ItemTemplate = CreateOrderItemTemplate();
             chckoutguest8.ItemTemplate = new DataTemplate(LoadOrderItemCell);
@@ -76,7 +76,7 @@ namespace RalneLio
             stPay8.IsVisible = false;
         }
 
-        List<string> lstTableNossss = new List<string>();
+        List<string> lstTableNos = new List<string>();
         public async void GetOrderDetailssingle()
         {
             if (!NetworkCheck.IsInternet())
@@ -120,12 +120,12 @@ namespace RalneLio
                                 var orderitems = _emp[f];
                                 for (int i = 0; i < orderitems.orderitem.Count; i++)
                                 {
-                                    var ordeitemr = orderitems.orderitem[i];
+                                    var orderItem = orderitems.orderitem[i];
                                     string customizeitem = string.Empty;
                                     decimal extrasamt = 0;
-                                    for (int j = 0; ordeitemr.splitem != null && j < ordeitemr.splitem.Count; j++)
+                                    for (int j = 0; orderItem.splitem != null && j < orderItem.splitem.Count; j++)
                                     {
-                                        var customs = ordeitemr.splitem[j];
+                                        var customs = orderItem.splitem[j];
                                         customizeitem = customizeitem + customs.customize + "-$" + customs.prize.ToString() + "- (G " + customs.gusitid + ")  ";
                                         extrasamt += customs.prize;
                                     }
@@ -145,19 +145,19 @@ namespace RalneLio
                                     }
                                     itemsunorder.Add(new Orderlist1
                                     {
-                                        Itemname1 = ordeitemr.itemName,
-                                        Qty1 = ordeitemr.qty,
-                                        price1 = Convert.ToString(Convert.ToDecimal(ordeitemr.iTEMprice) * Convert.ToDecimal(ordeitemr.qty)),
-                                        GustId = ordeitemr.gustId,
+                                        Itemname1 = orderItem.itemName,
+                                        Qty1 = orderItem.qty,
+                                        price1 = Convert.ToString(Convert.ToDecimal(orderItem.iTEMprice) * Convert.ToDecimal(orderItem.qty)),
+                                        GustId = orderItem.gustId,
                                         TableNo = orderitems.TableNo,
-                                        hospitalitytax = ordeitemr.hospitalitytax,
-                                        othertax = ordeitemr.othertax,
-                                        salestax = ordeitemr.salestax,
-                                        Tax1 = Convert.ToString((((Convert.ToDecimal(ordeitemr.iTEMprice) * Convert.ToDecimal(ordeitemr.qty)) * Convert.ToDecimal(ordeitemr.salestax)) / 100) + ((Convert.ToDecimal(ordeitemr.iTEMprice) * Convert.ToDecimal(ordeitemr.qty) * Convert.ToDecimal(ordeitemr.hospitalitytax)) / 100) + ((Convert.ToDecimal(ordeitemr.iTEMprice) * Convert.ToDecimal(ordeitemr.qty) * Convert.ToDecimal(ordeitemr.othertax)) / 100)),
+                                        hospitalitytax = orderItem.hospitalitytax,
+                                        othertax = orderItem.othertax,
+                                        salestax = orderItem.salestax,
+                                        Tax1 = Convert.ToString((((Convert.ToDecimal(orderItem.iTEMprice) * Convert.ToDecimal(orderItem.qty)) * Convert.ToDecimal(orderItem.salestax)) / 100) + ((Convert.ToDecimal(orderItem.iTEMprice) * Convert.ToDecimal(orderItem.qty) * Convert.ToDecimal(orderItem.hospitalitytax)) / 100) + ((Convert.ToDecimal(orderItem.iTEMprice) * Convert.ToDecimal(orderItem.qty) * Convert.ToDecimal(orderItem.othertax)) / 100)),
                                         billtype = orderitems.billtype,
                                         DiscAmt = orderitems.disAmt,
                                         splItem = customizeitem,
-                                        isvisible = ordeitemr.splitem == null ? false : true,
+                                        isvisible = orderItem.splitem == null ? false : true,
                                         SplCmnts1 = orderitems.SplCmnts1,
                                         exras = extrasamt
                                     });
@@ -167,12 +167,12 @@ namespace RalneLio
                                     }
                                     else
                                     {
-                                        if (!lstTableNossss.Contains(Convert.ToString(orderitems.TableNo)))
+                                        if (!lstTableNos.Contains(Convert.ToString(orderitems.TableNo)))
                                         {
                                             lblTableNo1.Text = lblTableNo1.Text + "," + orderitems.TableNo;
                                         }
                                     }
-                                    lstTableNossss.Add(Convert.ToString(orderitems.TableNo));
+                                    lstTableNos.Add(Convert.ToString(orderitems.TableNo));
                                     if (f == 0)
                                     {
                                         strBilltypeCheckout = itemsunorder[f].billtype;
