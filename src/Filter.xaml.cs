@@ -52,13 +52,13 @@ namespace RalneLio
                     using (StreamReader streamReader = new StreamReader(stream))
                     using (JsonTextReader jsonTextReader = new JsonTextReader(streamReader))
                     {
-                        List<category> CategoeryMenu1 = _serializer.Deserialize<List<category>>(jsonTextReader);
-                        if (CategoeryMenu1.Count > 0)
+                        List<category> categories = _serializer.Deserialize<List<category>>(jsonTextReader);
+                        if (categories.Count > 0)
                         {
                             Ctgry = new List<category>();
-                            for (int i = 0; i < CategoeryMenu1.Count; i++)
+                            for (int i = 0; i < categories.Count; i++)
                             {
-                                var item = CategoeryMenu1[i];
+                                var item = categories[i];
                                 Ctgry.Add(new category()
                                 {
                                     lblmenuname = item.categoryName

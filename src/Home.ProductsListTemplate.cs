@@ -99,12 +99,12 @@ namespace RalneLio
                 AbsoluteLayout.SetLayoutFlags(lbl, AbsoluteLayoutFlags.None);
                 AbsoluteLayout.SetLayoutBounds(lbl, new Rectangle(-30, 62, 116, 28));
 
-                FormattedString label1 = new FormattedString();
-                label1.Spans.Add(new Span { Text = "$" });
+                FormattedString priceText = new FormattedString();
+                priceText.Spans.Add(new Span { Text = "$" });
                 Span span;
-                label1.Spans.Add(span = new Span());
+                priceText.Spans.Add(span = new Span());
                 span.SetBinding(Span.TextProperty, new Binding("Price"));
-                lbl.FormattedText = label1;
+                lbl.FormattedText = priceText;
 
                 absolutelayout.Children.Add(lbl);
                 stacklayout2.Children.Add(absolutelayout);

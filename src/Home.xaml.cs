@@ -66,33 +66,33 @@ namespace RalneLio
             }
             if (count == 1)
             {
-                List<string> colorlist_Type = new List<string>() { "1" };
-                this.Seatcount.ItemsSource = colorlist_Type;
+                List<string> seatNumbers = new List<string>() { "1" };
+                this.Seatcount.ItemsSource = seatNumbers;
             }
             else if (count == 2)
             {
-                List<string> colorlist_Type = new List<string>() { "1", "2" };
-                this.Seatcount.ItemsSource = colorlist_Type;
+                List<string> seatNumbers = new List<string>() { "1", "2" };
+                this.Seatcount.ItemsSource = seatNumbers;
             }
             else if (count == 3)
             {
-                List<string> colorlist_Type = new List<string>() { "1", "2", "3" };
-                this.Seatcount.ItemsSource = colorlist_Type;
+                List<string> seatNumbers = new List<string>() { "1", "2", "3" };
+                this.Seatcount.ItemsSource = seatNumbers;
             }
             else if (count == 4)
             {
-                List<string> colorlist_Type = new List<string>() { "1", "2", "3", "4" };
-                this.Seatcount.ItemsSource = colorlist_Type;
+                List<string> seatNumbers = new List<string>() { "1", "2", "3", "4" };
+                this.Seatcount.ItemsSource = seatNumbers;
             }
             else if (count == 5)
             {
-                List<string> colorlist_Type = new List<string>() { "1", "2", "3", "4", "5" };
-                this.Seatcount.ItemsSource = colorlist_Type;
+                List<string> seatNumbers = new List<string>() { "1", "2", "3", "4", "5" };
+                this.Seatcount.ItemsSource = seatNumbers;
             }
             else if (count == 6)
             {
-                List<string> colorlist_Type = new List<string>() { "1", "2", "3", "4", "5", "6" };
-                this.Seatcount.ItemsSource = colorlist_Type;
+                List<string> seatNumbers = new List<string>() { "1", "2", "3", "4", "5", "6" };
+                this.Seatcount.ItemsSource = seatNumbers;
             }
         }
 

@@ -6,7 +6,7 @@ namespace RalneLio
 {
     public partial class Multiproduct : ItemsPage
     {
-        private sealed partial class el
+        private sealed partial class MenuItemTemplate
         {
             internal Multiproduct root;
 
@@ -109,7 +109,7 @@ namespace RalneLio
                 varianceSpan.SetBinding(Span.TextProperty, "Menuvarincename");
                 var customisationSpan = new Span();
                 customisationSpan.SetBinding(Span.TextProperty, "Customisation");
-                customisationSpan.TextColor = Color.FromHex("#EE562F");
+                customisationSpan.TextColor = AccentColor;
                 nameLabel.FormattedText = new FormattedString
                 {
                     Spans = { nameSpan, new Span { Text = " " }, varianceSpan, new Span { Text = " " }, customisationSpan }
@@ -362,7 +362,7 @@ namespace RalneLio
                 var addToCartButton = new Button
                 {
                     Text = "Add To Cart",
-                    TextColor = Color.FromHex("#EE562F"),
+                    TextColor = AccentColor,
                     BackgroundColor = Color.Transparent,
                     ImageSource = ImageSource.FromFile("Addtocart3.png")
                 };
@@ -405,8 +405,8 @@ namespace RalneLio
                 {
                     Platforms =
                     {
-                        new On { Platform = new List<string> { "Android" }, Value = android },
-                        new On { Platform = new List<string> { "iOS" }, Value = ios }
+                        new On { Platform = new List<string> { Device.Android }, Value = android },
+                        new On { Platform = new List<string> { Device.iOS }, Value = ios }
                     }
                 };
             }

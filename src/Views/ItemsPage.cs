@@ -245,13 +245,13 @@ namespace RalneLio
             var grid_father = (Grid)((StackLayout)grid_grandfather.Children[0]).Children[0];
 
             var lbl_top = (Label)((StackLayout)grid_father.Children[1]).Children[0];
-            var sst_Vartce = lbl_top.FormattedText.Spans[2];
-            var sst_price = lbl_top.FormattedText.Spans[4];
-            if (sst_price.Text == null) { sst_price.Text = string.Empty; }
-            var var_lbl = (Label)((AbsoluteLayout)((StackLayout)grid_father.Children[0]).Children[0]).Children[1];
-            var txtSp = var_lbl.FormattedText.Spans[1];
-            var entspeCmgt = (Entry)grid_grandfather.Children[4];
-            var lblProduct = (Label)grid_grandfather.Children[10];
+            var varianceSpan = lbl_top.FormattedText.Spans[2];
+            var customisationSpan = lbl_top.FormattedText.Spans[4];
+            if (customisationSpan.Text == null) { customisationSpan.Text = string.Empty; }
+            var priceLabel = (Label)((AbsoluteLayout)((StackLayout)grid_father.Children[0]).Children[0]).Children[1];
+            var priceSpan = priceLabel.FormattedText.Spans[1];
+            var commentsEntry = (Entry)grid_grandfather.Children[4];
+            var lblMenuVariance = (Label)grid_grandfather.Children[10];
             var lblCus = (Label)grid_grandfather.Children[11];
 
             var lblsubcat = (Label)grid_grandfather.Children[12];
@@ -266,7 +266,7 @@ namespace RalneLio
             }
             char[] MyChar = { ',', '.', '-' };
             string DefaultQty = entqty.Text.Trim(MyChar);
-            string splCmnts = entspeCmgt.Text.Trim();
+            string splCmnts = commentsEntry.Text.Trim();
             if (strseltable == null || strseltable == String.Empty)
             {
                 DependencyService.Get<Imessage>().LongAlert("Please Select the Table");
@@ -278,11 +278,11 @@ namespace RalneLio
                 return;
             }
 
-            int menuvar= Convert.ToInt32(lblProduct.Text.Trim());
+            int menuvar= Convert.ToInt32(lblMenuVariance.Text.Trim());
             int CusId = lblCus.Text.Trim() == string.Empty ? 0 : Convert.ToInt32(lblCus.Text.Trim());
-            string varncename = sst_Vartce.Text == null ? string.Empty : sst_Vartce.Text.Trim();
-            string Customname = sst_price.Text == null ? string.Empty : sst_price.Text.Trim();
-            var Price = Convert.ToDecimal(txtSp.Text.Trim());
+            string varncename = varianceSpan.Text == null ? string.Empty : varianceSpan.Text.Trim();
+            string Customname = customisationSpan.Text == null ? string.Empty : customisationSpan.Text.Trim();
+            var Price = Convert.ToDecimal(priceSpan.Text.Trim());
             LoaderPage loadingPage = new LoaderPage();
             await PopupNavigation.PushAsync(loadingPage, true);
             try
@@ -300,31 +300,31 @@ namespace RalneLio
                         using (var reader = new System.IO.StreamReader(stream))
                         using (var strJSON = new Newtonsoft.Json.JsonTextReader(reader))
                         {
-                            ProductDetail list = new ProductDetail();
+                            ProductDetail cartItem = new ProductDetail();
                             List<ProductDetails> lstItemDetails = _serializer.Deserialize<List<ProductDetails>>(strJSON);
-                            list.menuItemId = lstItemDetails[0].menuItemId;
-                            list.MenuvarianceId = menuvar;
-                            list.CustomizeId = CusId;
-                            list.itemName = lstItemDetails[0].itemName;
-                            list.CustmizeName = Customname;
-                            list.varianceName = varncename;
-                            list.description = lstItemDetails[0].description;
-                            list.discount = Convert.ToDecimal(lstItemDetails[0].couponAmt);
-                            list.discounttype = Convert.ToString(lstItemDetails[0].couponType);
-                            list.discountqty = Convert.ToInt32(lstItemDetails[0].discountQuan);
-                            list.couponAmt = Convert.ToInt32(lstItemDetails[0].couponAmt);
-                            list.couponType = lstItemDetails[0].couponType;
-                            list.price = Price;
-                            list.imageUrl = lstItemDetails[0].imageUrl;
-                            list.saleTax = lstItemDetails[0].salestax;
-                            list.hospitaltytax = lstItemDetails[0].hospitalitytax;
-                            list.OtherTax = lstItemDetails[0].othertax;
-                            list.quantity = DefaultQty;
-                            list.splcmnts = splCmnts;
-                            list.guestuserId = Convert.ToString(strselguest);
-                            list.WaiterId = waiterId;
-                            list.Tableno = Convert.ToString(strseltable);
-                            list.subCategoryId = intsubcat;
+                            cartItem.menuItemId = lstItemDetails[0].menuItemId;
+                            cartItem.MenuvarianceId = menuvar;
+                            cartItem.CustomizeId = CusId;
+                            cartItem.itemName = lstItemDetails[0].itemName;
+                            cartItem.CustmizeName = Customname;
+                            cartItem.varianceName = varncename;
+                            cartItem.description = lstItemDetails[0].description;
+                            cartItem.discount = Convert.ToDecimal(lstItemDetails[0].couponAmt);
+                            cartItem.discounttype = Convert.ToString(lstItemDetails[0].couponType);
+                            cartItem.discountqty = Convert.ToInt32(lstItemDetails[0].discountQuan);
+                            cartItem.couponAmt = Convert.ToInt32(lstItemDetails[0].couponAmt);
+                            cartItem.couponType = lstItemDetails[0].couponType;
+                            cartItem.price = Price;
+                            cartItem.imageUrl = lstItemDetails[0].imageUrl;
+                            cartItem.saleTax = lstItemDetails[0].salestax;
+                            cartItem.hospitaltytax = lstItemDetails[0].hospitalitytax;
+                            cartItem.OtherTax = lstItemDetails[0].othertax;
+                            cartItem.quantity = DefaultQty;
+                            cartItem.splcmnts = splCmnts;
+                            cartItem.guestuserId = Convert.ToString(strselguest);
+                            cartItem.WaiterId = waiterId;
+                            cartItem.Tableno = Convert.ToString(strseltable);
+                            cartItem.subCategoryId = intsubcat;
 
                             if (!GlobalValue.lsttabenoGuestno.Any(x => x.tableno == Convert.ToString(strseltable)))
                             {
@@ -339,9 +339,9 @@ namespace RalneLio
                                 }
                             }
                             await Task.Delay(50);
-                            await App.Database.SaveProductDetailsItemAsync(list);
+                            await App.Database.SaveProductDetailsItemAsync(cartItem);
                             DependencyService.Get<Imessage>().LongAlert("Item Added to the Cart");
-                            entspeCmgt.Text = string.Empty;
+                            commentsEntry.Text = string.Empty;
                             await PopupNavigation.RemovePageAsync(loadingPage, true);
                             return;
                         }
@@ -358,27 +358,27 @@ namespace RalneLio
         public void OnminusqtyClicked(object sender, EventArgs e)
         {
             var grid_father = (Grid)((ImageButton)sender).Parent;
-            var stk = (Entry)grid_father.Children[7];
-            if (stk.Text == null || stk.Text.Trim() == string.Empty || !int.TryParse(stk.Text, out int qty) || qty == 0)
+            var quantityEntry = (Entry)grid_father.Children[7];
+            if (quantityEntry.Text == null || quantityEntry.Text.Trim() == string.Empty || !int.TryParse(quantityEntry.Text, out int qty) || qty == 0)
             {
-                stk.Text = Convert.ToString(1);
+                quantityEntry.Text = Convert.ToString(1);
             }
 
-            if (stk.Text != null && Convert.ToInt32(stk.Text) > 1)
+            if (quantityEntry.Text != null && Convert.ToInt32(quantityEntry.Text) > 1)
             {
-                stk.Text = Convert.ToString(Convert.ToInt32(stk.Text) - 1);
+                quantityEntry.Text = Convert.ToString(Convert.ToInt32(quantityEntry.Text) - 1);
             }
         }
         public void OnplusqtyClicked(object sender, EventArgs e)
         {
             var grid_father = (Grid)((ImageButton)sender).Parent;
-            var stk = (Entry)grid_father.Children[7];
-            if (stk.Text == null || stk.Text == String.Empty || !int.TryParse(stk.Text, out int qty) || qty == 0)
+            var quantityEntry = (Entry)grid_father.Children[7];
+            if (quantityEntry.Text == null || quantityEntry.Text == String.Empty || !int.TryParse(quantityEntry.Text, out int qty) || qty == 0)
             {
-                stk.Text = Convert.ToString(1);
+                quantityEntry.Text = Convert.ToString(1);
                 return;
             }
-            stk.Text = Convert.ToString(Convert.ToInt32(stk.Text) + 1);
+            quantityEntry.Text = Convert.ToString(Convert.ToInt32(quantityEntry.Text) + 1);
         }
         public async void GetCartCount()
         {
@@ -409,19 +409,19 @@ namespace RalneLio
                         {
                             menualreadyPresentindex = addcartcount.FindIndex(x => x.menuItemId == data.menuItemId  && x.Tableno == data.Tableno);
                         }
-                        var strgetDuplicateQty = Convert.ToInt32(addcartcount[menualreadyPresentindex].Qty);
-                        var strCurrentvalue = Convert.ToInt32(data.quantity);
-                        var Totalqty = strCurrentvalue + strgetDuplicateQty;
+                        var cartQty = Convert.ToInt32(addcartcount[menualreadyPresentindex].Qty);
+                        var addedQty = Convert.ToInt32(data.quantity);
+                        var Totalqty = addedQty + cartQty;
                         addcartcount[menualreadyPresentindex].Qty = Convert.ToString(Totalqty);
 
-                    string tgg = string.Empty;
+                    string mergedGuests = string.Empty;
                     if (!addcartcount[menualreadyPresentindex].guestUID.Replace("Guest ", "").Split(',').Any(x => x.Trim() == data.guestuserId))
                     {
-                        tgg =addcartcount[menualreadyPresentindex].guestUID + " , " + data.guestuserId;
+                        mergedGuests =addcartcount[menualreadyPresentindex].guestUID + " , " + data.guestuserId;
                     }
-                    if (tgg!= string.Empty)
+                    if (mergedGuests!= string.Empty)
                     {
-                        addcartcount[menualreadyPresentindex].guestUID = tgg;
+                        addcartcount[menualreadyPresentindex].guestUID = mergedGuests;
                     }
                 }
                 else
@@ -476,21 +476,21 @@ namespace RalneLio
                         using (var reader = new System.IO.StreamReader(stream))
                         using (var strJSON = new Newtonsoft.Json.JsonTextReader(reader))
                         {
-                            List<clTablebilltypeprepare> iListtableoder = _serializer.Deserialize<List<clTablebilltypeprepare>>(strJSON);
+                            List<clTablebilltypeprepare> tables = _serializer.Deserialize<List<clTablebilltypeprepare>>(strJSON);
                             lstTablenumbers = new List<string>();
-                            if (iListtableoder.Count > 0)
+                            if (tables.Count > 0)
                             {                               
-                                for (int i = 0; i < iListtableoder.Count; i++)
+                                for (int i = 0; i < tables.Count; i++)
                                 {
                                     itemstab.Add(new clTablebilltypeprepare
                                     {
-                                        tableNo = iListtableoder[i].tableNo,
-                                        billtype = iListtableoder[i].billtype,
-                                        gustCount = iListtableoder[i].gustCount,
-                                        prepareorderid = iListtableoder[i].prepareorderid
+                                        tableNo = tables[i].tableNo,
+                                        billtype = tables[i].billtype,
+                                        gustCount = tables[i].gustCount,
+                                        prepareorderid = tables[i].prepareorderid
                                     });
                                     
-                                    lstTablenumbers.Add(iListtableoder[i].tableNo);
+                                    lstTablenumbers.Add(tables[i].tableNo);
                                 }
                                 drpTable.ItemsSource = lstTablenumbers;                                
                             }
@@ -512,10 +512,10 @@ namespace RalneLio
             else
             {
                 strseltable = e.NewItem.ToString();
-                var gueset_no = itemstab.Where(x => x.tableNo == e.NewItem.ToString()).Select(x => x.gustCount).FirstOrDefault();
+                var guestCount = itemstab.Where(x => x.tableNo == e.NewItem.ToString()).Select(x => x.gustCount).FirstOrDefault();
                 int y = 0;
                 lsguestnumber = new List<int>();
-                for (int i = 0; i < gueset_no; i++)
+                for (int i = 0; i < guestCount; i++)
                 {
                     y = i + 1;
                     lsguestnumber.Add(y);
@@ -564,17 +564,17 @@ namespace RalneLio
             var grid_father = (Grid)((StackLayout)grid_grandfather.Children[0]).Children[0];
 
             var lbl_top = (Label)((StackLayout)grid_father.Children[1]).Children[0];
-            var sst_Vartce = lbl_top.FormattedText.Spans[2];
-            var sst_price = lbl_top.FormattedText.Spans[4];
-            if (sst_price.Text == null) { sst_price.Text = string.Empty; }
-            var var_lbl = (Label)((AbsoluteLayout)((StackLayout)grid_father.Children[0]).Children[0]).Children[1];
-            var txtSp = var_lbl.FormattedText.Spans[1];
-            var entspeCmgt = (Entry)grid_grandfather.Children[4];
-            var lblProduct = (Label)grid_grandfather.Children[10];
+            var varianceSpan = lbl_top.FormattedText.Spans[2];
+            var customisationSpan = lbl_top.FormattedText.Spans[4];
+            if (customisationSpan.Text == null) { customisationSpan.Text = string.Empty; }
+            var priceLabel = (Label)((AbsoluteLayout)((StackLayout)grid_father.Children[0]).Children[0]).Children[1];
+            var priceSpan = priceLabel.FormattedText.Spans[1];
+            var commentsEntry = (Entry)grid_grandfather.Children[4];
+            var lblMenuVariance = (Label)grid_grandfather.Children[10];
             var lblCus = (Label)grid_grandfather.Children[11];
             var lblsubcat = (Label)grid_grandfather.Children[12];
 
-            var varianceid = Convert.ToInt32(lblProduct.Text);
+            var varianceid = Convert.ToInt32(lblMenuVariance.Text);
             _ = PopupNavigation.PushAsync(new Extras(lstmenuCustomization.Where(x => x.menuvVarianceId == varianceid).ToList(), strseltable, strselguest, waiterId), true);
         }
     }

@@ -65,13 +65,13 @@ namespace RalneLio
                                 items1 = new List<menupage>();
                                 for (int i = 0; i < data.Count; i++)
                                 {
-                                    var items = data[i];
+                                    var menuCategory = data[i];
                                     items1.Add(new menupage
                                     {
 
-                                        lblmenuname = items.categoryName,
-                                        lblcategotyid = items.categoryId,
-                                        image1 = items.appImageUrl,
+                                        lblmenuname = menuCategory.categoryName,
+                                        lblcategotyid = menuCategory.categoryId,
+                                        image1 = menuCategory.appImageUrl,
 
                                     });
                                 }
@@ -169,11 +169,11 @@ namespace RalneLio
 
         public async void GetCartCount()
         {
-            List<ProductDetail> search = await App.Database.GetItemsguestuserAsync(waiterId);
+            List<ProductDetail> cartItems = await App.Database.GetItemsguestuserAsync(waiterId);
             addcart = new List<ProductDetails>();
 
             //To iterate the cart list 
-            foreach (var data in search)
+            foreach (var data in cartItems)
             {
                 //Checking for duplication
                 bool alreadyExisting = false;

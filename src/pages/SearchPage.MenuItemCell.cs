@@ -91,7 +91,7 @@ namespace RalneLio
 			nameText.Spans.Add(CreateBoundSpan("Menuvarincename"));
 			nameText.Spans.Add(new Span { Text = " " });
 			var customisationSpan = CreateBoundSpan("Customisation");
-			customisationSpan.TextColor = Color.FromRgb(238, 86, 47);
+			customisationSpan.TextColor = AccentColor;
 			nameText.Spans.Add(customisationSpan);
 			nameLabel.FormattedText = nameText;
 			nameLabel.FontFamily = CairoFont("Cairo-Bold");
@@ -280,7 +280,7 @@ namespace RalneLio
 			var addToCartButton = new Button
 			{
 				Text = "Add To Cart",
-				TextColor = Color.FromRgb(238, 86, 47),
+				TextColor = AccentColor,
 				BackgroundColor = Color.Transparent,
 				ImageSource = "Addtocart3.png",
 				VerticalOptions = LayoutOptions.Center,

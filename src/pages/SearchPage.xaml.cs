@@ -48,32 +48,32 @@ namespace RalneLio
         public new async void AddtoCart_Clicked(object sender, EventArgs e)
         {
 
-            Grid gqrow = (Grid)((Button)sender).Parent;
-            Grid grdmain = (Grid)((StackLayout)gqrow.Children[0]).Children[0];
-            Label lblm = (Label)((StackLayout)grdmain.Children[1]).Children[0];
+            Grid cardGrid = (Grid)((Button)sender).Parent;
+            Grid headerGrid = (Grid)((StackLayout)cardGrid.Children[0]).Children[0];
+            Label nameLabel = (Label)((StackLayout)headerGrid.Children[1]).Children[0];
 
 
 
 
-            var sp = lblm.FormattedText.Spans[2];
-            var splcust = lblm.FormattedText.Spans[4];
-            if (splcust.Text == null)
+            var varianceSpan = nameLabel.FormattedText.Spans[2];
+            var customisationSpan = nameLabel.FormattedText.Spans[4];
+            if (customisationSpan.Text == null)
             {
-                splcust.Text = string.Empty;
+                customisationSpan.Text = string.Empty;
             }
-            var spanDesc = ((Label)((AbsoluteLayout)((StackLayout)grdmain.Children[0]).Children[0]).Children[1]).FormattedText.Spans[1];
-            Entry txtquan = (Entry)gqrow.Children[4];
-            Label lblitemid = (Label)gqrow.Children[10];
-            Label lbl = (Label)gqrow.Children[11];
+            var priceSpan = ((Label)((AbsoluteLayout)((StackLayout)headerGrid.Children[0]).Children[0]).Children[1]).FormattedText.Spans[1];
+            Entry commentsEntry = (Entry)cardGrid.Children[4];
+            Label lblMenuVariance = (Label)cardGrid.Children[10];
+            Label lblCustomId = (Label)cardGrid.Children[11];
 
-            Label lblsub = (Label)gqrow.Children[12];
+            Label lblsub = (Label)cardGrid.Children[12];
             int intsubcat = Convert.ToInt32(lblsub.Text);
 
-            if (lbl.Text == null)
+            if (lblCustomId.Text == null)
             {
-                lbl.Text = string.Empty;
+                lblCustomId.Text = string.Empty;
             }
-            Entry Quan = (Entry)gqrow.Children[7];
+            Entry Quan = (Entry)cardGrid.Children[7];
             if (Quan.Text == null || Quan.Text.Trim() == string.Empty || !int.TryParse(Quan.Text, out int qty) || qty == 0)
             {
                 await DisplayAlert("Alert", "Please Enter the Valid Quantity", "OK");
@@ -82,7 +82,7 @@ namespace RalneLio
 
             char[] charsToTrim = { ',', '.', '-' };//Trim special symbols
             string DefaultQty = Quan.Text.Trim(charsToTrim);
-            string splCmnts = txtquan.Text.Trim();
+            string splCmnts = commentsEntry.Text.Trim();
             if (strseltable == null || strseltable == string.Empty)
             {
                 DependencyService.Get<Imessage>().LongAlert("Please Select the Table");
@@ -94,11 +94,11 @@ namespace RalneLio
                 return;
             }
 
-            int intItemid= Convert.ToInt32(lblitemid.Text.Trim());
-            int CusId = lbl.Text.Trim() == string.Empty ? 0 : Convert.ToInt32(lbl.Text.Trim());
-            var strBillName = sp.Text != null ? sp.Text.Trim() : string.Empty;
-            string Customname = splcust.Text == null ? string.Empty : splcust.Text.Trim();
-            var price = Convert.ToDecimal(spanDesc.Text.Trim());
+            int menuVarianceId= Convert.ToInt32(lblMenuVariance.Text.Trim());
+            int CusId = lblCustomId.Text.Trim() == string.Empty ? 0 : Convert.ToInt32(lblCustomId.Text.Trim());
+            var varianceName = varianceSpan.Text != null ? varianceSpan.Text.Trim() : string.Empty;
+            string Customname = customisationSpan.Text == null ? string.Empty : customisationSpan.Text.Trim();
+            var price = Convert.ToDecimal(priceSpan.Text.Trim());
 
             LoaderPage loadingPage = new LoaderPage();
             await PopupNavigation.PushAsync(loadingPage, true);
@@ -123,11 +123,11 @@ namespace RalneLio
                         var _result_contents = _serializer.Deserialize<List<ProductDetails>>(strJSON);
                         ProductDetails pdm = _result_contents[0];
                         objProductdetail.menuItemId = pdm.menuItemId;
-                        objProductdetail.MenuvarianceId = intItemid;
+                        objProductdetail.MenuvarianceId = menuVarianceId;
                         objProductdetail.CustomizeId = CusId;
                         objProductdetail.itemName = pdm.itemName;
                         objProductdetail.CustmizeName = Customname;
-                        objProductdetail.varianceName = strBillName;
+                        objProductdetail.varianceName = varianceName;
                         objProductdetail.description = pdm.description;
                         objProductdetail.discount = Convert.ToDecimal(pdm.couponAmt);
                         objProductdetail.discounttype = Convert.ToString(pdm.couponType);
@@ -174,7 +174,7 @@ namespace RalneLio
                 }
 
             }
-            catch (Exception ss)
+            catch (Exception ex)
             {
                 await Task.Delay(50);
                 await PopupNavigation.RemovePageAsync(loadingPage, true);
@@ -225,31 +225,31 @@ namespace RalneLio
                                 {
                                     if (_result.menuvariance.Count > 1)
                                     {
-                                        var strm = _result.menuvariance[i];
-                                        for (int j = 0; j < strm.customization.Count; j++)
+                                        var variance = _result.menuvariance[i];
+                                        for (int j = 0; j < variance.customization.Count; j++)
                                         {
-                                            var lstc = strm.customization[j];
-                                            if (strm.customization.Count > 0)
+                                            var customisation = variance.customization[j];
+                                            if (variance.customization.Count > 0)
                                             {
-                                                { lstmenuCustomization.Add(new MenuCustomwithprice { customization = (lstc).customization, menuCustomizationId = (lstc).menuCustomizationId, price = ((lstc).price == null) ? (decimal?)0.00 : (lstc).price, menuItemId = _result.menuItemId, menuvVarianceId = (lstc).menuvVarianceId, Itemname = _result.itemName }); }
+                                                { lstmenuCustomization.Add(new MenuCustomwithprice { customization = (customisation).customization, menuCustomizationId = (customisation).menuCustomizationId, price = ((customisation).price == null) ? (decimal?)0.00 : (customisation).price, menuItemId = _result.menuItemId, menuvVarianceId = (customisation).menuvVarianceId, Itemname = _result.itemName }); }
                                             }
                                         }
 
-                                        items1.Add(new ImgURLlst { imgaddedproduct = false, Price = Convert.ToString(strm.price), Menuvarincename = strm.menuvarianceName, ImageUrl = strm.imageUrl, MenuVariance = strm.menuVariance, Description = strm.description, Subcategoryname = string.Empty, subcategoryId = -1, menuItem = null, Itemname = _result.itemName, Menuvariance = _result.menuvariance, RestId = (_result).restaurantId, MenuitemId = (_result).menuItemId, Qauntity = (_result).quan, Discountamt = (_result).discountAmt, Discounttype = (_result).discountType, Discountquan = (_result).discountQuan, Saletax = (_result).salestax, Hospitaltax = (_result).hospitalitytax, Othertax = (_result).othertax, TaxId = (_result).taxId, StartTime = GlobalValue.startTime, EndTme = GlobalValue.EndTime, Extrasdesc = "" });
+                                        items1.Add(new ImgURLlst { imgaddedproduct = false, Price = Convert.ToString(variance.price), Menuvarincename = variance.menuvarianceName, ImageUrl = variance.imageUrl, MenuVariance = variance.menuVariance, Description = variance.description, Subcategoryname = string.Empty, subcategoryId = -1, menuItem = null, Itemname = _result.itemName, Menuvariance = _result.menuvariance, RestId = (_result).restaurantId, MenuitemId = (_result).menuItemId, Qauntity = (_result).quan, Discountamt = (_result).discountAmt, Discounttype = (_result).discountType, Discountquan = (_result).discountQuan, Saletax = (_result).salestax, Hospitaltax = (_result).hospitalitytax, Othertax = (_result).othertax, TaxId = (_result).taxId, StartTime = GlobalValue.startTime, EndTme = GlobalValue.EndTime, Extrasdesc = "" });
                                     }
                                     else
                                     {
-                                        var strm = _result.menuvariance[i];
-                                        for (int j = 0; j < strm.customization.Count; j++)
+                                        var variance = _result.menuvariance[i];
+                                        for (int j = 0; j < variance.customization.Count; j++)
                                         {
-                                            var lstc = strm.customization[j];
-                                            if (strm.customization.Count > 0)
+                                            var customisation = variance.customization[j];
+                                            if (variance.customization.Count > 0)
                                             {
-                                                { lstmenuCustomization.Add(new MenuCustomwithprice { customization = (lstc).customization, menuCustomizationId = (lstc).menuCustomizationId, price = ((lstc).price == null) ? (decimal?)0.00 : (lstc).price, menuItemId = _result.menuItemId, menuvVarianceId = (lstc).menuvVarianceId, Itemname = _result.itemName }); }
+                                                { lstmenuCustomization.Add(new MenuCustomwithprice { customization = (customisation).customization, menuCustomizationId = (customisation).menuCustomizationId, price = ((customisation).price == null) ? (decimal?)0.00 : (customisation).price, menuItemId = _result.menuItemId, menuvVarianceId = (customisation).menuvVarianceId, Itemname = _result.itemName }); }
                                             }
                                         }
 
-                                        items1.Add(new ImgURLlst { imgaddedproduct = false, Price = Convert.ToString(strm.price), Menuvarincename = strm.menuvarianceName, ImageUrl = strm.imageUrl, MenuVariance = strm.menuVariance, Description = strm.description, Subcategoryname = string.Empty, subcategoryId = -1, menuItem = null, Itemname = _result.itemName, Menuvariance = _result.menuvariance, RestId = (_result).restaurantId, MenuitemId = (_result).menuItemId, Qauntity = (_result).quan, Discountamt = (_result).discountAmt, Discounttype = (_result).discountType, Discountquan = (_result).discountQuan, Saletax = (_result).salestax, Hospitaltax = (_result).hospitalitytax, Othertax = (_result).othertax, TaxId = (_result).taxId, StartTime = GlobalValue.startTime, EndTme = GlobalValue.EndTime, Extrasdesc = "" });
+                                        items1.Add(new ImgURLlst { imgaddedproduct = false, Price = Convert.ToString(variance.price), Menuvarincename = variance.menuvarianceName, ImageUrl = variance.imageUrl, MenuVariance = variance.menuVariance, Description = variance.description, Subcategoryname = string.Empty, subcategoryId = -1, menuItem = null, Itemname = _result.itemName, Menuvariance = _result.menuvariance, RestId = (_result).restaurantId, MenuitemId = (_result).menuItemId, Qauntity = (_result).quan, Discountamt = (_result).discountAmt, Discounttype = (_result).discountType, Discountquan = (_result).discountQuan, Saletax = (_result).salestax, Hospitaltax = (_result).hospitalitytax, Othertax = (_result).othertax, TaxId = (_result).taxId, StartTime = GlobalValue.startTime, EndTme = GlobalValue.EndTime, Extrasdesc = "" });
                                     }
                                 }
 
@@ -259,8 +259,8 @@ namespace RalneLio
                             {
                                 for (int i = 0; i < lstmenuCustomization.Count; i++)
                                 {
-                                    var selitemid = lstmenuCustomization[i].menuvVarianceId;
-                                    int indexOfitem = items1.FindIndex(x => x.MenuVariance == selitemid);
+                                    var varianceId = lstmenuCustomization[i].menuvVarianceId;
+                                    int indexOfitem = items1.FindIndex(x => x.MenuVariance == varianceId);
                                     if (indexOfitem >= 0)
                                     {
                                         items1[indexOfitem].imgaddedproduct = true;
@@ -281,11 +281,11 @@ namespace RalneLio
 
 
                 }
-                catch (Exception ef)
+                catch (Exception ex)
                 {
                     await Task.Delay(50);
                     await PopupNavigation.RemovePageAsync(loadingPage, true);
-                    DependencyService.Get<Imessage>().LongAlert(ef.Message.ToString());
+                    DependencyService.Get<Imessage>().LongAlert(ex.Message.ToString());
                 }
 
 
