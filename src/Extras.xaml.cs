@@ -15,15 +15,14 @@ namespace RalneLio
         ObservableCollection<HelperModel> statusRecords;
         string sstrtableno = string.Empty;
         string sstrGuestuserid = string.Empty;
-        int sstrWaiterId;
+        int waiterId;
         List<MenuCustomwithprice> lstmenuCustomizationthis;
-        public Extras(List<MenuCustomwithprice> lstmenuCustomization, string strtableno, string strGuestuserid, int strWaiterId)
+        public Extras(List<MenuCustomwithprice> lstmenuCustomization, string strtableno, string strGuestuserid, int waiterId)
         {
             InitializeComponent();
             sstrtableno = strtableno;
             sstrGuestuserid = strGuestuserid;
-            sstrWaiterId = strWaiterId;
-            lstmenuCustomizationthis = new List<MenuCustomwithprice>();
+            this.waiterId = waiterId;
             lstmenuCustomizationthis = lstmenuCustomization;
             GetExtrasdata();
 
@@ -41,10 +40,10 @@ namespace RalneLio
                     {
 
 
-                        var IsSelectedItem = await App.Database.isGetItemsextrasbywaiter(lstmenuCustomizationthis[cnt].menuItemId, lstmenuCustomizationthis[cnt].menuvVarianceId, sstrtableno, strSplit[j].Trim(), lstmenuCustomizationthis[cnt].customization, sstrWaiterId);
+                        var savedExtra = await App.Database.isGetItemsextrasbywaiter(lstmenuCustomizationthis[cnt].menuItemId, lstmenuCustomizationthis[cnt].menuvVarianceId, sstrtableno, strSplit[j].Trim(), lstmenuCustomizationthis[cnt].customization, waiterId);
 
                         bool isselcted = false;
-                        if (IsSelectedItem == null)
+                        if (savedExtra == null)
                         {
                             isselcted = false;
                         }
@@ -53,7 +52,7 @@ namespace RalneLio
                             isselcted = true;
                             btnupdate.Text = "Update";
                         }
-                        statusRecords.Add(new HelperModel { IsSelected = isselcted, Name = !isselcted ? lstmenuCustomizationthis[cnt].customization : lstmenuCustomizationthis[cnt].customization + " (Guest " + strSplit[j].Trim() + ")", itemshortname = lstmenuCustomizationthis[cnt].customization, Price = lstmenuCustomizationthis[cnt].price, menuCustomizationId = lstmenuCustomizationthis[cnt].menuCustomizationId, menuItemId = lstmenuCustomizationthis[cnt].menuItemId, menuvVarianceId = lstmenuCustomizationthis[cnt].menuvVarianceId, tableno = sstrtableno, guestno = strSplit[j].Trim(), Waiterid = sstrWaiterId });
+                        statusRecords.Add(new HelperModel { IsSelected = isselcted, Name = !isselcted ? lstmenuCustomizationthis[cnt].customization : lstmenuCustomizationthis[cnt].customization + " (Guest " + strSplit[j].Trim() + ")", itemshortname = lstmenuCustomizationthis[cnt].customization, Price = lstmenuCustomizationthis[cnt].price, menuCustomizationId = lstmenuCustomizationthis[cnt].menuCustomizationId, menuItemId = lstmenuCustomizationthis[cnt].menuItemId, menuvVarianceId = lstmenuCustomizationthis[cnt].menuvVarianceId, tableno = sstrtableno, guestno = strSplit[j].Trim(), Waiterid = waiterId });
 
                     }
                 }
@@ -90,8 +89,8 @@ namespace RalneLio
 
                     if (statusRecords[cnt].IsSelected)
                     {
-                        var IsSelectedItem = await App.Database.isGetItemsextrasbywaiter(statusRecords[cnt].menuItemId, statusRecords[cnt].menuvVarianceId, statusRecords[cnt].tableno, statusRecords[cnt].guestno, statusRecords[cnt].itemshortname, statusRecords[cnt].Waiterid);
-                        if (IsSelectedItem == null)
+                        var savedExtra = await App.Database.isGetItemsextrasbywaiter(statusRecords[cnt].menuItemId, statusRecords[cnt].menuvVarianceId, statusRecords[cnt].tableno, statusRecords[cnt].guestno, statusRecords[cnt].itemshortname, statusRecords[cnt].Waiterid);
+                        if (savedExtra == null)
                         {
                             clExtras clExtras = new clExtras();
                             clExtras.menuItemId = statusRecords[cnt].menuItemId;
@@ -100,7 +99,7 @@ namespace RalneLio
                             clExtras.price = statusRecords[cnt].Price;
                             clExtras.Tableno = sstrtableno;
                             clExtras.guestuserId = statusRecords[cnt].guestno;
-                            clExtras.WaiterId = sstrWaiterId;
+                            clExtras.WaiterId = waiterId;
                             clExtras.MenuvarianceId = statusRecords[cnt].menuvVarianceId;
                             clExtras.shortName = statusRecords[cnt].itemshortname;
                             await App.Database.SaveExtraItemAsync(clExtras);
@@ -109,10 +108,10 @@ namespace RalneLio
                     else
                     {
 
-                        var IsSelectedItem = await App.Database.isGetItemsextrasbywaitertolist(statusRecords[cnt].menuItemId, statusRecords[cnt].menuvVarianceId, statusRecords[cnt].tableno, statusRecords[cnt].guestno, statusRecords[cnt].itemshortname, statusRecords[cnt].Waiterid);
-                        if (IsSelectedItem.Count > 0)
+                        var savedExtras = await App.Database.isGetItemsextrasbywaitertolist(statusRecords[cnt].menuItemId, statusRecords[cnt].menuvVarianceId, statusRecords[cnt].tableno, statusRecords[cnt].guestno, statusRecords[cnt].itemshortname, statusRecords[cnt].Waiterid);
+                        if (savedExtras.Count > 0)
                         {
-                            foreach (clExtras cl in IsSelectedItem)
+                            foreach (clExtras cl in savedExtras)
                             {
                                 await App.Database.DeleteExtrs(cl);
 

@@ -61,10 +61,10 @@ namespace RalneLio
                     using (var reader = new System.IO.StreamReader(stream))
                     using (JsonTextReader json = new JsonTextReader(reader))
                     {
-                        var myobject = _serializer.Deserialize<List<Passworddetails>>(json);
+                        var resetResults = _serializer.Deserialize<List<Passworddetails>>(json);
                         await Task.Delay(50);
                         await PopupNavigation.RemovePageAsync(LoadingPage, true);
-                        if (myobject != null && myobject.Count > 0 && myobject[0].reset == "Success")
+                        if (resetResults != null && resetResults.Count > 0 && resetResults[0].reset == "Success")
                         {
                             DependencyService.Get<Imessage>().LongAlert("New password sent to your mobile");
                             await Navigation.PushModalAsync(new MainPage());

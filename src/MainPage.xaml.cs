@@ -79,14 +79,14 @@ namespace RalneLio
                 DependencyService.Get<Imessage>().LongAlert("Please check your Internet Connection");
                 return;
             }
-            int intRet = 1;
-            string strRestId;
+            int restaurantId = 1;
+            string strHoursUrl;
             using (HttpClient _httpClient = new HttpClient())
             {
                 try
                 {
-                    strRestId = WebApi.Apiurl() + "Menu/Hours?RestaruntId=" + intRet;
-                    var url = strRestId.Trim().TrimStart('"').TrimEnd('"');
+                    strHoursUrl = WebApi.Apiurl() + "Menu/Hours?RestaruntId=" + restaurantId;
+                    var url = strHoursUrl.Trim().TrimStart('"').TrimEnd('"');
                     using (HttpResponseMessage response = await _httpClient.GetAsync(url))
                     {
                         response.EnsureSuccessStatusCode();
@@ -95,10 +95,10 @@ namespace RalneLio
                             using (StreamReader reader = new StreamReader(stream))
                             using (JsonTextReader json = new JsonTextReader(reader))
                             {
-                                List<category> listOrders = _serializer.Deserialize<List<category>>(json);
-                                if (listOrders.Count > 0)
+                                List<category> listHours = _serializer.Deserialize<List<category>>(json);
+                                if (listHours.Count > 0)
                                 {
-                                    var objItems = listOrders[0];
+                                    var objItems = listHours[0];
                                     GlobalValue.startTime = objItems.stHours;
                                     GlobalValue.EndTime = objItems.endHours;
                                 }
@@ -118,13 +118,13 @@ namespace RalneLio
         {
             LoaderPage loadingPage = new LoaderPage();
             await PopupNavigation.PushAsync(loadingPage);
-            string strMemberDetails;
+            string strLoginUrl;
             using (HttpClient _httpClient = new HttpClient())
             {
                 try
                 {
-                    strMemberDetails = WebApi.Apiurl() + "Waiter/Waiterlogin";
-                    var url = strMemberDetails.Trim().TrimStart('"').TrimEnd('"');
+                    strLoginUrl = WebApi.Apiurl() + "Waiter/Waiterlogin";
+                    var url = strLoginUrl.Trim().TrimStart('"').TrimEnd('"');
                     var content = new FormUrlEncodedContent(new Dictionary<string, string> { { "UserId", Txtusername.Text.Trim() }, { "password", Txtpassword.Text.Trim() } });
                     using (HttpResponseMessage response = await _httpClient.PostAsync(url, content))
                     {

@@ -51,24 +51,24 @@ namespace RalneLio
                 Grid.SetColumn(qtyLabel, 1);
                 grid.Children.Add(qtyLabel);
 
-                var priceSpan = new Span { StyleId = "Itemprice" };
-                priceSpan.SetBinding(Span.TextProperty, "GustId");
-                var priceText = new FormattedString();
-                priceText.Spans.Add(new Span { Text = "" });
-                priceText.Spans.Add(priceSpan);
-                var priceLabel = new Label
+                var guestSpan = new Span { StyleId = "Itemprice" };
+                guestSpan.SetBinding(Span.TextProperty, "GustId");
+                var guestText = new FormattedString();
+                guestText.Spans.Add(new Span { Text = "" });
+                guestText.Spans.Add(guestSpan);
+                var guestLabel = new Label
                 {
                     TextColor = Color.Black,
                     FontSize = 16,
                     HorizontalOptions = LayoutOptions.Start,
                     Margin = new Thickness(10, 0, 0, 0),
-                    FormattedText = priceText,
+                    FormattedText = guestText,
                     FontFamily = CairoBold()
                 };
-                Grid.SetRow(priceLabel, 0);
-                Grid.SetColumn(priceLabel, 2);
-                Grid.SetColumnSpan(priceLabel, 2);
-                grid.Children.Add(priceLabel);
+                Grid.SetRow(guestLabel, 0);
+                Grid.SetColumn(guestLabel, 2);
+                Grid.SetColumnSpan(guestLabel, 2);
+                grid.Children.Add(guestLabel);
 
                 var splItem = new Label
                 {
@@ -91,7 +91,7 @@ namespace RalneLio
                 NameScope.SetNameScope(cell, nameScope);
                 ((INameScope)nameScope).RegisterName("Itemname", itemName);
                 ((INameScope)nameScope).RegisterName("Qty", qtySpan);
-                ((INameScope)nameScope).RegisterName("Itemprice", priceSpan);
+                ((INameScope)nameScope).RegisterName("Itemprice", guestSpan);
                 ((INameScope)nameScope).RegisterName("splItem", splItem);
 
                 cell.View = grid;

@@ -16,7 +16,7 @@ namespace RalneLio
         private List<Orderlist> items1;
         private int intorderid;
         private string strBilltype = string.Empty;
-        List<string> lstTableNossss = new List<string>();
+        List<string> lstTableNos = new List<string>();
 
         private JsonSerializer _serializer = new JsonSerializer();
         public ModifyOrder(int OrderId)
@@ -56,7 +56,7 @@ namespace RalneLio
                     using (var strJSON = new JsonTextReader(reader))
                     {
                         List<Orderdetails> OrderList = _serializer.Deserialize<List<Orderdetails>>(strJSON);
-                        lstTableNossss = new List<string>();
+                        lstTableNos = new List<string>();
                         if (OrderList.Count > 0)
                         {
                             items1 = new List<Orderlist>();
@@ -275,11 +275,11 @@ namespace RalneLio
                                     {
                                         TableNum.Text = Order.TableNo;
                                     }
-                                    else if (!lstTableNossss.Contains(Convert.ToString(Order.TableNo)))
+                                    else if (!lstTableNos.Contains(Convert.ToString(Order.TableNo)))
                                     {
                                         TableNum.Text += "," + Order.TableNo;
                                     }
-                                    lstTableNossss.Add(Convert.ToString(Order.TableNo));
+                                    lstTableNos.Add(Convert.ToString(Order.TableNo));
                                 }
                             }
                             Orderdetails objList = OrderList[0];

@@ -33,7 +33,6 @@ namespace RalneLio
 
             var load = new LoaderPage();
             await Rg.Plugins.Popup.Services.PopupNavigation.PushAsync(load);
-            var apiResult_str = string.Empty;
             string Url = String.Empty;
             using (var httpClient = new HttpClient())
             {
@@ -47,14 +46,14 @@ namespace RalneLio
                     using (var reader = new StreamReader(stream))
                     using (var strJSON = new JsonTextReader(reader))
                     {
-                        var Order = _serializer.Deserialize<List<Orderdetails>>(strJSON);
+                        var orders = _serializer.Deserialize<List<Orderdetails>>(strJSON);
 
-                        if (Order.Count > 0)
+                        if (orders.Count > 0)
                         {
                             items1 = new List<Orderlist>();
-                            for (int i = 0; i < Order.Count; i++)
+                            for (int i = 0; i < orders.Count; i++)
                             {
-                             var detail= Order[i];
+                             var detail= orders[i];
 
                               items1.Add(new Orderlist
                                 {
@@ -103,17 +102,17 @@ namespace RalneLio
         }
         public void Modify_clicked(object sender, EventArgs e)
         {
-            var kk = (Button)sender;
-            var st = Convert.ToString(kk.CommandParameter);
-            Navigation.PushModalAsync(new ModifyOrder(Convert.ToInt32(st)));
+            var button = (Button)sender;
+            var orderNo = Convert.ToString(button.CommandParameter);
+            Navigation.PushModalAsync(new ModifyOrder(Convert.ToInt32(orderNo)));
             
         }
         public void Viewdetails_clicked(object sender, EventArgs e)
         {
-            var kk = (Button)sender;
-            var st = Convert.ToString(kk.CommandParameter);
+            var button = (Button)sender;
+            var orderNo = Convert.ToString(button.CommandParameter);
 
-            Rg.Plugins.Popup.Services.PopupNavigation.PushAsync(new OrderDetails(st),true);
+            Rg.Plugins.Popup.Services.PopupNavigation.PushAsync(new OrderDetails(orderNo),true);
 
         }
     }

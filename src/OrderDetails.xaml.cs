@@ -43,16 +43,16 @@ namespace RalneLio
                         using (StreamReader reader = new StreamReader(stream))
                         using (JsonTextReader strJSON = new JsonTextReader(reader))
                         {
-                            var postlistofpost = _serializer.Deserialize<List<Orderdetails>>(strJSON);
-                            if (postlistofpost.Count > 0)
+                            var orderList = _serializer.Deserialize<List<Orderdetails>>(strJSON);
+                            if (orderList.Count > 0)
                         {
                                 items1 = new List<Orderlist>();
-                                for (int i = 0; i < postlistofpost.Count; i++)
+                                for (int i = 0; i < orderList.Count; i++)
                                 {
-                                    var item = postlistofpost[i];
+                                    var item = orderList[i];
                                     items1.Add(new Orderlist() { Itemname = item.itemName, Qty = item.qty, Itemprice = item.iTEMprice });
                                 }
-                                var data = postlistofpost[0];
+                                var data = orderList[0];
                             Status.Text = data.type;
                             OrderNo.Text = data.orderId;
                             Orderdate.Text = data.orderDate;
@@ -75,7 +75,6 @@ namespace RalneLio
                 catch (Exception ex)
                 {
                         await Task.Delay(50);
-                        _ = ex;
                     await PopupNavigation.RemovePageAsync(loadingPage, true);
                         DependencyService.Get<Imessage>().LongAlert("Network Failure Please Try Again.");
                         return;

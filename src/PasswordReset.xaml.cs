@@ -118,8 +118,8 @@ namespace RalneLio
                     {
                         if (response.StatusCode == System.Net.HttpStatusCode.OK)
                         {
-                            var myobject = _serializer.Deserialize<List<Passworddetails>>(json);
-                            var st = myobject[0].reset;
+                            var resetResults = _serializer.Deserialize<List<Passworddetails>>(json);
+                            var st = resetResults[0].reset;
 
                             if (st == "Success")
                             {

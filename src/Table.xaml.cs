@@ -197,9 +197,9 @@ namespace RalneLio
         {
             if (e.Item == null) return;
 
-            menupage SubCatdetail = e.Item as menupage;
-            int selectedseatcount = SubCatdetail.SeatCount;
-            GlobalValue.Tablenumber = Convert.ToInt32(SubCatdetail.tablenum.ToString().Split('(')[0].Trim());
+            menupage selectedTable = e.Item as menupage;
+            int selectedseatcount = selectedTable.SeatCount;
+            GlobalValue.Tablenumber = Convert.ToInt32(selectedTable.tablenum.ToString().Split('(')[0].Trim());
             int tablenumber = GlobalValue.Tablenumber; // the refresh timer sets GlobalValue.Tablenumber while this awaits
             if (selectedseatcount <= 5)
             {
@@ -230,7 +230,7 @@ namespace RalneLio
             {
                 using (var _httpClient = new HttpClient())
                 {
-                    strURL = WebApi.Apiurl() + "WaiterOrder/api/WaiterOrder/WaiterDeselect?UserId=" + GlobalValue.UserId.ToString() + "&tableno=" + tablenumber.ToString() + "&Tableid=" + SubCatdetail.tableId.ToString();
+                    strURL = WebApi.Apiurl() + "WaiterOrder/api/WaiterOrder/WaiterDeselect?UserId=" + GlobalValue.UserId.ToString() + "&tableno=" + tablenumber.ToString() + "&Tableid=" + selectedTable.tableId.ToString();
                     strURL = strURL.Trim().Trim('"');
 
                     var response = await _httpClient.GetAsync(strURL);
@@ -281,13 +281,13 @@ namespace RalneLio
             lblGuestDetails.Text = "Guest Nos : " + Convert.ToString(strGuests);
             lstTablenos.Add(tablenumber.ToString());
 
-            if (SubCatdetail.imgremovedproduct == true)
+            if (selectedTable.imgremovedproduct == true)
             {
                 using (var _httpClient = new HttpClient())
                 {
                     try
                     {
-                        strURL = WebApi.Apiurl() + "Table/UpdateWaiter?Active=Active&RestaurantId=" + GlobalValue.RestuarantId.ToString() + "&reason=" + string.Empty + "&waiterid=" + GlobalValue.UserId.ToString() + "&tableno=" + SubCatdetail.tableId.ToString() + "&seatno=" + txtNoofGuests.Text.Trim() + "&Bookedtableid=" + SubCatdetail.bookedTableId.ToString();
+                        strURL = WebApi.Apiurl() + "Table/UpdateWaiter?Active=Active&RestaurantId=" + GlobalValue.RestuarantId.ToString() + "&reason=" + string.Empty + "&waiterid=" + GlobalValue.UserId.ToString() + "&tableno=" + selectedTable.tableId.ToString() + "&seatno=" + txtNoofGuests.Text.Trim() + "&Bookedtableid=" + selectedTable.bookedTableId.ToString();
                         strURL = strURL.Trim().Trim('"');
                         var response = await _httpClient.GetAsync(strURL);
                         response.EnsureSuccessStatusCode();
@@ -314,7 +314,7 @@ namespace RalneLio
                 {
                     try
                     {
-                        strURL = WebApi.Apiurl() + "Table/InsertWaiter?Active=Active&RestaurantId=" + GlobalValue.RestuarantId.ToString() + "&Bookseat=" + txtNoofGuests.Text.Trim() + "&waiterid=" + GlobalValue.UserId.ToString() + "&tableno=" + SubCatdetail.tableId.ToString();
+                        strURL = WebApi.Apiurl() + "Table/InsertWaiter?Active=Active&RestaurantId=" + GlobalValue.RestuarantId.ToString() + "&Bookseat=" + txtNoofGuests.Text.Trim() + "&waiterid=" + GlobalValue.UserId.ToString() + "&tableno=" + selectedTable.tableId.ToString();
                         strURL = strURL.Trim().Trim('"');
                         var response = await _httpClient.GetAsync(strURL);
                         response.EnsureSuccessStatusCode();
@@ -339,7 +339,7 @@ namespace RalneLio
 
         public async void BtnNext_clicked(object sender, System.EventArgs e)
         {
-            int _generatedOrderId = Convert.ToInt32(((Plugin.InputKit.Shared.Controls.Dropdown)((StackLayout)((StackLayout)((Button)sender).Parent).Children[2]).Children[1]).SelectedItem);
+            int selectedSeatCount = Convert.ToInt32(((Plugin.InputKit.Shared.Controls.Dropdown)((StackLayout)((StackLayout)((Button)sender).Parent).Children[2]).Children[1]).SelectedItem);
             string strURL = string.Empty;
             if (lstTablenos == null || lstTablenos.Count == 0)
             {

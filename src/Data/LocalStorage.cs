@@ -124,9 +124,9 @@ namespace RalneLio.Data
         /// <summary>
         /// Save Items
         /// </summary>
-        public Task<int> SaveProductDetailsItemAsync(ProductDetail proId)
+        public Task<int> SaveProductDetailsItemAsync(ProductDetail detail)
         {
-            return database.InsertAsync(proId);
+            return database.InsertAsync(detail);
         }
 
         public Task<int> UpdateProductDetailsItemAsync(ProductDetail detail)
@@ -141,13 +141,13 @@ namespace RalneLio.Data
             }
 
         }
-        public Task<int> DeleteProduct(ProductDetail menuItemId)
+        public Task<int> DeleteProduct(ProductDetail detail)
         {
-            return database.DeleteAsync(menuItemId);
+            return database.DeleteAsync(detail);
         }
-        public Task<int> DeleteExtrs(clExtras menuItemId)
+        public Task<int> DeleteExtrs(clExtras extra)
         {
-            return database.DeleteAsync(menuItemId);
+            return database.DeleteAsync(extra);
         }
         /// <summary>
         /// Save Items

@@ -76,13 +76,13 @@ namespace RalneLio
                         GlobalValue.lstclientsalesorderitems[intindexc].Price = Convert.ToDecimal(GlobalValue.lstclientsalesorderitems[intindexc].Price + getextraprice);
                     }
 
-                    var deductqty = Convert.ToInt32(addcart[intindex].Qty) + Convert.ToInt32(data.quantity);
-                    var deductqty_s = Convert.ToInt32(GlobalValue.lstclientsalesorderitems[intindexc].Qty) + Convert.ToInt32(data.quantity);
+                    var cartQty = Convert.ToInt32(addcart[intindex].Qty) + Convert.ToInt32(data.quantity);
+                    var orderItemQty = Convert.ToInt32(GlobalValue.lstclientsalesorderitems[intindexc].Qty) + Convert.ToInt32(data.quantity);
 
-                    addcart[intindex].Qty = Convert.ToString(deductqty);
-                    GlobalValue.lstclientsalesorderitems[intindexc].Qty = Convert.ToString(deductqty_s);
+                    addcart[intindex].Qty = Convert.ToString(cartQty);
+                    GlobalValue.lstclientsalesorderitems[intindexc].Qty = Convert.ToString(orderItemQty);
                     if (data.discounttype == "P")
-                        GlobalValue.lstclientsalesorderitems[intindexc].Discount = Convert.ToString(Convert.ToDecimal(data.price) * deductqty_s * Convert.ToDecimal(data.discount) / 100);
+                        GlobalValue.lstclientsalesorderitems[intindexc].Discount = Convert.ToString(Convert.ToDecimal(data.price) * orderItemQty * Convert.ToDecimal(data.discount) / 100);
 
                     var currentguest = string.Empty;
                     var currentguest_s = string.Empty;
@@ -301,12 +301,12 @@ namespace RalneLio
                 var prodctid = await App.Database.GetItemsprodctAsync(intProductid);
 
                 var prodid = prodctid.proId;
-                var parentStack = (Grid)clickDynamicButton.Parent;
+                var parentGrid = (Grid)clickDynamicButton.Parent;
                 var cartline = (ProductDetails)clickDynamicButton.BindingContext;
-                var entryComments = (Entry)parentStack.Children[11];
-                var entryQuantity = (Entry)parentStack.Children[8];
+                var entryComments = (Entry)parentGrid.Children[11];
+                var entryQuantity = (Entry)parentGrid.Children[8];
 
-                var labelpriceformat = ((Label)parentStack.Children[6]).FormattedText.Spans[1];
+                var labelpriceformat = ((Label)parentGrid.Children[6]).FormattedText.Spans[1];
 
 
 
@@ -331,7 +331,7 @@ namespace RalneLio
                 using (HttpClient _httpClient = new HttpClient())
                 {
                     apiurl = WebApi.Apiurl() + "food/GetItemDetails?ItemID=" + intProductid;
-                    apiurl = apiurl.Trim().Trim((char)34);
+                    apiurl = apiurl.Trim().Trim('"');
                     HttpResponseMessage response = await _httpClient.GetAsync(apiurl);
                     response.EnsureSuccessStatusCode();
 
@@ -448,9 +448,9 @@ namespace RalneLio
             }
 
 
-            var servicecharge = await DisplayAlert("", "Do you want Continue Ordering or Checkout item from the cart ? ", "Yes", "No");
+            var placeOrder = await DisplayAlert("", "Do you want Continue Ordering or Checkout item from the cart ? ", "Yes", "No");
             countd = 0;
-            if (servicecharge)
+            if (placeOrder)
             {
                 restime();
             }
@@ -479,8 +479,8 @@ namespace RalneLio
                 {
                     var resEndTime = Convert.ToDateTime(GlobalValue.EndTime);
                     var resStart = Convert.ToDateTime(GlobalValue.startTime);
-                    var systemTimex = TimeSpan.FromMinutes(Math.Floor(DateTime.Now.TimeOfDay.TotalMinutes));
-                    if (resStart.TimeOfDay <= resEndTime.TimeOfDay ? (systemTimex < resStart.TimeOfDay || systemTimex > resEndTime.TimeOfDay) : (systemTimex < resStart.TimeOfDay && systemTimex > resEndTime.TimeOfDay))
+                    var systemTime = TimeSpan.FromMinutes(Math.Floor(DateTime.Now.TimeOfDay.TotalMinutes));
+                    if (resStart.TimeOfDay <= resEndTime.TimeOfDay ? (systemTime < resStart.TimeOfDay || systemTime > resEndTime.TimeOfDay) : (systemTime < resStart.TimeOfDay && systemTime > resEndTime.TimeOfDay))
                     {
                         DependencyService.Get<Imessage>().LongAlert("Please place the Order during restaurant time");
                         return;
@@ -531,7 +531,7 @@ namespace RalneLio
                             ismenucontains = addcart.Any(x => x.menuItemId == data.menuItemId && x.guestUID != data.guestuserId);
                         }
 
-                        var previousKitchennote = string.Empty;
+                        var previousQty = string.Empty;
 
                         if (ismenucontains)
                         {
@@ -547,8 +547,8 @@ namespace RalneLio
 
                             }
 
-                            var deductqty = Convert.ToInt32(addcart[intindex].Qty) + Convert.ToInt32(data.quantity);
-                            addcart[intindex].Qty = Convert.ToString(deductqty);
+                            var cartQty = Convert.ToInt32(addcart[intindex].Qty) + Convert.ToInt32(data.quantity);
+                            addcart[intindex].Qty = Convert.ToString(cartQty);
 
                             var currentguest = addcart[intindex].guestUID + " , " + data.guestuserId;
 
@@ -575,7 +575,7 @@ namespace RalneLio
 
                             itemtax = data.saleTax + data.hospitaltytax + data.OtherTax;
 
-                            var Amount = Math.Round((Convert.ToDecimal(previousKitchennote == string.Empty ? data.quantity : Convert.ToString(Convert.ToDecimal(previousKitchennote) + Convert.ToDecimal(data.quantity))) * data.price), 2);
+                            var Amount = Math.Round((Convert.ToDecimal(previousQty == string.Empty ? data.quantity : Convert.ToString(Convert.ToDecimal(previousQty) + Convert.ToDecimal(data.quantity))) * data.price), 2);
 
                             addcart.Add(new ProductDetails
                             {
@@ -585,7 +585,7 @@ namespace RalneLio
                                 menuItemId = data.menuItemId,
                                 menuVarianceId = data.MenuvarianceId,
                                 price = Convert.ToString(Amount),
-                                Qty = previousKitchennote == string.Empty ? data.quantity : Convert.ToString(Convert.ToDecimal(previousKitchennote) + Convert.ToDecimal(data.quantity)),
+                                Qty = previousQty == string.Empty ? data.quantity : Convert.ToString(Convert.ToDecimal(previousQty) + Convert.ToDecimal(data.quantity)),
                                 SplCmnts = data.splcmnts
                             });
                             taxpercent += Math.Round(Convert.ToDecimal(data.quantity) * data.price * itemtax / 100, 2);

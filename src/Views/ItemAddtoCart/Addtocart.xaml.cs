@@ -96,11 +96,10 @@ namespace RalneLio
                     else
                         bfound = addcart.Any(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.CustId == data.CustomizeId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
 
-                    string strquanitytlp = string.Empty;
-                    string priceFltamt = string.Empty;
-                    string priceFltdis = string.Empty;
-                    string strtextedit = string.Empty;
-                    string strtaxtextedit = string.Empty;
+                    string cartQty = string.Empty;
+                    string orderItemQty = string.Empty;
+                    string cartGuests = string.Empty;
+                    string orderItemGuests = string.Empty;
                     int dqty = 0;
                     if (bfound)
                     {
@@ -131,30 +130,30 @@ namespace RalneLio
                             addcart[intindex].price = System.Convert.ToString(System.Convert.ToDecimal(addcart[intindex].price) + extrasamt);
                             GlobalValue.lstclientsalesorderitems[intindexc].Price = System.Convert.ToDecimal(System.Convert.ToDecimal(GlobalValue.lstclientsalesorderitems[intindexc].Price) + (extrasamt == null ? 0 : extrasamt));
                         }
-                        strquanitytlp = System.Convert.ToString(System.Convert.ToInt32(addcart[intindex].Qty) + System.Convert.ToInt32(data.quantity));
-                        priceFltamt = System.Convert.ToString(System.Convert.ToInt32(GlobalValue.lstclientsalesorderitems[intindexc].Qty) + System.Convert.ToInt32(data.quantity));
-                        addcart[intindex].Qty = strquanitytlp;
-                        GlobalValue.lstclientsalesorderitems[intindexc].Qty = priceFltamt;
+                        cartQty = System.Convert.ToString(System.Convert.ToInt32(addcart[intindex].Qty) + System.Convert.ToInt32(data.quantity));
+                        orderItemQty = System.Convert.ToString(System.Convert.ToInt32(GlobalValue.lstclientsalesorderitems[intindexc].Qty) + System.Convert.ToInt32(data.quantity));
+                        addcart[intindex].Qty = cartQty;
+                        GlobalValue.lstclientsalesorderitems[intindexc].Qty = orderItemQty;
                         if (data.discounttype == "P")
                         {
-                            GlobalValue.lstclientsalesorderitems[intindexc].Discount = System.Convert.ToString(System.Convert.ToDecimal(data.price) * System.Convert.ToDecimal(priceFltamt) * System.Convert.ToDecimal(data.discount) / 100);
+                            GlobalValue.lstclientsalesorderitems[intindexc].Discount = System.Convert.ToString(System.Convert.ToDecimal(data.price) * System.Convert.ToDecimal(orderItemQty) * System.Convert.ToDecimal(data.discount) / 100);
                         }
-                        strtextedit = string.Empty; strtaxtextedit = string.Empty;
+                        cartGuests = string.Empty; orderItemGuests = string.Empty;
                         if (!addcart[intindex].guestUID.Replace("Guest", string.Empty).Split(',').Select(x => x.Trim()).Contains(data.guestuserId))
                         {
-                            strtextedit = addcart[intindex].guestUID + " , " + data.guestuserId;
+                            cartGuests = addcart[intindex].guestUID + " , " + data.guestuserId;
                         }
-                        if (strtextedit != string.Empty)
+                        if (cartGuests != string.Empty)
                         {
-                            addcart[intindex].guestUID = strtextedit;
+                            addcart[intindex].guestUID = cartGuests;
                         }
                         if (!GlobalValue.lstclientsalesorderitems[intindexc].guestUID.Replace("Guest", string.Empty).Split(',').Select(x => x.Trim()).Contains(data.guestuserId))
                         {
-                            strtaxtextedit = GlobalValue.lstclientsalesorderitems[intindexc].guestUID + " , " + data.guestuserId; ;
+                            orderItemGuests = GlobalValue.lstclientsalesorderitems[intindexc].guestUID + " , " + data.guestuserId; ;
                         }
-                        if (strtaxtextedit != string.Empty)
+                        if (orderItemGuests != string.Empty)
                         {
-                            GlobalValue.lstclientsalesorderitems[intindexc].guestUID = strtaxtextedit;
+                            GlobalValue.lstclientsalesorderitems[intindexc].guestUID = orderItemGuests;
                         }
                     }
                     else
@@ -239,11 +238,10 @@ namespace RalneLio
                 else
                     bfound = addcart.Any(x => x.menuItemId == data.menuItemId && x.menuVarianceId == data.MenuvarianceId && x.CustId == data.CustomizeId && x.guestUID != data.guestuserId && x.Tableno == data.Tableno);
 
-                string strquanitytlp = string.Empty;
-                string priceFltamt = string.Empty;
-                string priceFltdis = string.Empty;
-                string strtextedit = string.Empty;
-                string strtaxtextedit = string.Empty;
+                string cartQty = string.Empty;
+                string orderItemQty = string.Empty;
+                string cartGuests = string.Empty;
+                string orderItemGuests = string.Empty;
                 int dqty = 0;
                 if (bfound)
                 {
@@ -273,30 +271,30 @@ namespace RalneLio
                         addcart[intindex].price = System.Convert.ToString(System.Convert.ToDecimal(addcart[intindex].price) + extrasamt);
                         GlobalValue.lstclientsalesorderitems[intindexc].Price = System.Convert.ToDecimal(System.Convert.ToDecimal(GlobalValue.lstclientsalesorderitems[intindexc].Price) + (extrasamt == null ? 0 : extrasamt));
                     }
-                    strquanitytlp = System.Convert.ToString(System.Convert.ToInt32(addcart[intindex].Qty) + System.Convert.ToInt32(data.quantity));
-                    priceFltamt = System.Convert.ToString(System.Convert.ToInt32(GlobalValue.lstclientsalesorderitems[intindexc].Qty) + System.Convert.ToInt32(data.quantity));
-                    addcart[intindex].Qty = strquanitytlp;
-                    GlobalValue.lstclientsalesorderitems[intindexc].Qty = priceFltamt;
+                    cartQty = System.Convert.ToString(System.Convert.ToInt32(addcart[intindex].Qty) + System.Convert.ToInt32(data.quantity));
+                    orderItemQty = System.Convert.ToString(System.Convert.ToInt32(GlobalValue.lstclientsalesorderitems[intindexc].Qty) + System.Convert.ToInt32(data.quantity));
+                    addcart[intindex].Qty = cartQty;
+                    GlobalValue.lstclientsalesorderitems[intindexc].Qty = orderItemQty;
                     if (data.discounttype == "P")
                     {
-                        GlobalValue.lstclientsalesorderitems[intindexc].Discount = System.Convert.ToString(System.Convert.ToDecimal(data.price) * System.Convert.ToDecimal(priceFltamt) * System.Convert.ToDecimal(data.discount) / 100);
+                        GlobalValue.lstclientsalesorderitems[intindexc].Discount = System.Convert.ToString(System.Convert.ToDecimal(data.price) * System.Convert.ToDecimal(orderItemQty) * System.Convert.ToDecimal(data.discount) / 100);
                     }
-                    strtextedit = string.Empty; strtaxtextedit = string.Empty;
+                    cartGuests = string.Empty; orderItemGuests = string.Empty;
                     if (!addcart[intindex].guestUID.Replace("Guest", string.Empty).Split(',').Select(x => x.Trim()).Contains(data.guestuserId))
                     {
-                        strtextedit = addcart[intindex].guestUID + " , " + data.guestuserId;
+                        cartGuests = addcart[intindex].guestUID + " , " + data.guestuserId;
                     }
-                    if (strtextedit != string.Empty)
+                    if (cartGuests != string.Empty)
                     {
-                        addcart[intindex].guestUID = strtextedit;
+                        addcart[intindex].guestUID = cartGuests;
                     }
                     if (!GlobalValue.lstclientsalesorderitems[intindexc].guestUID.Replace("Guest", string.Empty).Split(',').Select(x => x.Trim()).Contains(data.guestuserId))
                     {
-                        strtaxtextedit = GlobalValue.lstclientsalesorderitems[intindexc].guestUID + " , " + data.guestuserId; ;
+                        orderItemGuests = GlobalValue.lstclientsalesorderitems[intindexc].guestUID + " , " + data.guestuserId; ;
                     }
-                    if (strtaxtextedit != string.Empty)
+                    if (orderItemGuests != string.Empty)
                     {
-                        GlobalValue.lstclientsalesorderitems[intindexc].guestUID = strtaxtextedit;
+                        GlobalValue.lstclientsalesorderitems[intindexc].guestUID = orderItemGuests;
                     }
                 }
                 else
@@ -412,10 +410,10 @@ namespace RalneLio
                         HttpResponseMessage _response = await _httpClient.GetAsync(myApiUrl);
                         _response.EnsureSuccessStatusCode();
                         using (Stream stream = await _response.Content.ReadAsStreamAsync())
-                        using (StreamReader readers = new StreamReader(stream))
-                        using (JsonTextReader reada = new JsonTextReader(readers))
+                        using (StreamReader reader = new StreamReader(stream))
+                        using (JsonTextReader jsonReader = new JsonTextReader(reader))
                         {
-                            var items = _serializer.Deserialize<List<clTablebilltypeprepare>>(reada);
+                            var items = _serializer.Deserialize<List<clTablebilltypeprepare>>(jsonReader);
                             lstTablenumbers = new List<string>();
                             if (items.Count > 0)
                             {
