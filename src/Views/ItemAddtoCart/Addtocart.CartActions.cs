@@ -89,7 +89,7 @@ namespace RalneLio
 
 
                     //Addcart
-                    if (!addcart[intindex].guestUID.Replace("Guest", string.Empty).Split(',').Select(x => x.Trim()).Contains(data.guestuserId))
+                    if (!HasGuest(addcart[intindex].guestUID, data.guestuserId))
                     {
                         currentguest = addcart[intindex].guestUID + " , " + data.guestuserId;
                     }
@@ -100,7 +100,7 @@ namespace RalneLio
                         //AddcartUpdate
                         addcart[intindex].guestUID = currentguest;
                     }
-                    if (!GlobalValue.lstclientsalesorderitems[intindexc].guestUID.Replace("Guest", string.Empty).Split(',').Select(x => x.Trim()).Contains(data.guestuserId))
+                    if (!HasGuest(GlobalValue.lstclientsalesorderitems[intindexc].guestUID, data.guestuserId))
                     {
                         currentguest_s = GlobalValue.lstclientsalesorderitems[intindexc].guestUID + " , " + data.guestuserId;
                     }

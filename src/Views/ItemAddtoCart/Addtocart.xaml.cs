@@ -36,6 +36,8 @@ namespace RalneLio
         string strorderid = string.Empty, strPrevious = string.Empty;
         int countd = 0;
         Newtonsoft.Json.JsonSerializer _serializer = new Newtonsoft.Json.JsonSerializer();
+        // whether a line's guest list ("Guest 1 , 2") holds this guest: whole ids, not substrings
+        static bool HasGuest(string guestUID, string guest) => guestUID.Replace("Guest", string.Empty).Split(',').Select(x => x.Trim()).Contains(guest);
         public Addtocart()
         {
 
@@ -139,7 +141,7 @@ namespace RalneLio
                             GlobalValue.lstclientsalesorderitems[intindexc].Discount = System.Convert.ToString(System.Convert.ToDecimal(data.price) * System.Convert.ToDecimal(orderItemQty) * System.Convert.ToDecimal(data.discount) / 100);
                         }
                         cartGuests = string.Empty; orderItemGuests = string.Empty;
-                        if (!addcart[intindex].guestUID.Replace("Guest", string.Empty).Split(',').Select(x => x.Trim()).Contains(data.guestuserId))
+                        if (!HasGuest(addcart[intindex].guestUID, data.guestuserId))
                         {
                             cartGuests = addcart[intindex].guestUID + " , " + data.guestuserId;
                         }
@@ -147,7 +149,7 @@ namespace RalneLio
                         {
                             addcart[intindex].guestUID = cartGuests;
                         }
-                        if (!GlobalValue.lstclientsalesorderitems[intindexc].guestUID.Replace("Guest", string.Empty).Split(',').Select(x => x.Trim()).Contains(data.guestuserId))
+                        if (!HasGuest(GlobalValue.lstclientsalesorderitems[intindexc].guestUID, data.guestuserId))
                         {
                             orderItemGuests = GlobalValue.lstclientsalesorderitems[intindexc].guestUID + " , " + data.guestuserId; ;
                         }
@@ -280,7 +282,7 @@ namespace RalneLio
                         GlobalValue.lstclientsalesorderitems[intindexc].Discount = System.Convert.ToString(System.Convert.ToDecimal(data.price) * System.Convert.ToDecimal(orderItemQty) * System.Convert.ToDecimal(data.discount) / 100);
                     }
                     cartGuests = string.Empty; orderItemGuests = string.Empty;
-                    if (!addcart[intindex].guestUID.Replace("Guest", string.Empty).Split(',').Select(x => x.Trim()).Contains(data.guestuserId))
+                    if (!HasGuest(addcart[intindex].guestUID, data.guestuserId))
                     {
                         cartGuests = addcart[intindex].guestUID + " , " + data.guestuserId;
                     }
@@ -288,7 +290,7 @@ namespace RalneLio
                     {
                         addcart[intindex].guestUID = cartGuests;
                     }
-                    if (!GlobalValue.lstclientsalesorderitems[intindexc].guestUID.Replace("Guest", string.Empty).Split(',').Select(x => x.Trim()).Contains(data.guestuserId))
+                    if (!HasGuest(GlobalValue.lstclientsalesorderitems[intindexc].guestUID, data.guestuserId))
                     {
                         orderItemGuests = GlobalValue.lstclientsalesorderitems[intindexc].guestUID + " , " + data.guestuserId; ;
                     }
